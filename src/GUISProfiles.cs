@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Profiles screen, with no layout fields yet.
+/// </summary>
+public class GUISProfiles : GUISBase {
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Holds no state and defines no members.
+/// </summary>
+public class ReplaceController
+{
+}

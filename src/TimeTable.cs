@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+public class TimeTable : ScriptableObject
+{
+	public TimeEntry[] Silver = new TimeEntry[14];
+	public TimeEntry[] Gold = new TimeEntry[14];
+}
+
+[Serializable]
+public class TimeEntry
+{
+	public int Minutes = 59;
+	public int Seconds = 59;
+	public int Hundreths = 99;
+
+	public TimeSpan ToTimeSpan()
+	{
+		// Hundredths become milliseconds, so the default 59, 59, 99 gives 59 minutes 59.990
+		// seconds.
+		TimeSpan result = new TimeSpan(0, 0, Minutes, Seconds, Hundreths * 10);
+		return result;
+	}
+}

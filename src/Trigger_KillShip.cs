@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class Trigger_KillShip : MonoBehaviour {
+
+	// Use this for initialization
+	void Start ()
+    {
+	
+	}
+	
+	// Update is called once per frame
+	void Update ()
+    {
+	
+	}
+
+	void OnTriggerEnter(Collider other)
+	{
+		// Throws if the collider has no attached Rigidbody. Only the hit collider's own object is
+		// deactivated, not the whole ship.
+		ShipIdentifier ship = other.attachedRigidbody.gameObject.GetComponent(typeof(ShipIdentifier)) as ShipIdentifier;
+		if (ship != null)
+		{
+			other.gameObject.active = false;
+		}
+	}
+}

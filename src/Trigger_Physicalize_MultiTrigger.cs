@@ -1,0 +1,104 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+[AddComponentMenu("Triggers/Physicalize_MultiTrigger")]
+public class Trigger_Physicalize_MultiTrigger : MonoBehaviour
+{
+   public GameObject PhysicsObject;
+   public GameObject[] PhysicsObjects;
+   public GameObject[] triggerObjects;
+   public Vector3 setForce;
+   public float setMass;
+   
+   internal float oldMass;
+   internal List<Collider> colliders = new List<Collider>();
+   
+   void Start ()
+   {
+        if (PhysicsObject!=null)
+		{
+		}
+   }
+   
+   // Update is called once per frame
+   void Update ()
+   {
+   }
+   
+   bool IsAllInsideTrigger()
+   {
+	   foreach(GameObject go in triggerObjects)
+	   {
+		   bool found=false;
+		   foreach(Collider c in colliders)
+		   {
+			   if (c.attachedRigidbody!=null)		  
+			   if (c.attachedRigidbody.gameObject==go)
+			   {
+				   found=true;
+				   break;
+			   }
+		   }
+		   if (!found)
+			   return false;
+	   }
+	   
+	   return true;
+   }
+   
+   void OnTriggerEnter(Collider other)
+   {
+	    colliders.Add(other);
+		
+        // oldMass is taken on every entry, even after setMass has been applied, so the restore can
+        // bring back setMass rather than the first mass.
+        if (PhysicsObject!=null)
+		{
+		    oldMass=PhysicsObject.rigidbody.mass;
+		}
+		
+        if (IsAllInsideTrigger())
+        {
+			
+            if (PhysicsObject!=null)
+			{	
+	            PhysicsObject.rigidbody.isKinematic = false;
+		        PhysicsObject.rigidbody.AddForce(setForce);
+				
+				// A setMass of zero or less keeps the current mass.
+				if (setMass>0)
+					PhysicsObject.rigidbody.mass=setMass;
+			}
+
+
+			// PhysicsObjects are released on every entry while all triggers are inside, and they
+			// are never made kinematic again.
+			SetKinematic(PhysicsObjects, false);
+        }
+		else 
+		{
+			if (PhysicsObject!=null)
+			{	
+				PhysicsObject.rigidbody.mass=oldMass;
+			}
+			
+		}
+   }
+   
+   void SetKinematic(GameObject[] gameObjects, bool iskinematic)
+   {
+	  foreach(GameObject go in gameObjects)
+	  {
+		 go.rigidbody.isKinematic = iskinematic;
+		 go.rigidbody.WakeUp();
+	  }
+   }
+   
+   /// <summary>
+   /// An exit does not restore anything; the next entry checks the state again.
+   /// </summary>
+   void OnTriggerExit(Collider other)
+   {
+	   colliders.Remove(other);
+   }
+}
