@@ -90,6 +90,10 @@ public class Cursor : MonoBehaviour {
         }
     }
 
+    void Update() {
+        Position = new Point(Input.mousePosition);
+    }
+
     void OnGUI() {
         // The lowest depth draws this on top of all other GUI.
         GUI.depth = int.MinValue;

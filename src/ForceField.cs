@@ -9,7 +9,7 @@ public class ForceField : MonoBehaviour
 	public GameObject colliderObject;
 	public float PushSpeed;
 	public AudioSource bounceSound;
-	private List<Collider> colliders;
+	private List<Collider> colliders = new List<Collider>();
 	
 	void Start()
 	{

@@ -12,6 +12,7 @@ using KeyCode = UnityEngine.KeyCode;
 using Path = System.IO.Path;
 using Screen = UnityEngine.Screen;
 using Resolution = UnityEngine.Resolution;
+using Debug = UnityEngine.Debug;
 
 public class NewMainMenu : MonoBehaviour
 {

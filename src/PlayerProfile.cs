@@ -118,14 +118,14 @@ public class PlayerProfile
     /// </summary>
     /// <param name="moduleID">The Id of the module(Same as the Ship Blueprint Id).</param>
     /// <param name="guid">A unique Id for each instance of a module.</param>
-    public void ModulePickedUp(string moduleID, Guid guid)
+    public void ModulePickedUp(string moduleID, System.Guid guid)
     {
         // The same guid can be added more than once, and each add raises the module's Count.
         if (acquiredModules.ContainsKey(moduleID))
             acquiredModules[moduleID].Add(guid);
         else
         {
-            var list = new List<Guid>();
+            var list = new List<System.Guid>();
             list.Add(guid);
             acquiredModules.Add(moduleID, list);
         }
@@ -170,9 +170,9 @@ public class PlayerProfile
     {
         // Deep copy: each module's guid list is rebuilt so later pickups on the copy never change
         // the source profile's lists.
-        acquiredModules = new Dictionary<string, List<Guid>>();
+        acquiredModules = new Dictionary<string, List<System.Guid>>();
         foreach (var item in profileToCopy.acquiredModules)
-            acquiredModules.Add(item.Key, new List<Guid>(item.Value));
+            acquiredModules.Add(item.Key, new List<System.Guid>(item.Value));
         // TimeSpan values are structs, so a shallow dictionary copy is enough here.
         completedLevels = new Dictionary<int, TimeSpan>(profileToCopy.completedLevels);
         unlockedLevels = new Dictionary<int, int>(profileToCopy.unlockedLevels);
@@ -218,7 +218,7 @@ public class PlayerProfile
     /// <param name="moduleId">The module Id</param>
     /// <param name="guid">Globally Unique Identifier of the module</param>
     /// <returns>True if the module has been collected, otherwise false</returns>
-    internal bool HasCollectedModule(string moduleId, Guid guid)
+    internal bool HasCollectedModule(string moduleId, System.Guid guid)
     {
         // Missing module ids give false rather than throwing.
         if (!acquiredModules.ContainsKey(moduleId))
@@ -235,7 +235,7 @@ public class PlayerProfile
         /// Constructor
         /// </summary>
         /// <param name="data">Data about the module</param>
-        public ModuleData(KeyValuePair<string, List<Guid>> data) : this(data.Key, data.Value)
+        public ModuleData(KeyValuePair<string, List<System.Guid>> data) : this(data.Key, data.Value)
         { }
 
         /// <summary>
@@ -243,9 +243,9 @@ public class PlayerProfile
         /// </summary>
         /// <param name="moduleID">Id of an module</param>
         /// <param name="guids">Globally Unique Identifier for module</param>
-        public ModuleData(string moduleID, List<Guid> guids)
+        public ModuleData(string moduleID, List<System.Guid> guids)
         {
-            this.guids = new List<Guid>();
+            this.guids = new List<System.Guid>();
             // The id must have the form "theme:name"; with no ':' the data[1] access throws
             // IndexOutOfRangeException. Anything after a second ':' is dropped.
             var data = moduleID.Split(':');
@@ -275,7 +275,7 @@ public class PlayerProfile
         /// <summary>
         /// Globally Unique Identifier for modules.
         /// </summary>
-        public List<Guid> guids;
+        public List<System.Guid> guids;
     }
 
 	/// <summary>
@@ -312,11 +312,11 @@ public class PlayerProfile
         /// <summary>
         /// The old guid that needs to be replaced.
         /// </summary>
-		public Guid OldGuid;
+		public System.Guid OldGuid;
         /// <summary>
         /// The new guid that should be used instead.
         /// </summary>
-		public Guid NewGuid;
+		public System.Guid NewGuid;
 	}
 
 	/// <summary>
@@ -327,15 +327,15 @@ public class PlayerProfile
 			new ReplacedModules()
 			{
 				ModuleType = "Standard:RocketLarge",
-				OldGuid = new Guid(new byte[] {61, 173, 145, 75, 230, 199, 102, 77, 149, 115, 225, 41, 197, 208, 215, 242}),
-				NewGuid = new Guid(new byte[] {106, 50, 223, 29, 20, 142, 249, 73, 137, 58, 60, 145, 39, 48, 95, 37}),
+				OldGuid = new System.Guid(new byte[] {61, 173, 145, 75, 230, 199, 102, 77, 149, 115, 225, 41, 197, 208, 215, 242}),
+				NewGuid = new System.Guid(new byte[] {106, 50, 223, 29, 20, 142, 249, 73, 137, 58, 60, 145, 39, 48, 95, 37}),
 				
 			},
 			new ReplacedModules()
 			{
 				ModuleType = "Standard:RocketMedium", 
-				OldGuid = new Guid(new byte[] {2, 253, 229, 33, 61, 224, 30, 79, 151, 117, 89, 81, 246, 176, 190, 105}), 
-				NewGuid = new Guid(new byte[] {53, 246, 149, 236, 202, 252, 45, 69, 155, 121, 6, 178, 71, 121, 213, 211}),
+				OldGuid = new System.Guid(new byte[] {2, 253, 229, 33, 61, 224, 30, 79, 151, 117, 89, 81, 246, 176, 190, 105}), 
+				NewGuid = new System.Guid(new byte[] {53, 246, 149, 236, 202, 252, 45, 69, 155, 121, 6, 178, 71, 121, 213, 211}),
 			}
 			
 		};
@@ -360,7 +360,7 @@ public class PlayerProfile
     /// <summary>
     /// Contains a list of all the modules the player have picked up
     /// </summary>
-    private Dictionary<string, List<Guid>> acquiredModules;
+    private Dictionary<string, List<System.Guid>> acquiredModules;
     /// <summary>
     /// Contains data about how many pickups have been collected for each level
     /// </summary>
@@ -391,7 +391,7 @@ public class PlayerProfile
     /// </summary>
     public PlayerProfile()
     {
-        acquiredModules = new Dictionary<string, List<Guid>>();
+        acquiredModules = new Dictionary<string, List<System.Guid>>();
         completedLevels = new Dictionary<int, TimeSpan>();
         unlockedLevels = new Dictionary<int, int>();
 		collectedModules = new Dictionary<int, ModuleCollectedData>();
@@ -483,11 +483,11 @@ public class PlayerProfile
         for (int i = 0; i < modulesCount; i++)
         {
             var theme = reader.ReadString();
-            var guids = new List<Guid>();
+            var guids = new List<System.Guid>();
             int guidCount = reader.ReadInt32();
             for (int l = 0; l < guidCount; l++)
             {
-                guids.Add(new Guid(reader.ReadBytes(16)));
+                guids.Add(new System.Guid(reader.ReadBytes(16)));
             }
 
             // The key is the full "theme:name" module id, the same key ModulePickedUp uses.
@@ -539,7 +539,7 @@ public class PlayerProfile
 	/// </summary>
 	/// <param name="guid">The guid to compare with the one on convertCurrentGuidIndex.</param>
 	/// <returns>If it has been found or not.</returns>
-	private bool ConvertFind(Guid guid)
+	private bool ConvertFind(System.Guid guid)
 	{
 		return guid == ModulesToConvert[this.convertCurrentGuidIndex].OldGuid;
 	}

@@ -146,7 +146,7 @@ public static class Profiles
 	/// <param name="moduleId">The module id</param>
 	/// <param name="guid">The uniqueid</param>
 	/// <returns>True if it exists, otherwise false.</returns>
-	public static bool HasCollectedModule(string moduleId, Guid guid)
+	public static bool HasCollectedModule(string moduleId, System.Guid guid)
     {
 		return currentProfile.HasCollectedModule(moduleId, guid);
 	}
@@ -464,7 +464,7 @@ public static class Profiles
 	/// </summary>
 	/// <param name="moduleID">The Id of the module.</param>
 	/// <param name="guid">The unique id of the module</param>
-	public static void ModulePickedUp(string moduleID, Guid guid)
+	public static void ModulePickedUp(string moduleID, System.Guid guid)
 	{
 	    currentProfile.ModulePickedUp(moduleID, guid);
 	    // Rebuilds the whole tracker so the new part appears in the ship builder.
@@ -523,7 +523,7 @@ public static class Profiles
 	        var module = defaultModules[i];
 	        // Guid.Empty is used for every default module, so repeated names give separate list
 	        // entries under one key: two ModuleJ and four RocketSmall.
-	        profile.ModulePickedUp(module, Guid.Empty);
+	        profile.ModulePickedUp(module, System.Guid.Empty);
 	    }
 
         for (int i = 0; i < defaultUnlockedLevels.Length; i++)

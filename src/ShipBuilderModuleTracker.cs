@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Boomlagoon.JSON;
 using UnityEngine;
 
 public class ShipBuilderModuleTracker

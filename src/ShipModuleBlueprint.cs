@@ -1,5 +1,4 @@
 using System;
-using Boomlagoon.JSON;
 using UnityEngine;
 
 // Holds data about what a ship module is and what direction the module is rotated.

@@ -166,7 +166,7 @@ public static class ShipPreview
 		{
 			ShipBlueprint.ModuleBlueprint moduleBlueprint = (ShipBlueprint.ModuleBlueprint)obj;
 			GameObject gameObject;
-			if (moduleBlueprint.Blueprint.GetShipPartType() == ShipPartType.Cabin)
+			if (moduleBlueprint.Blueprint.GetShipPartType() == ShipPart.Cabin)
 			{
 				ShipCabin shipCabin = moduleBlueprint.Blueprint.CreateShipBuilderCabin();
 				gameObject = shipCabin.gameObject;
