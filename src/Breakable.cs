@@ -27,7 +27,7 @@ public class Breakable : MonoBehaviour
 
 	public float fixedMass;
 
-	internal bool notYetCollided;
+	internal bool notYetCollided = true;
 
 	public float explosionForce;
 

@@ -25,7 +25,7 @@ public static class FilePath
 			}
 			if(Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
 			{
-				string appLibPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+				string appLibPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
 				path = appLibPath + "/Library/Application Support/Bob Came In Pieces/";
 			}
 
@@ -57,7 +57,7 @@ public static class FilePath
 			}
 			if(Application.platform == RuntimePlatform.OSXPlayer || Application.platform == RuntimePlatform.OSXEditor)
 			{
-				string appLibPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal);
+				string appLibPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
 				path = appLibPath + "/Documents/Bob Came In Pieces/";
 			}
 			

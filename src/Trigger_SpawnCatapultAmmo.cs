@@ -22,7 +22,7 @@ public class Trigger_SpawnCatapultAmmo : MonoBehaviour
         // maxDirection is the start direction turned Precition degrees around local forward. Its
         // dot with the start is the cone limit, e.g. 5 degrees gives about 0.996.
         Quaternion rot = triggerObject.transform.rotation * Quaternion.AngleAxis(Precition, Vector3.forward);
-        maxDirection = rot * initialDirection;
+        maxDirection = rot * Vector3.right;
         initialDotAngle = Vector3.Dot(initialDirection, maxDirection);
         
     }

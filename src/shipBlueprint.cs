@@ -125,14 +125,9 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
 				return int.MaxValue;
 			}
 			
-			if(availableShips == null)
-			{
-				availableShips = CloudLoadShips();
-			}
-			
-			// Index 0 of availableShips is the default ship, so it is left out of the count. With
+			// Index 0 of the ship list is the default ship, so it is left out of the count. With
 			// 10 entries, 65 - 9 = 56 slots remain.
-			return maxShipCount - (availableShips.Count - 1); // don't count the default ship
+			return maxShipCount - (FileLoadShips().Count - 1); // don't count the default ship
 		}
 	}
 
@@ -428,6 +423,7 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
 			throw new UnauthorizedAccessException("Can't save to a read only file/asset.");
 		}
 		string fullFileName = GetFullSaveName ();
+		Directory.CreateDirectory (SaveLoadFolder);
 		FileStream fileStream = File.Create (fullFileName); // overwrites file if it exists
 		BinaryWriter writer = new BinaryWriter(fileStream);
 		

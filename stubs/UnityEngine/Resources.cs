@@ -55,7 +55,7 @@ namespace UnityEngine
 					if (typeof(ScriptableObject).IsAssignableFrom(type)) soType = type;
 					else if (root.TryGetProperty("components", out JsonElement _))
 					{
-						GameObject template = BuildNode(root, true);
+						GameObject template = BuildNode(root, null);
 						template.name = root.TryGetProperty("name", out JsonElement n) ? n.GetString() : name;
 						return template;
 					}
@@ -90,13 +90,20 @@ namespace UnityEngine
 
 		// A prefab node: {"name", "active", "tag", "layer", "position", "rotation" ({x,y,z,w}, or Euler
 		// angles without w), "scale", "components": [{"type", "fields"}], "children": [...]}; positions are local.
-		static GameObject BuildNode(JsonElement node, bool root)
+		static GameObject BuildNode(JsonElement node, Transform parent)
 		{
+			bool root = parent == null;
 			GameObject go = new GameObject(node.TryGetProperty("name", out JsonElement n) ? n.GetString() : "GameObject");
 			Engine.objects.Remove(go);
 			go.isAsset = true;
 			go.activeSelfValue = !root && (!node.TryGetProperty("active", out JsonElement act) || act.GetBoolean());
 			if (root) go.activeSelfValue = false;
+			else
+			{
+				// Attached before its components are added, so none of them wakes inside the inactive template.
+				go.transform.parentValue = parent;
+				parent.children.Add(go.transform);
+			}
 			if (node.TryGetProperty("tag", out JsonElement tag)) go.tag = tag.GetString();
 			if (node.TryGetProperty("layer", out JsonElement layer)) go.layer = layer.GetInt32();
 			if (node.TryGetProperty("position", out JsonElement pos)) go.transform.localPositionValue = (Vector3)MapValue(pos, typeof(Vector3), null);
@@ -131,9 +138,7 @@ namespace UnityEngine
 			if (node.TryGetProperty("children", out JsonElement children))
 				foreach (JsonElement ch in children.EnumerateArray())
 				{
-					GameObject child = BuildNode(ch, false);
-					child.transform.parentValue = go.transform;
-					go.transform.children.Add(child.transform);
+					BuildNode(ch, go.transform);
 				}
 			return go;
 		}
