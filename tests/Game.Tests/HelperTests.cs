@@ -1,0 +1,138 @@
+using System;
+using System.Collections;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using static TriggerTests;
+
+public class HelperTests
+{
+	public HelperTests()
+	{
+		Engine.Reset();
+	}
+
+	internal class Host : MonoBehaviour
+	{
+	}
+
+	[Fact]
+	public void J83_CompositeColliderForwardsAChildsTriggerToTheParent()
+	{
+		var pit = new GameObject("Pit");
+		pit.AddComponent<CompositeCollider>();
+		pit.AddComponent<Trigger_KillZone>();
+		var part = Zone(new Vector3(0, -20, 0));
+		part.transform.parent = pit.transform;
+		var crate = Body("Crate", Away);
+		Engine.Step();
+
+		MoveAndStep(crate, new Vector3(0, -20, 0));
+		Assert.NotNull(part.GetComponent<CompositeColliderChild>());
+		Assert.False(crate.active);
+	}
+
+	[Fact]
+	public void J84_StabilizatorLocksTheBodyToThePlaneWithAnAngularDrive()
+	{
+		var go = new GameObject("Plank");
+		go.AddComponent<Rigidbody>();
+		go.SetActive(false);
+		var stabilizer = go.AddComponent<Stabilizator>();
+		stabilizer.PositionSpring = 3;
+		go.SetActive(true);
+
+		var joint = go.GetComponent<ConfigurableJoint>();
+		Assert.Equal(ConfigurableJointMotion.Locked, joint.zMotion);
+		Assert.Equal(ConfigurableJointMotion.Locked, joint.angularXMotion);
+		Assert.Equal(ConfigurableJointMotion.Locked, joint.angularYMotion);
+		Assert.True(joint.configuredInWorldSpace);
+		Assert.Equal(3, joint.angularYZDrive.positionSpring);
+	}
+
+	[Fact]
+	public void J85_IgnoreCollisionSilencesItsListedPairsAndDisablePhysicsStripsTheChildren()
+	{
+		var wall = Body("Wall", Vector3.zero);
+		wall.rigidbody.isKinematic = true;
+		var ghost = Body("Ghost", new Vector3(0, 0.5f, 0));
+		var hits = ghost.AddComponent<Hits>();
+		ghost.SetActive(false);
+		ghost.AddComponent<IgnoreCollision>().IgnoreCollisionWith = new[] { wall.collider };
+		ghost.SetActive(true);
+		Engine.Step(3);
+		Assert.Equal(0, hits.count);
+
+		var husk = new GameObject("Husk");
+		var piece = Body("Piece", Away);
+		piece.transform.parent = husk.transform;
+		husk.AddComponent<DisablePhysics>().disablePhysics = true;
+		Engine.Step();
+		Assert.Null(piece.GetComponent<Rigidbody>());
+		Assert.Null(piece.GetComponent<Collider>());
+	}
+
+	[Fact]
+	public void J86_HelperStaticsFormatTimesMapDemoLevelsAndCountInstances()
+	{
+		Assert.Equal("01:23.45", Utility.FormatTime(TimeSpan.FromMilliseconds(83456)));
+		Assert.Equal(8, Demo.ConvertToLevelID(4));
+		Assert.Equal(3, Demo.ConvertFromLevelID(4));
+
+		Utility.CreateComponent<Host>("A");
+		Assert.Equal(1, Utility.GetInstanceCount<Host>());
+		Utility.EnsureOneInstance<Host>();
+		Utility.CreateComponent<Host>("B");
+		Assert.Throws<Exception>(() => Utility.EnsureOneInstance<Host>());
+	}
+
+	static int steps;
+
+	static IEnumerator Work()
+	{
+		while (true)
+		{
+			steps++;
+			yield return new CoroutineUtility.BreakCoroutine();
+			yield return null;
+		}
+	}
+
+	[Fact]
+	public void J87_BreakAllHoldsBreakableCoroutinesUntilReleased()
+	{
+		steps = 0;
+		var host = new GameObject("Host").AddComponent<Host>();
+		CoroutineUtility.Coroutine.StartBreakableCoroutine(host, Work());
+		Engine.Step(3);
+		Assert.True(steps >= 2);
+
+		CoroutineUtility.Coroutine.BreakAll = true;
+		Engine.Step();
+		int held = steps;
+		Engine.Step(5);
+		Assert.Equal(held, steps);
+
+		CoroutineUtility.Coroutine.BreakAll = false;
+		Engine.Step(3);
+		Assert.True(steps > held);
+	}
+
+	[Fact]
+	public void J88_PlayerPrefsStreamKeepsWhatWasFlushedForTheNextStream()
+	{
+		string home = Path.Combine(Path.GetTempPath(), "i9-" + System.Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(home);
+		Environment.SetEnvironmentVariable("HOME", home);
+		Type type = typeof(Demo).Assembly.GetType("PlayerPrefsStream");
+
+		var first = (Stream)Activator.CreateInstance(type, true);
+		first.Write(new byte[] { 7, 8, 9 }, 0, 3);
+		first.Flush();
+
+		var second = (Stream)Activator.CreateInstance(type, true);
+		var read = new byte[3];
+		Assert.Equal(3, second.Read(read, 0, 3));
+		Assert.Equal(new byte[] { 7, 8, 9 }, read);
+	}
+}

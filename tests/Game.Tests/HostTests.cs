@@ -1,0 +1,123 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The host's scenes from scene 0, as a player goes through them.
+public class HostTests : IDisposable
+{
+	readonly string home;
+
+	public HostTests()
+	{
+		Engine.Reset();
+		home = Path.Combine(Path.GetTempPath(), "host-tests-" + System.Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(home);
+		Environment.SetEnvironmentVariable("HOME", home);
+		Profiles.EditorCleanup();
+		Scenes.Register();
+		Application.LoadLevel(Scenes.MenuLoader);
+		Engine.Step(3);
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		Directory.Delete(home, true);
+	}
+
+	static int Line(string text)
+	{
+		int line = Engine.Screen.ToList().FindIndex(l => l.Contains("\"" + text + "\""));
+		Assert.True(line >= 0, "no \"" + text + "\" in\n" + string.Join("\n", Engine.Screen));
+		return line;
+	}
+
+	static void Click(string text)
+	{
+		Engine.Click(Line(text));
+		Engine.Step(2);
+	}
+
+	static void CreateProfile(string name)
+	{
+		Click("Button");
+		Engine.Type(Line("textfield"), name);
+		Engine.Step();
+		Click("ButtonOK");
+	}
+
+	[Fact]
+	public void SceneZeroReachesTheSplashScreen()
+	{
+		Assert.Equal(Scenes.MainMenu, Application.loadedLevel);
+		Assert.Equal(NewMainMenu.MenuState.Splash, ((NewMainMenu)UnityEngine.Object.FindObjectOfType(typeof(NewMainMenu))).CurrentState);
+		Line("Logo");
+		Line("Button");
+	}
+
+	[Fact]
+	public void WelcomeWithoutProfileCreatesAndSelectsTheTypedProfile()
+	{
+		Click("Button");
+		Line("Create profile");
+
+		Engine.Type(Line("textfield"), "Ada");
+		Engine.Step();
+		Click("ButtonOK");
+
+		Assert.Equal("Ada", Profiles.SelectedProfile.Name);
+		Assert.Equal(NewMainMenu.MenuState.Main, ((NewMainMenu)UnityEngine.Object.FindObjectOfType(typeof(NewMainMenu))).CurrentState);
+		Line("SettingsButton");
+	}
+
+	[Fact]
+	public void SettingsSaveWritesVolumesAndQualityToPlayerPrefs()
+	{
+		CreateProfile("Ada");
+		Click("SettingsButton");
+
+		Engine.Slide(Line("SoundLabel") + 1, 0.25f);
+		Engine.Slide(Line("MusicLabel") + 1, 0.5f);
+		Engine.Slide(Line("GraphicsLabel") + 2, (float)QualityLevel.Fast);
+		Engine.Step();
+		Click("SaveButton");
+
+		Assert.Equal(0.25f, PlayerPrefs.GetFloat("SoundLevel"));
+		Assert.Equal(0.5f, PlayerPrefs.GetFloat("MusicLevel"));
+		Assert.Equal("Fast", PlayerPrefs.GetString("Quality"));
+		Assert.Equal(0.25f, Sound.SoundVolume);
+	}
+
+	[Fact]
+	public void LevelStartSpawnsTheShipAndEscapePauses()
+	{
+		Application.LoadLevel(Scenes.Levels[0]);
+		Engine.Step(2);
+
+		ShipIdentifier ship = (ShipIdentifier)UnityEngine.Object.FindObjectOfType(typeof(ShipIdentifier));
+		Transform spawn = ((AutomaticShipLoader)UnityEngine.Object.FindObjectOfType(typeof(AutomaticShipLoader))).transform;
+		Assert.Equal(spawn.position.x, ship.transform.position.x, 3);
+		Assert.Equal(spawn.position.y + ship.OffsetY, ship.transform.position.y, 1);
+		Assert.Same(ship.transform, ((SmoothCameraFollow)UnityEngine.Object.FindObjectOfType(typeof(SmoothCameraFollow))).target);
+
+		Engine.PressKey(KeyCode.Escape);
+		Engine.Step();
+		Assert.True(((PauseMenu)UnityEngine.Object.FindObjectOfType(typeof(PauseMenu))).Paused, "consumed " + RepairPod.ConsumedInput + " allow " + PauseMenu.AllowPause + " ts " + Time.timeScale);
+		Assert.Equal(0f, Time.timeScale);
+		Line("ButtonResume");
+	}
+
+	[Fact]
+	public void ShowResultsLoadsTheResultsSceneWithTimeAndPickups()
+	{
+		CreateProfile("Ada");
+		ResultsScreen.ShowResults(ShipBlueprint.LoadDefaultShip(), 2, 3, 1, 4, TimeSpan.FromSeconds(83.45), true);
+		Engine.Step(2);
+
+		Assert.Equal("ResultsScreen", Application.loadedLevelName);
+		Line("Chapter Finished!");
+		Line("1/4\n01:23.45");
+	}
+}
