@@ -410,6 +410,7 @@ public class ShipBuilder : MonoBehaviour
 
 	private void Update()
 	{
+		RepairPod.ConsumedInput = inBuildMode;
 		if (!inBuildMode)
 		{
 			return;

@@ -233,6 +233,8 @@ public class ProfilesAndDialogsTests : IDisposable
 	public void SoundSlider_SetsSoundVolumeAndTheVolumeASoundPlaysAt()
 	{
 		PlayerPrefs.SetString("Quality", "Good");
+		// Only a level's ship builder clears this flag, and this scene has none.
+		RepairPod.ConsumedInput = false;
 		// The pause menu blurs the main camera's view.
 		new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
 		new GameObject("Widgets").AddComponent<GarlavexWidgetManagerComponent>();
