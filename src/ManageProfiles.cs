@@ -101,7 +101,7 @@ public class ManageProfiles
 
     // Can't press escape to close the dialog when pressing the cancel button in the
     // create/copy profile dialog.
-    if (!disableHotkeysOneFrame && !temporaryHidden)
+    if (!disableHotkeysOneFrame && !temporaryHidden && !disableInput)
     {
       if (Input.GetKeyDown(KeyCode.Escape))
       {
@@ -248,6 +248,7 @@ public class ManageProfiles
     // This relies on currentlySelectedButton. LoadProfiles always sets it when the manager is
     // shown.
     SelectProfile(profiles[currentlySelectedButton].Profile);
+    ShowProfileInfo(profiles[currentlySelectedButton].Profile);
   }
 
   /// <summary>

@@ -985,7 +985,7 @@ public class NewMainMenu : MonoBehaviour
 		}
 		else
 		{
-			Process.Start("http://solvonor.com/games/bob");
+			Application.OpenURL("http://solvonor.com/games/bob");
 		}
 		SetState(MenuState.Main);
 	}
