@@ -110,12 +110,14 @@ public static class Scenes
 		tooltip.AddComponent<TimedTooltip>().TooltipRenderer = renderer;
 	}
 
-	// The settings screen of the main menu and the pause menu; its volume sliders run from 0 to 1.
+	// The settings screen of the main menu and the pause menu; its volume sliders run from 0 to 1,
+	// its quality slider (thumb size 1) over the six quality levels.
 	static GUISSettings SettingsScreen()
 	{
 		GUISSettings settings = ScriptableObject.CreateInstance<GUISSettings>();
 		settings.SoundSlider.End = 1f;
 		settings.MusicSlider.End = 1f;
+		settings.GraphicsSlider.End = QualitySettings.names.Length;
 		return settings;
 	}
 
