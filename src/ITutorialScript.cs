@@ -2,11 +2,11 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Base of the ship-builder tutorials (an abstract component despite the name). ShipBuilder sets
+/// Base of the ship-builder tutorials (an abstract asset despite the name). ShipBuilder sets
 /// Controller, Grid and GUI, then calls Initialize, Update each frame and Cleanup; the tutorial
 /// reports its end through OnTutorialDone.
 /// </summary>
-public abstract class ITutorialScript : MonoBehaviour
+public abstract class ITutorialScript : ScriptableObject
 {
 	[Serializable]
 	public class WindowPositions

@@ -407,4 +407,26 @@ public class TriggerTests
 		MoveAndStep(Body("NewShip", Away, true), Vector3.zero);
 		Assert.Equal(2, speaker.playedOneShots.Count);
 	}
+
+	[Fact]
+	public void J62_TutorialHintTimerRisesToItsCapWhileAShipStaysAndItsCountFallsWhenTheShipLeaves()
+	{
+		GarlavexWidgetManager.RemoveAllWidgets();
+		var zone = Zone(Vector3.zero);
+		var speaker = zone.AddComponent<AudioSource>();
+		speaker.clip = new AudioClip();
+		var hint = zone.AddComponent<Trigger_Tutorial>();
+		var timer = typeof(Trigger_Tutorial).GetField("timer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		var ship = Body("Ship", Away, true);
+		Engine.Step();
+
+		MoveAndStep(ship, Vector3.zero, 5);
+		Assert.InRange((float)timer.GetValue(hint), 0.01f, 0.5f);
+		Engine.Step(100);
+		Assert.Equal(2.5f, (float)timer.GetValue(hint));
+
+		MoveAndStep(ship, Away);
+		MoveAndStep(ship, Vector3.zero);
+		Assert.Equal(2, speaker.playedOneShots.Count);
+	}
 }

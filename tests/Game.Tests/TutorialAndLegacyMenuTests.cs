@@ -1,0 +1,138 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class TutorialAndLegacyMenuTests
+{
+	public TutorialAndLegacyMenuTests()
+	{
+		Engine.Reset();
+		string home = Path.Combine(Path.GetTempPath(), "i9b-" + System.Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(home);
+		Environment.SetEnvironmentVariable("HOME", home);
+		Profiles.EditorCleanup();
+	}
+
+	static int Line(string text)
+	{
+		int line = Engine.Screen.ToList().FindIndex(l => l.Contains("\"" + text));
+		Assert.True(line >= 0, "no \"" + text + "\" in\n" + string.Join("\n", Engine.Screen));
+		return line;
+	}
+
+	static bool OnScreen(string text)
+	{
+		return Engine.Screen.Any(l => l.Contains("\"" + text));
+	}
+
+	static void Click(string text)
+	{
+		Engine.Click(Line(text));
+		Engine.Step(2);
+	}
+
+	[Fact]
+	public void J66_Tutorial3StepsThroughPlacingAndBindingTheRocketThenGivesBackTheExitKey()
+	{
+		ShipBuilder builder = null;
+		var tutorial = ScriptableObject.CreateInstance<Tutorial3>();
+		tutorial.Step1Message = "Welcome";
+		tutorial.Step2Message = "Place the rocket";
+		tutorial.Step3Message = "Bind a key";
+		tutorial.Step4Message = "Well done";
+		tutorial.Step5Message = "Have fun";
+		Engine.AddScene(0, "Level", () =>
+		{
+			new GameObject("Widgets").AddComponent<GarlavexWidgetManagerComponent>();
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			GameObject root = new GameObject("ShipBuilder");
+			root.active = false;
+			builder = root.AddComponent<ShipBuilder>();
+			builder.Controller = root.AddComponent<ShipBuilderController>();
+			GameObject grid = new GameObject("Grid");
+			grid.transform.parent = root.transform;
+			builder.Grid = builder.Controller.Grid = grid.AddComponent<ShipBuilderGrid>();
+			builder.Grid.ConnectorCube = new GameObject("ConnectorCube");
+			builder.BackgroundObject = new GameObject("Background").AddComponent<MeshRenderer>().transform;
+			builder.EnterSound = builder.ConfirmSound = builder.SelectSound = builder.CancelSound = root.AddComponent<Sound>();
+			builder.shipBuilderSkin = ScriptableObject.CreateInstance<GUISkin>();
+			root.active = true;
+		});
+		Application.LoadLevel(0);
+		Profiles.Initialize();
+		Profiles.CreateProfile("Pilot", true);
+		Profiles.ModulePickedUp("Standard:RocketMedium", System.Guid.NewGuid());
+		builder.EnterBuilderMode(bp => { }, null, tutorial, false, new Texture2D(4, 4));
+		Engine.Step(2);
+		Line("Welcome");
+		Click("TutorialNextButton");
+		Line("Place the rocket");
+		Engine.PressButton("ExitShipBuilder");
+		Engine.Step(2);
+		Assert.True(builder.InBuildMode);
+		// The highlighted first tool item is the RocketMedium, dropped on the target cell below the cabin.
+		Engine.PressMouse(0);
+		Engine.Click(Line("Tools") + 1);
+		Engine.Step();
+		Cursor.Position = new Point(builder.Grid.GetScreenFromGrid(new Point(10, 8)));
+		Engine.ReleaseMouse(0);
+		Engine.Step(2);
+		Line("Bind a key");
+		Engine.PressKey(KeyCode.W);
+		Engine.Step(2);
+		Line("Well done");
+		// One Return moves one step only.
+		Engine.PressKey(KeyCode.Return);
+		Engine.Step(2);
+		Line("Have fun");
+		Click("TutorialNextButton");
+		Assert.False(OnScreen("Have fun"));
+		Engine.PressButton("ExitShipBuilder");
+		Engine.Step(2);
+		Assert.False(builder.InBuildMode);
+	}
+
+	[Fact]
+	public void J89_LegacyMainMenuQuitsOnReallyQuitAndAnOpenLevelButtonLoadsItsScene()
+	{
+		MainMenu menu = null;
+		Engine.AddScene(1, "MainMenu", () =>
+		{
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			new GameObject("LocatorMain").transform.position = new Vector3(0, 0, 10);
+			GameObject menuObject = new GameObject("Menu");
+			menuObject.active = false;
+			menu = menuObject.AddComponent<MainMenu>();
+			menu.mMenuSkin = menu.mDropDownSkin = menu.mShipBuilderSkin = ScriptableObject.CreateInstance<GUISkin>();
+			menu.mLockedLevel = new Texture2D(16, 16);
+			menuObject.active = true;
+		});
+		Engine.AddScene(2, "Level1", () => { });
+		Profiles.Initialize();
+		Profiles.CreateProfile("Pilot", true);
+		Application.LoadLevel(1);
+		Engine.Step(2);
+
+		Click("Start Game");
+		Assert.Equal(MainMenu.MenuState.Main, menu.CurrentState);
+		Click("Quit Game");
+		Click("Really Quit");
+		Assert.True(Engine.QuitRequested);
+
+		menu.InitializeAdventure();
+		menu.SetState(MainMenu.MenuState.Adventure);
+		Engine.Step(2);
+		Click("Level 2");
+		Engine.Step(60);
+		Assert.Equal(1, Application.loadedLevel);
+		Click("Level 1");
+		Engine.Step(60);
+		Assert.Equal(2, Application.loadedLevel);
+	}
+}
