@@ -1,8 +1,9 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
+using static TestSupport.StartOfText;
 
 // The ship builder as a player works it: the toolbar and toolbox through clicks, the grid through
 // the cursor and mouse buttons, keys through presses. A fresh profile owns two ModuleJ and four
@@ -14,52 +15,12 @@ public class BuilderJobTests
 
 	public BuilderJobTests()
 	{
-		Engine.Reset();
-		string home = Path.Combine(Path.GetTempPath(), "i8b-builder-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		Profiles.EditorCleanup();
-		Engine.AddScene(0, "Builder", () =>
-		{
-			new GameObject("Widgets").AddComponent<GarlavexWidgetManagerComponent>();
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			GameObject root = new GameObject("ShipBuilder");
-			root.active = false;
-			builder = root.AddComponent<ShipBuilder>();
-			builder.Controller = root.AddComponent<ShipBuilderController>();
-			GameObject grid = new GameObject("Grid");
-			grid.transform.parent = root.transform;
-			builder.Grid = builder.Controller.Grid = grid.AddComponent<ShipBuilderGrid>();
-			builder.Grid.ConnectorCube = new GameObject("ConnectorCube");
-			builder.BackgroundObject = new GameObject("Background").AddComponent<MeshRenderer>().transform;
-			builder.EnterSound = builder.ConfirmSound = builder.SelectSound = builder.CancelSound = root.AddComponent<Sound>();
-			builder.shipBuilderSkin = ScriptableObject.CreateInstance<GUISkin>();
-			root.active = true;
-		});
+		ResetWithNewHome();
+		Engine.AddScene(0, "Builder", () => builder = ShipBuilderScene());
 		Application.LoadLevel(0);
 		Profiles.Initialize();
 		Profiles.CreateProfile("Pilot", true);
 		builder.EnterBuilderMode(bp => returned = bp, null, null, false, new Texture2D(4, 4));
-		Engine.Step(2);
-	}
-
-	static int Line(string text)
-	{
-		int line = Engine.Screen.ToList().FindIndex(l => l.Contains("\"" + text));
-		Assert.True(line >= 0, "no \"" + text + "\" in\n" + string.Join("\n", Engine.Screen));
-		return line;
-	}
-
-	static bool OnScreen(string text)
-	{
-		return Engine.Screen.Any(l => l.Contains("\"" + text));
-	}
-
-	static void Click(string text)
-	{
-		Engine.Click(Line(text));
 		Engine.Step(2);
 	}
 
@@ -80,11 +41,6 @@ public class BuilderJobTests
 		Engine.Step();
 		Engine.ReleaseMouse(button);
 		Engine.Step();
-	}
-
-	int ModuleCount(ShipBlueprint ship)
-	{
-		return ship.Cast<object>().Count();
 	}
 
 	// Dragged from the toolbox's ModuleJ item, the button under the "Modules" heading (its count is
@@ -161,7 +117,7 @@ public class BuilderJobTests
 	public void J37_SaveOfTheDefaultShipAsksForANameThenSaveWritesWithoutAsking()
 	{
 		Click("SaveShipButton");
-		Engine.Type(Engine.Screen.ToList().FindIndex(l => l.Contains(": TextField ")), "Lander");
+		Engine.Type(TextField(), "Lander");
 		Engine.Step(2);
 		Click("ButtonSave");
 		Line("Lander\"");

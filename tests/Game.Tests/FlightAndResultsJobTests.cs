@@ -1,45 +1,19 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
+using static TestSupport.StartOfText;
 
 // A level and the results screen as the host builds them (Scenes), played with keys and clicks.
 public class FlightAndResultsJobTests
 {
 	public FlightAndResultsJobTests()
 	{
-		Engine.Reset();
-		string home = Path.Combine(Path.GetTempPath(), "i8b-flight-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(home, "Documents"));
-		Environment.SetEnvironmentVariable("HOME", home);
-		Profiles.EditorCleanup();
+		ResetWithNewHome();
 		Profiles.Initialize();
 		Profiles.CreateProfile("Pilot", true);
 		Scenes.Register();
-	}
-
-	static T Find<T>() where T : UnityEngine.Object
-	{
-		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
-	}
-
-	static int Line(string text)
-	{
-		int line = Engine.Screen.ToList().FindIndex(l => l.Contains("\"" + text));
-		Assert.True(line >= 0, "no \"" + text + "\" in\n" + string.Join("\n", Engine.Screen));
-		return line;
-	}
-
-	static bool OnScreen(string text)
-	{
-		return Engine.Screen.Any(l => l.Contains("\"" + text));
-	}
-
-	static void Click(string text)
-	{
-		Engine.Click(Line(text));
-		Engine.Step(2);
 	}
 
 	// Through the menu first, as the game starts: it writes the default settings the pause menu reads.
@@ -50,11 +24,6 @@ public class FlightAndResultsJobTests
 		Application.LoadLevel(Scenes.Levels[0]);
 		Engine.Step(2);
 		return Find<ShipIdentifier>();
-	}
-
-	static int Modules(ShipBlueprint ship)
-	{
-		return ship.Cast<object>().Count();
 	}
 
 	[Fact]
@@ -84,7 +53,7 @@ public class FlightAndResultsJobTests
 		Assert.False(Find<PauseMenu>().Paused);
 		Assert.Equal(10f, rebuilt.transform.position.x, 3);
 		Assert.Same(rebuilt.transform, Find<SmoothCameraFollow>().target);
-		Assert.Equal(3, Modules(rebuilt.Blueprint));
+		Assert.Equal(3, ModuleCount(rebuilt.Blueprint));
 	}
 
 	[Fact]
@@ -216,7 +185,7 @@ public class FlightAndResultsJobTests
 		Click("ButtonNext");
 
 		Assert.Equal(3, Application.loadedLevel);
-		Assert.Equal(1, Modules(Find<ShipIdentifier>().Blueprint));
+		Assert.Equal(1, ModuleCount(Find<ShipIdentifier>().Blueprint));
 		// The Escape that left the builder is spent: the next one pauses the level.
 		Engine.PressKey(KeyCode.Escape);
 		Engine.Step();

@@ -17,11 +17,7 @@ public class GarlavexWidgetTests : IDisposable
 
 	public GarlavexWidgetTests()
 	{
-		Engine.Reset();
-		home = Path.Combine(Path.GetTempPath(), "i3-tests-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		Profiles.EditorCleanup();
+		home = TestSupport.ResetWithNewHome();
 	}
 
 	public void Dispose()

@@ -121,9 +121,7 @@ public class HelperTests
 	[Fact]
 	public void J88_PlayerPrefsStreamKeepsWhatWasFlushedForTheNextStream()
 	{
-		string home = Path.Combine(Path.GetTempPath(), "i9-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
+		TestSupport.NewHome();
 		Type type = typeof(Demo).Assembly.GetType("PlayerPrefsStream");
 
 		var first = (Stream)Activator.CreateInstance(type, true);

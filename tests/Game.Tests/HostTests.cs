@@ -1,8 +1,9 @@
 using System;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
+using static TestSupport.WholeText;
 
 // The host's scenes from scene 0, as a player goes through them.
 public class HostTests : IDisposable
@@ -11,11 +12,7 @@ public class HostTests : IDisposable
 
 	public HostTests()
 	{
-		Engine.Reset();
-		home = Path.Combine(Path.GetTempPath(), "host-tests-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		Profiles.EditorCleanup();
+		home = ResetWithNewHome();
 		Scenes.Register();
 		Application.LoadLevel(Scenes.MenuLoader);
 		Engine.Step(3);
@@ -25,19 +22,6 @@ public class HostTests : IDisposable
 	{
 		Engine.Reset();
 		Directory.Delete(home, true);
-	}
-
-	static int Line(string text)
-	{
-		int line = Engine.Screen.ToList().FindIndex(l => l.Contains("\"" + text + "\""));
-		Assert.True(line >= 0, "no \"" + text + "\" in\n" + string.Join("\n", Engine.Screen));
-		return line;
-	}
-
-	static void Click(string text)
-	{
-		Engine.Click(Line(text));
-		Engine.Step(2);
 	}
 
 	static void CreateProfile(string name)
@@ -52,7 +36,7 @@ public class HostTests : IDisposable
 	public void SceneZeroReachesTheSplashScreen()
 	{
 		Assert.Equal(Scenes.MainMenu, Application.loadedLevel);
-		Assert.Equal(NewMainMenu.MenuState.Splash, ((NewMainMenu)UnityEngine.Object.FindObjectOfType(typeof(NewMainMenu))).CurrentState);
+		Assert.Equal(NewMainMenu.MenuState.Splash, Find<NewMainMenu>().CurrentState);
 		Line("Logo");
 		Line("Button");
 	}
@@ -68,7 +52,7 @@ public class HostTests : IDisposable
 		Click("ButtonOK");
 
 		Assert.Equal("Ada", Profiles.SelectedProfile.Name);
-		Assert.Equal(NewMainMenu.MenuState.Main, ((NewMainMenu)UnityEngine.Object.FindObjectOfType(typeof(NewMainMenu))).CurrentState);
+		Assert.Equal(NewMainMenu.MenuState.Main, Find<NewMainMenu>().CurrentState);
 		Line("SettingsButton");
 	}
 
@@ -96,15 +80,15 @@ public class HostTests : IDisposable
 		Application.LoadLevel(Scenes.Levels[0]);
 		Engine.Step(2);
 
-		ShipIdentifier ship = (ShipIdentifier)UnityEngine.Object.FindObjectOfType(typeof(ShipIdentifier));
-		Transform spawn = ((AutomaticShipLoader)UnityEngine.Object.FindObjectOfType(typeof(AutomaticShipLoader))).transform;
+		ShipIdentifier ship = Find<ShipIdentifier>();
+		Transform spawn = Find<AutomaticShipLoader>().transform;
 		Assert.Equal(spawn.position.x, ship.transform.position.x, 3);
 		Assert.Equal(spawn.position.y + ship.OffsetY, ship.transform.position.y, 1);
-		Assert.Same(ship.transform, ((SmoothCameraFollow)UnityEngine.Object.FindObjectOfType(typeof(SmoothCameraFollow))).target);
+		Assert.Same(ship.transform, Find<SmoothCameraFollow>().target);
 
 		Engine.PressKey(KeyCode.Escape);
 		Engine.Step();
-		Assert.True(((PauseMenu)UnityEngine.Object.FindObjectOfType(typeof(PauseMenu))).Paused, "consumed " + RepairPod.ConsumedInput + " allow " + PauseMenu.AllowPause + " ts " + Time.timeScale);
+		Assert.True(Find<PauseMenu>().Paused, "consumed " + RepairPod.ConsumedInput + " allow " + PauseMenu.AllowPause + " ts " + Time.timeScale);
 		Assert.Equal(0f, Time.timeScale);
 		Line("ButtonResume");
 	}

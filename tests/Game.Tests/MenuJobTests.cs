@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
+using static TestSupport.WholeText;
 
 // Program start, the shared GUI and the main menu's screens (jobs J02-J21), from the host's scenes.
 public class MenuJobTests : IDisposable
@@ -12,11 +14,7 @@ public class MenuJobTests : IDisposable
 
 	public MenuJobTests()
 	{
-		Engine.Reset();
-		home = Path.Combine(Path.GetTempPath(), "i8a-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		Profiles.EditorCleanup();
+		home = ResetWithNewHome();
 		Scenes.Register();
 	}
 
@@ -28,31 +26,7 @@ public class MenuJobTests : IDisposable
 
 	static NewMainMenu Menu
 	{
-		get { return (NewMainMenu)UnityEngine.Object.FindObjectOfType(typeof(NewMainMenu)); }
-	}
-
-	static int Line(string text)
-	{
-		int line = Engine.Screen.ToList().FindIndex(l => l.Contains("\"" + text + "\""));
-		Assert.True(line >= 0, "no \"" + text + "\" in\n" + string.Join("\n", Engine.Screen));
-		return line;
-	}
-
-	static bool OnScreen(string text)
-	{
-		return Engine.Screen.Any(l => l.Contains("\"" + text + "\""));
-	}
-
-	static void Click(string text)
-	{
-		Engine.Click(Line(text));
-		Engine.Step(2);
-	}
-
-	static void Key(KeyCode key, int frames = 2)
-	{
-		Engine.PressKey(key);
-		Engine.Step(frames);
+		get { return Find<NewMainMenu>(); }
 	}
 
 	// Scene 0 forwards to the menu; a profile made beforehand, with the progress the test gives it, is selected.
@@ -437,19 +411,11 @@ public class MenuJobTests : IDisposable
 		Assert.False(OnScreen("BackButton"));
 	}
 
-	static ShipBlueprint SaveLander()
-	{
-		ShipBlueprint ship = ShipBlueprint.LoadDefaultShip();
-		ship.AddModule(new ShipModuleBlueprint("Standard", "ModuleJ"), new Point(0, -2));
-		ship.Name = "Lander";
-		ShipBlueprint.SaveShip(ship);
-		return ship;
-	}
-
 	[Fact]
 	public void J12_SelectShipMakesTheChosenShipTheNextLevelsShipAndExitKeepsTheChoice()
 	{
-		ShipBlueprint lander = SaveLander();
+		ShipBlueprint lander = Lander();
+		ShipBlueprint.SaveShip(lander);
 		ToAdventure(() => Profiles.UnlockLevel(Demo.ConvertFromLevelID(4)));
 
 		Click("SelectShipButton");
@@ -466,7 +432,7 @@ public class MenuJobTests : IDisposable
 		Line("PlayButton");
 
 		Key(KeyCode.Return, 4);
-		ShipIdentifier ship = (ShipIdentifier)UnityEngine.Object.FindObjectOfType(typeof(ShipIdentifier));
+		ShipIdentifier ship = Find<ShipIdentifier>();
 		Assert.True(ShipBlueprint.IsSameShip(lander, ship.Blueprint));
 	}
 
@@ -495,7 +461,8 @@ public class MenuJobTests : IDisposable
 	[Fact]
 	public void J15_BrowseOpensTheLoadedShipInTheBuilderAndExitGoesBack()
 	{
-		ShipBlueprint lander = SaveLander();
+		ShipBlueprint lander = Lander();
+		ShipBlueprint.SaveShip(lander);
 		ToMain();
 		Menu.SetState(NewMainMenu.MenuState.ShipBuilder);
 		Engine.Step(2);

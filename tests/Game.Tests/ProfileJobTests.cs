@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
+using static TestSupport.WholeText;
 
 // Profiles (jobs J22-J29): the profile manager reached from the menu's settings, the profile file and
 // the static API that level code and editor tools call.
@@ -12,46 +14,13 @@ public class ProfileJobTests : IDisposable
 
 	public ProfileJobTests()
 	{
-		Engine.Reset();
-		home = Path.Combine(Path.GetTempPath(), "i8a-p-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		Profiles.EditorCleanup();
+		home = ResetWithNewHome();
 		Scenes.Register();
 	}
 
 	public void Dispose()
 	{
 		Directory.Delete(home, true);
-	}
-
-	static string ProfileFile
-	{
-		get { return FilePath.ProfilePath + "DemoProfiles.data"; }
-	}
-
-	static int Line(string text)
-	{
-		int line = Engine.Screen.ToList().FindIndex(l => l.Contains("\"" + text + "\""));
-		Assert.True(line >= 0, "no \"" + text + "\" in\n" + string.Join("\n", Engine.Screen));
-		return line;
-	}
-
-	static bool OnScreen(string text)
-	{
-		return Engine.Screen.Any(l => l.Contains("\"" + text + "\""));
-	}
-
-	static void Click(string text)
-	{
-		Engine.Click(Line(text));
-		Engine.Step(2);
-	}
-
-	static void Key(KeyCode key)
-	{
-		Engine.PressKey(key);
-		Engine.Step(2);
 	}
 
 	// The names, a fresh read of the profile file gives, and its selected one.
@@ -78,11 +47,6 @@ public class ProfileJobTests : IDisposable
 		Click("SettingsButton");
 		Click("ProfileButton");
 		Line("Profile Manager");
-	}
-
-	static int TextField()
-	{
-		return Engine.Screen.ToList().FindIndex(l => l.Contains(": TextField "));
 	}
 
 	[Fact]

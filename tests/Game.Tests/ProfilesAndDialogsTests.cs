@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
+using static TestSupport.WholeText;
 
 public class ProfilesAndDialogsTests : IDisposable
 {
@@ -18,12 +20,7 @@ public class ProfilesAndDialogsTests : IDisposable
 
 	public ProfilesAndDialogsTests()
 	{
-		Engine.Reset();
-		home = Path.Combine(Path.GetTempPath(), "i5-tests-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		// The next Profiles.Initialize reads the profile file of the new HOME.
-		Profiles.EditorCleanup();
+		home = ResetWithNewHome();
 	}
 
 	public void Dispose()
@@ -31,28 +28,6 @@ public class ProfilesAndDialogsTests : IDisposable
 		// The settings sliders' volume is a game static; later tests hear sounds at full volume again.
 		Sound.SoundVolume = 1f;
 		Directory.Delete(home, true);
-	}
-
-	static string ProfileFile
-	{
-		get { return FilePath.ProfilePath + "DemoProfiles.data"; }
-	}
-
-	static int Line(string text)
-	{
-		int line = Engine.Screen.ToList().FindIndex(l => l.Contains("\"" + text + "\""));
-		Assert.True(line >= 0, "\"" + text + "\" is not on the screen:\n" + string.Join("\n", Engine.Screen));
-		return line;
-	}
-
-	static int TextField()
-	{
-		return Engine.Screen.ToList().FindIndex(l => l.Contains(": TextField "));
-	}
-
-	static bool OnScreen(string text)
-	{
-		return Engine.Screen.Any(l => l.Contains("\"" + text + "\""));
 	}
 
 	static Sound MakeSound(string name)
@@ -78,14 +53,6 @@ public class ProfilesAndDialogsTests : IDisposable
 		var dialog = new SaveLoadDialog();
 		new GameObject("Driver").AddComponent<DialogDriver>().Dialog = dialog;
 		return dialog;
-	}
-
-	static ShipBlueprint Lander()
-	{
-		ShipBlueprint ship = ShipBlueprint.LoadDefaultShip();
-		ship.AddModule(new ShipModuleBlueprint("Standard", "ModuleJ"), new Point(0, -2));
-		ship.Name = "Lander";
-		return ship;
 	}
 
 	[Fact]
@@ -267,15 +234,5 @@ public class ProfilesAndDialogsTests : IDisposable
 		Assert.Equal(0.4f, Sound.SoundVolume, 3);
 		engine.Play();
 		Assert.Equal(0.2f, engine.AudioSource.volume, 3);
-	}
-
-	[Fact]
-	public void CloudFile_StaysOffSteamInTheDemo()
-	{
-		Assert.False(CloudFile.UsingSteam);
-		CloudFile.Initialize();
-
-		Assert.False(CloudFile.UsingSteam);
-		Assert.NotEqual(string.Empty, FilePath.ProfilePath);
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -10,12 +9,8 @@ public class ShipBuilderTests
 
 	public ShipBuilderTests()
 	{
-		Engine.Reset();
-		var home = Path.Combine(Path.GetTempPath(), "shipbuilder-tests-" + System.Guid.NewGuid());
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		Profiles.EditorCleanup();
-		Engine.AddScene(0, "Builder", BuildScene);
+		TestSupport.ResetWithNewHome();
+		Engine.AddScene(0, "Builder", () => builder = TestSupport.ShipBuilderScene());
 		Application.LoadLevel(0);
 		Profiles.Initialize();
 		// A fresh profile (its default modules: two ModuleJ, four RocketSmall) and no other.
@@ -27,29 +22,6 @@ public class ShipBuilderTests
 				Profiles.DeleteProfile(profile);
 			}
 		}
-	}
-
-	// The builder object as a scene holds it: controller and grid beside the ShipBuilder, a main
-	// camera and the widget manager.
-	private void BuildScene()
-	{
-		new GameObject("Widgets").AddComponent<GarlavexWidgetManagerComponent>();
-		var camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-
-		var root = new GameObject("ShipBuilder");
-		root.active = false;
-		builder = root.AddComponent<ShipBuilder>();
-		builder.Controller = root.AddComponent<ShipBuilderController>();
-		var grid = new GameObject("Grid");
-		grid.transform.parent = root.transform;
-		builder.Grid = builder.Controller.Grid = grid.AddComponent<ShipBuilderGrid>();
-		builder.Grid.ConnectorCube = new GameObject("ConnectorCube");
-		builder.BackgroundObject = new GameObject("Background").AddComponent<MeshRenderer>().transform;
-		builder.EnterSound = builder.ConfirmSound = builder.SelectSound = builder.CancelSound = root.AddComponent<Sound>();
-		builder.shipBuilderSkin = ScriptableObject.CreateInstance<GUISkin>();
-		root.active = true;
 	}
 
 	private ShipBuilderController Controller

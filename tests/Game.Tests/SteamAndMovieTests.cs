@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -8,14 +7,6 @@ public class SteamAndMovieTests
 	public SteamAndMovieTests()
 	{
 		Engine.Reset();
-	}
-
-	static string FreshHome()
-	{
-		string home = Path.Combine(Path.GetTempPath(), "i9-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		return home;
 	}
 
 	static MoviePlayer Movie(float seconds)
@@ -89,7 +80,7 @@ public class SteamAndMovieTests
 	[Fact]
 	public void J70_CloudFilesStayOnDiskAndNeverReachTheSteamWrapperInTheDemo()
 	{
-		string file = Path.Combine(FreshHome(), "cloud.data");
+		string file = Path.Combine(TestSupport.NewHome(), "cloud.data");
 		CloudFile.Initialize();
 		Assert.False(CloudFile.UsingSteam);
 
@@ -102,7 +93,7 @@ public class SteamAndMovieTests
 	[Fact]
 	public void J71_SaveFoldersAreCreatedUnderTheUsersHome()
 	{
-		string home = FreshHome();
+		string home = TestSupport.NewHome();
 
 		Assert.StartsWith(home, FilePath.ProfilePath);
 		Assert.EndsWith("/Library/Application Support/Bob Came In Pieces/", FilePath.ProfilePath);

@@ -1,36 +1,13 @@
-using System;
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestSupport;
+using static TestSupport.StartOfText;
 
 public class TutorialAndLegacyMenuTests
 {
 	public TutorialAndLegacyMenuTests()
 	{
-		Engine.Reset();
-		string home = Path.Combine(Path.GetTempPath(), "i9b-" + System.Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(home);
-		Environment.SetEnvironmentVariable("HOME", home);
-		Profiles.EditorCleanup();
-	}
-
-	static int Line(string text)
-	{
-		int line = Engine.Screen.ToList().FindIndex(l => l.Contains("\"" + text));
-		Assert.True(line >= 0, "no \"" + text + "\" in\n" + string.Join("\n", Engine.Screen));
-		return line;
-	}
-
-	static bool OnScreen(string text)
-	{
-		return Engine.Screen.Any(l => l.Contains("\"" + text));
-	}
-
-	static void Click(string text)
-	{
-		Engine.Click(Line(text));
-		Engine.Step(2);
+		ResetWithNewHome();
 	}
 
 	[Fact]
@@ -43,25 +20,7 @@ public class TutorialAndLegacyMenuTests
 		tutorial.Step3Message = "Bind a key";
 		tutorial.Step4Message = "Well done";
 		tutorial.Step5Message = "Have fun";
-		Engine.AddScene(0, "Level", () =>
-		{
-			new GameObject("Widgets").AddComponent<GarlavexWidgetManagerComponent>();
-			GameObject camera = new GameObject("Main Camera");
-			camera.tag = "MainCamera";
-			camera.AddComponent<Camera>();
-			GameObject root = new GameObject("ShipBuilder");
-			root.active = false;
-			builder = root.AddComponent<ShipBuilder>();
-			builder.Controller = root.AddComponent<ShipBuilderController>();
-			GameObject grid = new GameObject("Grid");
-			grid.transform.parent = root.transform;
-			builder.Grid = builder.Controller.Grid = grid.AddComponent<ShipBuilderGrid>();
-			builder.Grid.ConnectorCube = new GameObject("ConnectorCube");
-			builder.BackgroundObject = new GameObject("Background").AddComponent<MeshRenderer>().transform;
-			builder.EnterSound = builder.ConfirmSound = builder.SelectSound = builder.CancelSound = root.AddComponent<Sound>();
-			builder.shipBuilderSkin = ScriptableObject.CreateInstance<GUISkin>();
-			root.active = true;
-		});
+		Engine.AddScene(0, "Level", () => builder = ShipBuilderScene());
 		Application.LoadLevel(0);
 		Profiles.Initialize();
 		Profiles.CreateProfile("Pilot", true);
