@@ -27,7 +27,6 @@ namespace UnityEngine
 		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public bool mute { get; set; }
 		public float rolloffFactor { get; set; } = 1;
 
 		// Playing from Play until Stop or Pause, or until the clip's length has passed when not looping.

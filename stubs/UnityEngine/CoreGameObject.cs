@@ -29,7 +29,6 @@ namespace UnityEngine
 		public Transform transform { get { return transformValue; } }
 		public GameObject gameObject { get { return this; } }
 
-		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy
 		{
 			get

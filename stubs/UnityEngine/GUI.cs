@@ -133,15 +133,12 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text) { Label(position, Content(text), skin.label); }
 		public static void Label(Rect position, string text, GUIStyle style) { Label(position, Content(text), style); }
-		public static void Label(Rect position, Texture image) { Label(position, Content(image), skin.label); }
 		public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, Content(image), style); }
 		public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
 		public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, content, style, ""); }
 
 		public static void Box(Rect position, string text) { Box(position, Content(text), skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Box(position, Content(text), style); }
-		public static void Box(Rect position, Texture image) { Box(position, Content(image), skin.box); }
-		public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, Content(image), style); }
 		public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
 		public static void Box(Rect position, GUIContent content, GUIStyle style) { Record("Box", position, content, style, ""); }
 
@@ -150,13 +147,10 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, string text) { return Button(position, Content(text), skin.button); }
 		public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, Content(text), style); }
-		public static bool Button(Rect position, Texture image) { return Button(position, Content(image), skin.button); }
 		public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, Content(image), style); }
 		public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
 		public static bool Button(Rect position, GUIContent content, GUIStyle style) { return Pressed("Button", position, content, style); }
 
-		public static bool RepeatButton(Rect position, string text) { return RepeatButton(position, Content(text), skin.button); }
-		public static bool RepeatButton(Rect position, string text, GUIStyle style) { return RepeatButton(position, Content(text), style); }
 		public static bool RepeatButton(Rect position, GUIContent content) { return RepeatButton(position, content, skin.button); }
 		public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style) { return Pressed("RepeatButton", position, content, style); }
 
@@ -168,8 +162,6 @@ namespace UnityEngine
 			return p != null && p.click;
 		}
 
-		public static bool Toggle(Rect position, bool value, string text) { return Toggle(position, value, Content(text), skin.toggle); }
-		public static bool Toggle(Rect position, bool value, string text, GUIStyle style) { return Toggle(position, value, Content(text), style); }
 		public static bool Toggle(Rect position, bool value, GUIContent content) { return Toggle(position, value, content, skin.toggle); }
 		public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
 		{
@@ -198,8 +190,6 @@ namespace UnityEngine
 
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return HorizontalSlider(position, value, leftValue, rightValue, skin.horizontalSlider, skin.horizontalSliderThumb); }
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb) { return Slider("HorizontalSlider", position, value, 0, leftValue, rightValue, slider); }
-		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue) { return VerticalSlider(position, value, topValue, bottomValue, skin.verticalSlider, skin.verticalSliderThumb); }
-		public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue, GUIStyle slider, GUIStyle thumb) { return Slider("VerticalSlider", position, value, 0, topValue, bottomValue, slider); }
 		public static float Slider(Rect position, float value, float size, float start, float end, GUIStyle slider, GUIStyle thumb, bool horiz, int id) { return Slider(horiz ? "HorizontalSlider" : "VerticalSlider", position, value, size, start, end, slider); }
 
 		static float Slider(string kind, Rect position, float value, float size, float start, float end, GUIStyle style)
@@ -212,7 +202,6 @@ namespace UnityEngine
 		}
 
 		public static string TextField(Rect position, string text) { return TextField(position, text, -1, skin.textField); }
-		public static string TextField(Rect position, string text, int maxLength) { return TextField(position, text, maxLength, skin.textField); }
 		public static string TextField(Rect position, string text, GUIStyle style) { return TextField(position, text, -1, style); }
 		public static string TextField(Rect position, string text, int maxLength, GUIStyle style)
 		{
@@ -226,7 +215,6 @@ namespace UnityEngine
 		}
 
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) { return Window(id, clientRect, func, Content(text), skin.window); }
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style) { return Window(id, clientRect, func, Content(text), style); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent content) { return Window(id, clientRect, func, content, skin.window); }
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent title, GUIStyle style)
 		{
@@ -259,7 +247,6 @@ namespace UnityEngine
 
 		public static void SetNextControlName(string name) { nextControlName = name; }
 		public static void FocusControl(string name) { focusedControl = name; }
-		public static string GetNameOfFocusedControl() { return focusedControl ?? ""; }
 	}
 
 	public static partial class Engine

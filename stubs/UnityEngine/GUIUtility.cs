@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public sealed class GUILayoutOption
 	{
-		internal GUILayoutOption() { }
 	}
 
 	public sealed class GUILayout
@@ -27,7 +26,6 @@ namespace UnityEngine
 		public static int keyboardControl { get; set; }
 
 		public static Vector2 GUIToScreenPoint(Vector2 guiPoint) { return GUI.matrix.MultiplyPoint(guiPoint + GUI.offset); }
-		public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) { return (Vector2)GUI.matrix.inverse.MultiplyPoint(screenPoint) - GUI.offset; }
 	}
 
 	public sealed class GUIClip

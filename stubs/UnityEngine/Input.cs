@@ -68,7 +68,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
-		public static bool GetButton(string buttonName) { return buttons.held.Contains(buttonName); }
 		public static bool GetButtonDown(string buttonName) { return buttons.down.Contains(buttonName); }
 		public static bool GetButtonUp(string buttonName) { return buttons.up.Contains(buttonName); }
 
@@ -81,7 +80,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get { return mouse; } }
 
 		public static bool anyKey { get { return keys.held.Count > 0; } }
-		public static bool anyKeyDown { get { return keys.down.Count > 0; } }
 
 		static readonly Dictionary<string, KeyCode> names = KeyNames();
 

@@ -10,11 +10,10 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		internal Vector3 m_Point, m_Normal;
-		internal Collider m_This, m_Other;
+		internal Collider m_This;
 		public Vector3 point { get { return m_Point; } }
 		public Vector3 normal { get { return m_Normal; } }
 		public Collider thisCollider { get { return m_This; } }
-		public Collider otherCollider { get { return m_Other; } }
 	}
 
 	public class Collision
@@ -25,7 +24,6 @@ namespace UnityEngine
 		public Collider collider { get { return m_Collider; } }
 		public Rigidbody rigidbody { get { return m_Collider.attachedRigidbody; } }
 		public Transform transform { get { return rigidbody != null ? rigidbody.transform : m_Collider.transform; } }
-		public GameObject gameObject { get { return transform.gameObject; } }
 		public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
 		public ContactPoint[] contacts { get { return m_Contacts; } }
 	}
@@ -62,11 +60,6 @@ namespace UnityEngine
 		{
 			ignoredLayers[layer1, layer2] = ignore;
 			ignoredLayers[layer2, layer1] = ignore;
-		}
-
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-		{
-			return ignoredLayers[layer1, layer2];
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -205,7 +198,7 @@ namespace UnityEngine
 				if (overlap.x <= overlap.y && overlap.x <= overlap.z) normal = new Vector3(d.x < 0 ? -1 : 1, 0, 0);
 				else if (overlap.y <= overlap.z) normal = new Vector3(0, d.y < 0 ? -1 : 1, 0);
 				else normal = new Vector3(0, 0, d.z < 0 ? -1 : 1);
-				collision.m_Contacts = new[] { new ContactPoint { m_Point = point, m_Normal = normal, m_This = self, m_Other = other } };
+				collision.m_Contacts = new[] { new ContactPoint { m_Point = point, m_Normal = normal, m_This = self } };
 			}
 			Engine.Send(target, message, collision);
 		}

@@ -192,8 +192,6 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class MeshCollider : Collider { }
-
 	public enum ConfigurableJointMotion { Locked = 0, Limited = 1, Free = 2 }
 
 	public enum JointDriveMode { None = 0, Position = 1, Velocity = 2, PositionAndVelocity = 3 }
@@ -208,8 +206,6 @@ namespace UnityEngine
 
 	public struct SoftJointLimit
 	{
-		public float limit { get; set; }
-		public float spring { get; set; }
 		public float damper { get; set; }
 	}
 
@@ -217,9 +213,6 @@ namespace UnityEngine
 	{
 		public Rigidbody connectedBody { get; set; }
 		public Vector3 anchor { get; set; }
-		public Vector3 axis { get; set; } = Vector3.right;
-		public float breakForce { get; set; } = float.PositiveInfinity;
-		public float breakTorque { get; set; } = float.PositiveInfinity;
 	}
 
 	public sealed class HingeJoint : Joint
@@ -234,8 +227,6 @@ namespace UnityEngine
 		public float maxDistance { get; set; }
 	}
 
-	public sealed class FixedJoint : Joint { }
-
 	public sealed class ConfigurableJoint : Joint
 	{
 		public ConfigurableJointMotion xMotion { get; set; } = ConfigurableJointMotion.Free;
@@ -243,7 +234,6 @@ namespace UnityEngine
 		public ConfigurableJointMotion zMotion { get; set; } = ConfigurableJointMotion.Free;
 		public ConfigurableJointMotion angularXMotion { get; set; } = ConfigurableJointMotion.Free;
 		public ConfigurableJointMotion angularYMotion { get; set; } = ConfigurableJointMotion.Free;
-		public ConfigurableJointMotion angularZMotion { get; set; } = ConfigurableJointMotion.Free;
 		public JointDrive angularYZDrive { get; set; }
 		public SoftJointLimit linearLimit { get; set; }
 		public Vector3 targetAngularVelocity { get; set; }

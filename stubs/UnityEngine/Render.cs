@@ -80,7 +80,6 @@ namespace UnityEngine
 
 	public sealed class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 
 	public class Material : Object
@@ -91,7 +90,6 @@ namespace UnityEngine
 		internal Renderer owner;
 
 		internal Material() { }
-		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			name = source.name;
@@ -182,7 +180,6 @@ namespace UnityEngine
 
 	public sealed class TextMesh : Component
 	{
-		public string text { get; set; } = "";
 	}
 
 	public struct Particle

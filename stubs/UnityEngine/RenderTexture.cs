@@ -84,7 +84,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return playing && Time.realtimeSinceStartup - startedAt < duration; } }
 
 		public void Play() { playing = true; startedAt = Time.realtimeSinceStartup; }
-		public void Pause() { playing = false; }
 		public void Stop() { playing = false; }
 	}
 }
