@@ -181,13 +181,20 @@ public static class Scenes
 		menu.BackSound = NewSound("BackSound");
 		menu.SelectSound = NewSound("SelectSound");
 		menu.Music = NewSound("Music", true);
+		menu.DoubleClickTime = 0.3f;
+		menu.mTransitionTime = 1f;
+		menu.mTransitionSlowTime = 1f;
+		menu.MusicFadeTime = 1f;
+		// The locked leaderboard's message lives in the missing scene: placeholders naming what they hold.
+		menu.LeaderboardLockedText = "LeaderboardLockedText";
+		menu.LeaderboardLockedToolTip = "LeaderboardLockedToolTip";
 
 		menu.AdventureObject = Root("GoToAdventure").AddComponent<GoToAdventure>();
 		menu.AdventureObject.Menu = menu;
 		menu.VRScreen = Root("VRScreen").AddComponent<VRScreen>();
 		menu.VRScreen.MainMenu = menu;
-		menu.ShipBuilder = NewShipBuilder();
 		CursorAndTooltip();
+		menu.ShipBuilder = NewShipBuilder();
 		Activate();
 	}
 
@@ -241,9 +248,9 @@ public static class Scenes
 		results.MainCamera = camera;
 		results.ShipRenderPosition = Root("ShipRenderPosition", 0f, -1000f).transform;
 		results.ModuleRenderPosition = Root("ModuleRenderPosition", 0f, -2000f).transform;
+		CursorAndTooltip();
 		results.ShipBuilder = NewShipBuilder();
 		Root("GUI").AddComponent<GarlavexWidgetManagerComponent>();
-		CursorAndTooltip();
 		Activate();
 	}
 
@@ -287,7 +294,7 @@ public static class Program
 			{
 				if (!Run(words, line.Trim()))
 				{
-					Console.WriteLine("? " + line.Trim() + "   (commands: frames N, screen, click N|TEXT, type N TEXT, slide N VALUE, key KEYCODE, hold KEYCODE, release KEYCODE, button NAME, axis NAME VALUE, mouse X Y [down|up], quit)");
+					Console.WriteLine("? " + line.Trim() + "   (commands: frames N, screen, click N|TEXT, type N TEXT, slide N VALUE, key KEYCODE, hold KEYCODE, release KEYCODE, button NAME, axis NAME VALUE, mouse X Y [down|up] [left|right], menu STATE, quit)");
 				}
 			}
 			catch (Exception e) when (e is InvalidOperationException || e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
@@ -312,6 +319,10 @@ public static class Program
 				for (int i = 0; i < frames && !Engine.QuitRequested; i++)
 				{
 					Engine.Step();
+					for (; openedUrls < Engine.OpenedUrls.Count; openedUrls++)
+					{
+						Console.WriteLine("Application.OpenURL " + Engine.OpenedUrls[openedUrls]);
+					}
 				}
 				return true;
 			case "screen":
@@ -350,22 +361,35 @@ public static class Program
 				Engine.PressButton(w[1]);
 				return true;
 			case "axis":
-				Engine.SetAxis(w[1], float.Parse(w[2], CultureInfo.InvariantCulture));
+				// The last word is the value; the words before it name the axis ("Mouse ScrollWheel").
+				Engine.SetAxis(string.Join(" ", w, 1, w.Length - 2), float.Parse(w[w.Length - 1], CultureInfo.InvariantCulture));
 				return true;
 			case "mouse":
 				Engine.SetMouse(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture));
+				int button = w.Length > 4 && w[4] == "right" ? 1 : 0;
 				if (w.Length > 3 && w[3] == "down")
 				{
-					Engine.PressMouse(0);
+					Engine.PressMouse(button);
 				}
 				else if (w.Length > 3 && w[3] == "up")
 				{
-					Engine.ReleaseMouse(0);
+					Engine.ReleaseMouse(button);
 				}
+				return true;
+			case "menu":
+				// Plays the menu scene's clickable objects, which call SetState with their screen.
+				NewMainMenu menu = (NewMainMenu)UnityEngine.Object.FindObjectOfType(typeof(NewMainMenu));
+				if (menu == null)
+				{
+					return false;
+				}
+				menu.SetState((NewMainMenu.MenuState)Enum.Parse(typeof(NewMainMenu.MenuState), w[1], true));
 				return true;
 		}
 		return false;
 	}
+
+	static int openedUrls;
 
 	// The text after the first n words, spaces kept.
 	static string Rest(string line, int n)

@@ -75,6 +75,28 @@ public class HostTests : IDisposable
 	}
 
 	[Fact]
+	public void TypedCommandsReachTheCreditsByMenuStateAndPrintTheOpenedBuyPage()
+	{
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetIn(new StringReader(string.Join("\n", "click Button", "frames 2", "type 2 Ada", "frames", "click ButtonOK", "frames 2",
+			"menu Credits", "frames 2", "screen", "key Escape", "frames 2", "click BuyButton", "frames 2", "click OKButton", "frames 2")));
+		Console.SetOut(output);
+		try
+		{
+			Program.Main();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+
+		string[] lines = output.ToString().Split('\n');
+		Assert.Contains("0: Button \"BackButton\"  [0,0,0,0]", lines);
+		Assert.Contains("Application.OpenURL " + Engine.OpenedUrls[0], lines);
+	}
+
+	[Fact]
 	public void LevelStartSpawnsTheShipAndEscapePauses()
 	{
 		Application.LoadLevel(Scenes.Levels[0]);

@@ -175,18 +175,17 @@ public class MenuJobTests : IDisposable
 		ToMain();
 		Vector3 settingsSpot = new Vector3(30, 5, -10);
 		GameObject.Find("LocatorSettings").transform.position = settingsSpot;
-		// The inspector's glide time: half a second, 25 frames.
-		Menu.mTransitionTime = 0.5f;
 
+		// The scene's glide time: one second, 50 frames.
 		Click("SettingsButton");
 		Assert.Equal(NewMainMenu.MenuState.Settings, Menu.CurrentState);
 		Engine.Step(10);
 		Assert.InRange(Camera.main.transform.position.x, 1f, 29f);
-		Engine.Step(20);
+		Engine.Step(45);
 		Assert.Equal(settingsSpot, Camera.main.transform.position);
 		Line("SaveButton");
 
-		Key(KeyCode.Escape, 30);
+		Key(KeyCode.Escape, 55);
 		Assert.Equal(NewMainMenu.MenuState.Main, Menu.CurrentState);
 		Assert.Equal(GameObject.Find("LocatorMain").transform.position, Camera.main.transform.position);
 		Assert.False(OnScreen("SaveButton"));
@@ -206,7 +205,7 @@ public class MenuJobTests : IDisposable
 		Key(KeyCode.Return);
 		Key(KeyCode.Return);
 		Assert.Equal(NewMainMenu.MenuState.Adventure, Menu.CurrentState);
-		// Past the first 0.4 s, so a single click is not taken for a double click.
+		// Past the first 0.3 s, so a single click is not taken for a double click.
 		Engine.Step(20);
 	}
 
@@ -256,31 +255,30 @@ public class MenuJobTests : IDisposable
 	public void J11_PlayFadesTheMusicThenTheFirstLevelStartsThroughItsMovie()
 	{
 		ToAdventure();
-		Menu.MusicFadeTime = 0.2f;
 
 		Click("PlayButton");
 		Assert.NotEqual("Level1Movie", Application.loadedLevelName);
 		Assert.InRange(Menu.Music.MaxVolume, 0.01f, 0.99f);
-		Engine.Step(12);
+		Engine.Step(50);
 		Assert.Equal("Level1Movie", Application.loadedLevelName);
 	}
 
 	[Fact]
 	public void J11_ReturnOrADoubleClickStartsTheChosenLevelUnderItsDemoId()
 	{
+		// The music fades for a second (50 frames) before the level loads.
 		ToAdventure(() => Profiles.UnlockLevel(Demo.ConvertFromLevelID(4)));
-		Key(KeyCode.Return);
+		Key(KeyCode.Return, 52);
 		Assert.Equal(Demo.ConvertFromLevelID(4), Application.loadedLevel);
 
 		Application.LoadLevel(Scenes.MainMenu);
 		Engine.Step(2);
 		Key(KeyCode.Return);
 		Key(KeyCode.Return, 20);
-		Menu.DoubleClickTime = 0.4f;
 		Engine.Click(LevelButton(0));
 		Engine.Step();
 		Engine.Click(LevelButton(0));
-		Engine.Step(3);
+		Engine.Step(52);
 		Assert.Equal("Level1Movie", Application.loadedLevelName);
 	}
 
@@ -295,7 +293,7 @@ public class MenuJobTests : IDisposable
 		Key(KeyCode.Escape);
 		Key(KeyCode.Return);
 		Assert.Contains("True", Engine.Screen[Line("TimerCheckbox")]);
-		Key(KeyCode.Return, 5);
+		Key(KeyCode.Return, 55);
 		Assert.Equal("Level1Movie", Application.loadedLevelName);
 		Assert.True(GameTimer.Visible);
 
@@ -370,19 +368,18 @@ public class MenuJobTests : IDisposable
 	public void J19_TheDemosLeaderboardButtonsOnlyShowTheLockedMessage()
 	{
 		ToMain();
-		Menu.LeaderboardLockedText = "Only in the full game";
 		Menu.SetState(NewMainMenu.MenuState.Leaderboard);
 		Engine.Step(2);
 
 		Click("BuildButton");
-		Line("Only in the full game");
+		Line("LeaderboardLockedText");
 		Click("BackButton");
 		Assert.Equal(NewMainMenu.MenuState.Leaderboard, Menu.CurrentState);
 
 		Click("ButtonOK");
-		Assert.False(OnScreen("Only in the full game"));
+		Assert.False(OnScreen("LeaderboardLockedText"));
 		Click("BrowseButton");
-		Line("Only in the full game");
+		Line("LeaderboardLockedText");
 		Assert.Empty(Engine.OpenedUrls);
 	}
 
@@ -431,7 +428,7 @@ public class MenuJobTests : IDisposable
 		Click("ButtonExit");
 		Line("PlayButton");
 
-		Key(KeyCode.Return, 4);
+		Key(KeyCode.Return, 54);
 		ShipIdentifier ship = Find<ShipIdentifier>();
 		Assert.True(ShipBlueprint.IsSameShip(lander, ship.Blueprint));
 	}
