@@ -280,6 +280,7 @@ namespace UnityEngine
 			foreach (GameObject go in before)
 			{
 				if (now.Contains(go)) continue;
+				Physics.Forget(c => ReferenceEquals(c.go, go));
 				foreach (Component c in go.components.ToArray())
 					if (c is MonoBehaviour mb && !mb.destroyed && mb.awoken)
 					{
@@ -371,30 +372,25 @@ namespace UnityEngine
 		}
 
 		// Runs the routine to its next yield and records what it waits for: null or any other value the
-		// next frame, WaitForSeconds scaled time, a Coroutine or nested IEnumerator its end (at once if it
-		// has already ended).
+		// next frame, WaitForSeconds scaled time, a Coroutine or nested IEnumerator its end (the next frame
+		// if it has already ended).
 		static void Advance(Coroutine co)
 		{
-			while (true)
+			bool more;
+			try { more = co.routine.MoveNext(); }
+			catch (Exception e) { LogException(e); more = false; }
+			if (!more || co.finished)
 			{
-				bool more;
-				try { more = co.routine.MoveNext(); }
-				catch (Exception e) { LogException(e); more = false; }
-				if (!more || co.finished)
-				{
-					Finish(co);
-					return;
-				}
-				object y = co.routine.Current;
-				co.resumeFrame = inStep ? Time.frameCount + 1 : Time.frameCount;
-				co.resumeAt = double.NegativeInfinity;
-				co.waitFor = null;
-				if (y is WaitForSeconds w) co.resumeAt = Time.timeValue + w.seconds;
-				else if (y is Coroutine c) co.waitFor = c;
-				else if (y is IEnumerator e) co.waitFor = StartCoroutine(co.owner, e);
-				if (co.waitFor != null && co.waitFor.finished) continue;
+				Finish(co);
 				return;
 			}
+			object y = co.routine.Current;
+			co.resumeFrame = inStep ? Time.frameCount + 1 : Time.frameCount;
+			co.resumeAt = double.NegativeInfinity;
+			co.waitFor = null;
+			if (y is WaitForSeconds w) co.resumeAt = Time.timeValue + w.seconds;
+			else if (y is Coroutine c) co.waitFor = c;
+			else if (y is IEnumerator e) co.waitFor = StartCoroutine(co.owner, e);
 		}
 
 		static void Finish(Coroutine co)

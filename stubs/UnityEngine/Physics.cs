@@ -140,16 +140,30 @@ namespace UnityEngine
 			touching = now;
 			foreach (Pair p in order)
 			{
-				bool was = before.ContainsKey(p);
-				if (now[p]) SendTrigger(p, was ? "OnTriggerStay" : "OnTriggerEnter");
+				bool was = before.ContainsKey(p), trigger;
+				if (!now.TryGetValue(p, out trigger)) continue;
+				if (trigger) SendTrigger(p, was ? "OnTriggerStay" : "OnTriggerEnter");
 				else SendCollision(p, was ? "OnCollisionStay" : "OnCollisionEnter", true);
 			}
 			foreach (var kv in before)
 			{
-				if (now.ContainsKey(kv.Key)) continue;
+				if (now.ContainsKey(kv.Key) || Off(kv.Key.A) || Off(kv.Key.B)) continue;
 				if (kv.Value) SendTrigger(kv.Key, "OnTriggerExit");
 				else SendCollision(kv.Key, "OnCollisionExit", false);
 			}
+		}
+
+		// A collider switched off, or on an object switched off, loses its contacts without Exit messages,
+		// as in Unity; switched on again, it gets Enter messages anew.
+		internal static void Forget(Predicate<Collider> off)
+		{
+			foreach (Pair p in new List<Pair>(touching.Keys))
+				if (off(p.A) || off(p.B)) touching.Remove(p);
+		}
+
+		static bool Off(Collider c)
+		{
+			return c != null && (!c.enabled || !c.gameObject.activeInHierarchy);
 		}
 
 		static bool Overlap(Bounds a, Bounds b)

@@ -102,7 +102,16 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
+		bool enabledValue = true;
+		public bool enabled
+		{
+			get { return enabledValue; }
+			set
+			{
+				if (!value) Physics.Forget(c => ReferenceEquals(c, this));
+				enabledValue = value;
+			}
+		}
 		public bool isTrigger { get; set; }
 
 		public Rigidbody attachedRigidbody
@@ -141,7 +150,8 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			Bounds b = bounds;
 			float d;
-			if (!b.IntersectRay(ray, out d) || d > distance) return false;
+			// A ray that starts inside the collider does not hit it, as in Unity.
+			if (!b.IntersectRay(ray, out d) || d > distance || b.Contains(ray.origin)) return false;
 			Vector3 point = ray.GetPoint(d);
 			Vector3 local = point - b.center, ext = b.extents;
 			Vector3 normal;

@@ -166,7 +166,7 @@ namespace UnityEngine
 
 	public sealed class LineRenderer : Renderer
 	{
-		Vector3[] positions = new Vector3[0];
+		Vector3[] positions = new Vector3[2];
 
 		public void SetVertexCount(int count)
 		{

@@ -56,6 +56,33 @@ public class FlightAndResultsJobTests
 		Assert.Equal(3, ModuleCount(rebuilt.Blueprint));
 	}
 
+	// A ship with one beam below its cabin, held still above a crate that the beam can take.
+	static GameObject BeamShipOverCrate(string beam, string key, float x)
+	{
+		ShipBlueprint blueprint = ShipBlueprint.LoadDefaultShip();
+		blueprint.AddModule(new ShipModuleBlueprint("Standard", beam, key, Rotation45._0), new Point(0, -2));
+		ShipIdentifier ship = ShipAssembler.CreateShip(blueprint, new Vector3(x, 20));
+		ship.rigidbody.isKinematic = true;
+		GameObject crate = TriggerTests.Body("Crate", new Vector3(x, 8));
+		crate.AddComponent<TractorBeamAffected>();
+		return crate;
+	}
+
+	[Fact]
+	public void J46_ThePullBeamDrawsACrateBelowTheShipUpAndThePushBeamDrivesItDown()
+	{
+		StartLevel();
+		GameObject pulled = BeamShipOverCrate("ToolTractorBeamPull", "space", 100);
+		GameObject pushed = BeamShipOverCrate("ToolTractorBeamPush", "p", 200);
+		Engine.Step();
+
+		Engine.HoldKey(KeyCode.Space);
+		Engine.HoldKey(KeyCode.P);
+		Engine.Step(3);
+		Assert.True(pulled.rigidbody.velocity.y > 0);
+		Assert.True(pushed.rigidbody.velocity.y < 0);
+	}
+
 	[Fact]
 	public void J45_HoldingARocketsKeyPushesTheShipAndLightsTheJet()
 	{

@@ -1,6 +1,6 @@
 using System;
-using System.Collections;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static TriggerTests;
@@ -86,36 +86,23 @@ public class HelperTests
 		Assert.Throws<Exception>(() => Utility.EnsureOneInstance<Host>());
 	}
 
-	static int steps;
-
-	static IEnumerator Work()
-	{
-		while (true)
-		{
-			steps++;
-			yield return new CoroutineUtility.BreakCoroutine();
-			yield return null;
-		}
-	}
-
 	[Fact]
-	public void J87_BreakAllHoldsBreakableCoroutinesUntilReleased()
+	public void J87_DebugableStepsOncePerFrameAndBreakAllHoldsItUntilReleased()
 	{
-		steps = 0;
-		var host = new GameObject("Host").AddComponent<Host>();
-		CoroutineUtility.Coroutine.StartBreakableCoroutine(host, Work());
+		var debugable = new GameObject("Debugable").AddComponent<Debugable>();
+		FieldInfo stepCount = typeof(Debugable).GetField("stepCount", BindingFlags.Instance | BindingFlags.NonPublic);
 		Engine.Step(3);
-		Assert.True(steps >= 2);
+		Assert.Equal(3, stepCount.GetValue(debugable));
 
 		CoroutineUtility.Coroutine.BreakAll = true;
 		Engine.Step();
-		int held = steps;
+		int held = (int)stepCount.GetValue(debugable);
 		Engine.Step(5);
-		Assert.Equal(held, steps);
+		Assert.Equal(held, stepCount.GetValue(debugable));
 
 		CoroutineUtility.Coroutine.BreakAll = false;
 		Engine.Step(3);
-		Assert.True(steps > held);
+		Assert.True((int)stepCount.GetValue(debugable) > held);
 	}
 
 	[Fact]

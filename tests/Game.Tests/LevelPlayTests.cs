@@ -173,7 +173,6 @@ public class LevelPlayTests
 		var ship = new GameObject("Ship");
 		ship.AddComponent<Rigidbody>().useGravity = false;
 		var effect = new GameObject("Effect").AddComponent<LineRenderer>();
-		effect.SetVertexCount(2);
 		var module = new GameObject("Beam");
 		module.transform.parent = ship.transform;
 		module.AddComponent<ShipModule>().OffsetRotation = Quaternion.identity;

@@ -57,6 +57,7 @@ public class MementoTests
 		zone.AddComponent<Trigger_ChangeConstantForceMultiTriggerMemento>();
 		zone.AddComponent<Trigger_ToggleWindForceMemento>();
 		wind.gameObject.AddComponent<WindAreaMemento>();
+		var leaf = Body("Leaf", new Vector3(0, 40, 0));
 		Engine.Step();
 
 		MoveAndStep(ship, Vector3.zero);
@@ -68,6 +69,10 @@ public class MementoTests
 		Assert.Equal(Vector3.right, f1.force);
 		Assert.Equal(Vector3.right, f2.force);
 		Assert.Equal(Vector3.right, wind.strength);
+		// The leaf stayed inside the area: the restored wind blows it again.
+		float speed = leaf.rigidbody.velocity.x;
+		Engine.Step();
+		Assert.True(leaf.rigidbody.velocity.x > speed);
 
 		MoveAndStep(crate, Vector3.zero);
 		Assert.Equal(Vector3.right, f3.force);
