@@ -94,6 +94,12 @@ public static class Scenes
 	{
 		Sound sound = Root(name).AddComponent<Sound>();
 		sound.IsMusic = music;
+		if (music)
+		{
+			// The music itself is missing; a blank looping clip stands in for it.
+			sound.audio.clip = new AudioClip { name = "MenuMusic" };
+			sound.audio.loop = true;
+		}
 		return sound;
 	}
 
@@ -248,6 +254,7 @@ public static class Scenes
 		results.MainCamera = camera;
 		results.ShipRenderPosition = Root("ShipRenderPosition", 0f, -1000f).transform;
 		results.ModuleRenderPosition = Root("ModuleRenderPosition", 0f, -2000f).transform;
+		NewSound("Music", true);
 		CursorAndTooltip();
 		results.ShipBuilder = NewShipBuilder();
 		Root("GUI").AddComponent<GarlavexWidgetManagerComponent>();

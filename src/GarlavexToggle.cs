@@ -24,14 +24,14 @@ public class GarlavexToggle : BaseWidget {
 
         // Stored before the events, so handlers read the new value from toggleValue.
         toggleValue = result;
-        if (ValueChanged != null) {
-            ValueChanged(this, toggleValue);
-        }
 
-        // Two clicks within doubleClickTime count as a double click.
+        // Two clicks within doubleClickTime count as a double click: its second click raises
+        // DoubleClick only, so each click raises one event.
         float now = Time.realtimeSinceStartup;
         if (now - lastClick < doubleClickTime && DoubleClick != null) {
             DoubleClick(this);
+        } else if (ValueChanged != null) {
+            ValueChanged(this, toggleValue);
         }
         lastClick = now;
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Asks for the key of a rocket or tool module: the next valid key pressed is stored in the module's
-/// blueprint (Escape leaves it as it was), the change is recorded by the controller and the caller
+/// blueprint (Escape leaves a module's old key as it was), the change is recorded by the controller and the caller
 /// is called back.
 /// </summary>
 public class ModuleMapperWindow
@@ -54,11 +54,17 @@ public class ModuleMapperWindow
 	{
 		if (module == null)
 		{
+			// The module was destroyed (the tutorial undoes a wrong drop): the window closes and gives the input back.
+			if (window != null)
+			{
+				Finish();
+			}
 			return;
 		}
 
 		var binding = KeyBinding.None;
-		if (Input.GetKeyDown(KeyCode.Escape))
+		// A module without a key yet must get one: Escape only keeps an old key.
+		if (Input.GetKeyDown(KeyCode.Escape) && !string.IsNullOrEmpty(module.Blueprint.OldKeyBinding))
 		{
 			Finish();
 		}

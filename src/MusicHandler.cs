@@ -2,22 +2,16 @@ using UnityEngine;
 
 public static class MusicHandler
 {
-	private static Sound music;
-
-	// The menu music plays on one object that survives scene loads, so later calls leave it playing.
+	// The scene's music (in the main menu, NewMainMenu.Music) starts with its scene at full volume; the
+	// menu fades that same sound out before a level loads, and loading the next scene ends it.
 	public static void StartMusic()
 	{
-		if (music != null)
+		foreach (Sound sound in Object.FindObjectsOfType(typeof(Sound)))
 		{
-			return;
+			if (sound.IsMusic && !sound.AudioSource.isPlaying)
+			{
+				sound.Play();
+			}
 		}
-
-		GameObject musicObject = new GameObject("MenuMusic");
-		Object.DontDestroyOnLoad(musicObject);
-		music = musicObject.AddComponent<Sound>();
-		music.IsMusic = true;
-		music.AudioSource.clip = Resources.Load("Music/MenuMusic", typeof(AudioClip)) as AudioClip;
-		music.AudioSource.loop = true;
-		music.Play();
 	}
 }

@@ -298,13 +298,19 @@ public class SaveLoadDialog
     {
       saveLoadButton.enabledStyle = settings.CurrentSkin.FindStyle("ButtonLoad");
       saveLoadButton.disabledStyle = settings.CurrentSkin.FindStyle("ButtonLoadDisabled");
-      SetButton(saveLoadButton, selectedItem != null, settings.LoadTooltip, settings.LoadDisabledTooltip);
+      SetButton(saveLoadButton, CanLoad(), settings.LoadTooltip, settings.LoadDisabledTooltip);
     }
 
     SetButton(okButton, selectedItem != null, settings.BrowseOKTooltip, settings.BrowseOKDisabledTooltip);
-    SetButton(editButton, selectedItem != null, settings.EditTooltip, settings.EditDisabledTooltip);
+    SetButton(editButton, CanLoad(), settings.EditTooltip, settings.EditDisabledTooltip);
     SetButton(deleteButton, selectedItem != null && selectedItem.Stored && !ShipBlueprint.IsReadOnly(selectedItem.Ship.Name),
       settings.DeleteTooltip, settings.DeleteDisabledTooltip);
+  }
+
+  // The builder takes only a ship that the profile's modules can build (any ship while they are unlimited).
+  private bool CanLoad()
+  {
+    return selectedItem != null && Profiles.ModuleTracker.CanAfford(selectedItem.Ship);
   }
 
   private void SetButton(GarlavexButton button, bool enabled, string tooltip, string disabledTooltip)
@@ -320,7 +326,7 @@ public class SaveLoadDialog
     {
       Save();
     }
-    else if (mode == Mode.Load || showWithSelectShip)
+    else if (mode == Mode.Load ? CanLoad() : showWithSelectShip)
     {
       Load();
     }
@@ -403,7 +409,7 @@ public class SaveLoadDialog
 
   private void EditButtonPressed(IGarlavexWidget sender)
   {
-    if (disableInput || selectedItem == null)
+    if (disableInput || !CanLoad())
     {
       return;
     }

@@ -60,6 +60,11 @@ public class ShipBuilderController : MonoBehaviour
 
 	public void EnterShipBuilder(ShipBlueprint blueprint)
 	{
+		if (!Tracker.CanAfford(blueprint))
+		{
+			Debug.LogWarning("Can't afford the ship " + blueprint.Name);
+			blueprint = ShipBlueprint.LoadDefaultShip();
+		}
 		history = new ShipBuilderHistory(blueprint);
 		Rebuild();
 	}

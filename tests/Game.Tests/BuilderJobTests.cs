@@ -100,6 +100,24 @@ public class BuilderJobTests
 	}
 
 	[Fact]
+	public void J35_ANewRocketKeepsItsKeyPromptThroughEscapeUntilItGetsAKey()
+	{
+		Engine.PressMouse(0);
+		Engine.Click(Line("Tools") + 1);
+		Engine.Step();
+		Cursor.Position = new Point(builder.Grid.GetScreenFromGrid(new Point(10, 8)));
+		Engine.ReleaseMouse(0);
+		Engine.Step(2);
+		Line("Press the key that fires this rocket");
+
+		Key(KeyCode.Escape);
+		Line("Press the key that fires this rocket");
+		Key(KeyCode.W);
+		Assert.False(OnScreen("Press the key"));
+		Assert.True(builder.InBuildMode);
+	}
+
+	[Fact]
 	public void J36_NewOnAChangedShipAsksToSaveAndNoLeavesALoneCabin()
 	{
 		PlaceModuleJ(12, 10);
@@ -129,6 +147,30 @@ public class BuilderJobTests
 		Line("Lander\"");
 		Assert.True(ShipBlueprint.IsSameShip(Controller.GetCurrentBlueprint(), ShipBlueprint.LoadShip("Lander")));
 		Assert.Equal(4, ModuleCount(ShipBlueprint.LoadShip("Lander")));
+	}
+
+	[Fact]
+	public void J37_AShipWithMoreModulesThanTheProfileOwnsIsNotLoadedAndEditingItOpensTheDefaultShip()
+	{
+		ShipBlueprint big = Lander();
+		big.AddModule(new ShipModuleBlueprint("Standard", "ModuleJ"), new Point(2, 0));
+		big.AddModule(new ShipModuleBlueprint("Standard", "ModuleJ"), new Point(-2, 0));
+		big.Name = "Big";
+		ShipBlueprint.SaveShip(big);
+
+		Click("LoadShipButton");
+		Click("Big");
+		Line("ButtonLoadDisabled");
+		Key(KeyCode.Return);
+		Line("ButtonLoadDisabled");
+		Click("ButtonExit");
+		Line("DefaultShip*");
+
+		Click("ExitShipButton");
+		builder.EnterBuilderMode(bp => returned = bp, big, null, false, new Texture2D(4, 4));
+		Engine.Step(2);
+		Assert.True(builder.InBuildMode);
+		Assert.True(ShipBlueprint.IsSameShip(ShipBlueprint.LoadDefaultShip(), Controller.GetCurrentBlueprint()));
 	}
 
 	[Fact]

@@ -255,12 +255,19 @@ public class MenuJobTests : IDisposable
 	public void J11_PlayFadesTheMusicThenTheFirstLevelStartsThroughItsMovie()
 	{
 		ToAdventure();
+		Assert.True(Menu.Music.AudioSource.isPlaying);
 
 		Click("PlayButton");
 		Assert.NotEqual("Level1Movie", Application.loadedLevelName);
 		Assert.InRange(Menu.Music.MaxVolume, 0.01f, 0.99f);
 		Engine.Step(50);
 		Assert.Equal("Level1Movie", Application.loadedLevelName);
+
+		// Back in the menu its music plays again, at full volume.
+		Application.LoadLevel(Scenes.MainMenu);
+		Engine.Step(2);
+		Assert.True(Menu.Music.AudioSource.isPlaying);
+		Assert.Equal(1f, Menu.Music.MaxVolume);
 	}
 
 	[Fact]

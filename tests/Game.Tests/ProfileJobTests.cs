@@ -149,9 +149,11 @@ public class ProfileJobTests : IDisposable
 		Click("Bob");
 		Click("ButtonDelete");
 		Line("Are you sure you want to delete the profile named 'Bob'?");
-		// The manager takes no input while the question is up.
+		// The manager takes no input while the question is up, a double click included.
+		Click("Ada");
 		Click("Ada");
 		Line("Are you sure you want to delete the profile named 'Bob'?");
+		Assert.EndsWith("False", Engine.Screen[Line("Ada")].Split('[')[0].Trim());
 		Key(KeyCode.Escape);
 		Assert.True(Profiles.ProfileExists("Bob"));
 

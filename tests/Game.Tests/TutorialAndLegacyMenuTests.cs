@@ -10,6 +10,16 @@ public class TutorialAndLegacyMenuTests
 		ResetWithNewHome();
 	}
 
+	static void DropOnTarget(ShipBuilder builder, int toolItem)
+	{
+		Engine.PressMouse(0);
+		Engine.Click(toolItem);
+		Engine.Step();
+		Cursor.Position = new Point(builder.Grid.GetScreenFromGrid(new Point(10, 8)));
+		Engine.ReleaseMouse(0);
+		Engine.Step(2);
+	}
+
 	[Fact]
 	public void J66_Tutorial3StepsThroughPlacingAndBindingTheRocketThenGivesBackTheExitKey()
 	{
@@ -33,13 +43,14 @@ public class TutorialAndLegacyMenuTests
 		Engine.PressButton("ExitShipBuilder");
 		Engine.Step(2);
 		Assert.True(builder.InBuildMode);
-		// The highlighted first tool item is the RocketMedium, dropped on the target cell below the cabin.
-		Engine.PressMouse(0);
-		Engine.Click(Line("Tools") + 1);
+		// A RocketSmall (the second tool item, after the first one's count) on the target cell is
+		// taken back the next frame, and the key prompt it opened goes with it.
+		DropOnTarget(builder, Line("Tools") + 3);
 		Engine.Step();
-		Cursor.Position = new Point(builder.Grid.GetScreenFromGrid(new Point(10, 8)));
-		Engine.ReleaseMouse(0);
-		Engine.Step(2);
+		Assert.False(OnScreen("Press the key"));
+		Line("Place the rocket");
+		// The highlighted first tool item is the RocketMedium, dropped on the target cell below the cabin.
+		DropOnTarget(builder, Line("Tools") + 1);
 		Line("Bind a key");
 		Engine.PressKey(KeyCode.W);
 		Engine.Step(2);
