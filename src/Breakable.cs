@@ -124,13 +124,13 @@ public class Breakable : MonoBehaviour
 	{
 		GameObject gameObject = UnityEngine.Object.Instantiate(this.breakablePrefab, base.transform.position, base.transform.rotation) as GameObject;
 		gameObject.transform.localScale = base.transform.localScale;
+		this.numClones = 1;
 		this.DoPhysicsStep(gameObject, collision);
 	}
 
 	/// <summary>
-	/// Swap mode never sets numClones, so the mass share there comes from dividing by zero; only
-	/// FromMassDistribution uses it. E.g. mass 8 split over 4 clones with 2 bodies each gives each
-	/// body 1.
+	/// The mass is shared among the numClones clones (one in swap mode); only FromMassDistribution
+	/// uses it. E.g. mass 8 split over 4 clones with 2 bodies each gives each body 1.
 	/// </summary>
 	private void DoPhysicsStep(GameObject clone, Collision collision)
 	{

@@ -126,6 +126,7 @@ public class CreateProfileDialog
 
     // The name is cleared so no text from an earlier use carries over into this session.
     profileName.text = string.Empty;
+    validProfileName = false;
     if (isCopyMode)
     {
       header.content.text = "Copy profile";

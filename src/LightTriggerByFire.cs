@@ -6,9 +6,12 @@ public class LightTriggerByFire : MonoBehaviour {
 		public ParticleEmitter emitterToTrigger;
 		public Light lightToTrigger;
 		internal float wakeup=0.0f;
+		// The intensity the light was given in the scene, which the fade-in ends on.
+		float intensity;
 		public bool StartsLit=false;
 		
 		void Awake() {
+				intensity = lightToTrigger.intensity;
 				if(this.StartsLit){
 						this.LightsOn();
 				}
@@ -35,19 +38,18 @@ public class LightTriggerByFire : MonoBehaviour {
 				if(this.emitterToTrigger!= null)
 						emitterToTrigger.emit = true;
 				this.lightToTrigger.enabled = true;
-				// Scales intensity by wakeup, which starts at 0, so the light comes on dark and
-				// then fades in.
-				lightToTrigger.intensity = Mathf.Lerp(0.0f, lightToTrigger.intensity, wakeup);
+				// Scales the scene's intensity by wakeup, which starts at 0, so the light comes on
+				// dark and then fades in.
+				lightToTrigger.intensity = Mathf.Lerp(0.0f, intensity, wakeup);
 				audio.Play();
 		}
 		
 		void LateUpdate() {
-				// Each frame multiplies intensity by the rising wakeup factor until it reaches 1;
-				// after roughly one second of frames the fade stops and the intensity stays where
-				// it ended.
+				// Each frame the rising wakeup factor scales the scene's intensity until it reaches
+				// 1; after roughly one second of frames the light is at full intensity.
 				if (this.lightToTrigger.enabled && wakeup < 1.0f) {
-						lightToTrigger.intensity = Mathf.Lerp(0.0f, lightToTrigger.intensity, wakeup);
 						wakeup = wakeup + (Time.deltaTime);
+						lightToTrigger.intensity = Mathf.Lerp(0.0f, intensity, wakeup);
 				}
 		}
 }

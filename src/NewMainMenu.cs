@@ -44,7 +44,7 @@ public class NewMainMenu : MonoBehaviour
 	private float mTransitionTimer;
 	public float mTransitionTime;
 	private bool mTransitionSlow;
-	private Color mTransitionColor;
+	private Color mTransitionColor = Color.white;
 	private float mTransitionSlowSpeed;
 	public float mTransitionSlowTime;
 	private Vector3 mTransitionStartPos;
@@ -215,7 +215,7 @@ public class NewMainMenu : MonoBehaviour
 		BindEvents();
 		UpdateGraphicsAndScreenText();
 		// This needs the profile. When no profile is selected it does nothing, and the panel is
-		// filled later when a level button is pressed.
+		// filled when a profile is created (ProfileCreated).
 		PrepareLatestLevel();
 
 	    FadeIn();
@@ -390,6 +390,7 @@ public class NewMainMenu : MonoBehaviour
     private void ProfileCreated(bool result)
     {
         GUIDialogs.CreateDialog.Hide();
+        PrepareLatestLevel();
         SetState(MenuState.Main);
     }
 
@@ -587,7 +588,7 @@ public class NewMainMenu : MonoBehaviour
 				}
 				if (Input.GetKeyDown(KeyCode.Escape))
 				{
-					SetState(MenuState.Main);
+					EnterMainMenu();
 					BackSound.Play();
 				}
 				break;
@@ -965,11 +966,12 @@ public class NewMainMenu : MonoBehaviour
 		GUIDialogs.ManageDialog.Closed -= ManageDialog_Closed;
 		ShowSettings(true);
 		BuildScrollViewItems();
+		PrepareLatestLevel();
 	}
 
 	private void On_QuitCancel_Pressed(IGarlavexWidget sender)
 	{
-		SetState(MenuState.Main);
+		EnterMainMenu();
 	}
 
 	private void On_QuitOK_Pressed(IGarlavexWidget sender)

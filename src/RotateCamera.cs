@@ -40,8 +40,7 @@ public class RotateCamera : MonoBehaviour
         if (isRotating)
         {
             bool hasEnded = false;
-            // rotateSpeed is the roll's length in seconds. Example: 2 gives 45 per second, but the
-            // camera turns twice per frame while the roll runs.
+            // rotateSpeed is the roll's length in seconds. Example: 2 gives 45 per second.
             float amt = Time.deltaTime * (90.0f / rotateSpeed);
             Camera.main.transform.Rotate(Vector3.forward * amt);
             rotationFactor += amt;
@@ -60,7 +59,6 @@ public class RotateCamera : MonoBehaviour
                 // The ghost follows freezeWithMe every frame, so it shows where the hidden object
                 // is.
                 Transfer();
-                Camera.main.transform.Rotate(Vector3.forward * amt);
             }
         }
     }

@@ -93,6 +93,25 @@ public class Trigger_Tutorial : MessageListener
 		tContainer.AddTransformer(tFadeOutLinear);
 	}
 	
+	/// <summary>
+	/// While a ship is inside and the hint is not used up, it is the current hint and its box shows,
+	/// faded in by the timer. Once no ship is inside, the timer falls back at the rate it rose and
+	/// the box fades with it; at 0 it hides and a one-time hint is used up.
+	/// </summary>
+	void FixedUpdate()
+	{
+		if(counter > 0 && !(useOnlyOnce && isUsed))
+			current = this;
+		else if(timer > 0)
+		{
+			timer = Mathf.Max(0, timer - Time.fixedDeltaTime*2);
+			if(timer == 0 && useOnlyOnce)
+				isUsed = true;
+		}
+		center.enabled = current == this && timer > 0 && !(useOnlyOnce && isUsed);
+		background.color.a = tContainer.Transform(timer);
+	}
+
 	void OnTriggerStay(Collider other)
 	{
 		if(other.attachedRigidbody == null)

@@ -42,6 +42,17 @@ public class HostTests : IDisposable
 	}
 
 	[Fact]
+	public void WithoutAProfileTheQuitScreensWayBackAsksForOne()
+	{
+		Key(KeyCode.Escape);
+		Assert.Equal(NewMainMenu.MenuState.Quit, Find<NewMainMenu>().CurrentState);
+		Key(KeyCode.Escape);
+
+		Assert.Equal(NewMainMenu.MenuState.CreateProfile, Find<NewMainMenu>().CurrentState);
+		Line("Create profile");
+	}
+
+	[Fact]
 	public void WelcomeWithoutProfileCreatesAndSelectsTheTypedProfile()
 	{
 		Click("Button");

@@ -60,4 +60,30 @@ public class LegacyTests
 		Assert.Equal(1, ufo.transform.position.x, 3);
 		Assert.Equal(2, ufo.transform.localScale.x, 3);
 	}
+
+	[Fact]
+	public void J92_SpaceRollsTheCameraAQuarterTurnWhileAGhostStandsInForTheFrozenObject()
+	{
+		var camera = new GameObject("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		var roller = new GameObject("Roller").AddComponent<RotateCamera>();
+		roller.freezeWithMe = new GameObject("Box");
+		roller.ghost = new GameObject("Ghost");
+		roller.ghost.active = false;
+		Engine.Step();
+
+		Engine.PressKey(KeyCode.Space);
+		Engine.Step(20);
+		Assert.True(roller.ghost.active);
+		Assert.False(roller.freezeWithMe.active);
+		Engine.Step(40);
+
+		// A quarter turn about z takes the camera's right to world up.
+		Vector3 right = camera.transform.rotation * Vector3.right;
+		Assert.Equal(0f, right.x, 2);
+		Assert.Equal(1f, right.y, 2);
+		Assert.False(roller.ghost.active);
+		Assert.True(roller.freezeWithMe.active);
+	}
 }

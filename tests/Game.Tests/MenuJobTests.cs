@@ -184,6 +184,8 @@ public class MenuJobTests : IDisposable
 		Engine.Step(45);
 		Assert.Equal(settingsSpot, Camera.main.transform.position);
 		Line("SaveButton");
+		// The menu's widgets are drawn untinted.
+		Assert.Equal(new Vector3(1, 1, 1), new Vector3(GUI.color.r, GUI.color.g, GUI.color.b));
 
 		Key(KeyCode.Escape, 55);
 		Assert.Equal(NewMainMenu.MenuState.Main, Menu.CurrentState);
@@ -287,6 +289,39 @@ public class MenuJobTests : IDisposable
 		Engine.Click(LevelButton(0));
 		Engine.Step(52);
 		Assert.Equal("Level1Movie", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void J11_PlayStartsTheLatestLevelOfAProfileCreatedOrLoadedInThisRun()
+	{
+		Application.LoadLevel(Scenes.MenuLoader);
+		Engine.Step(3);
+		Click("Button");
+		Engine.Type(Line("textfield"), "Ada");
+		Engine.Step();
+		Click("ButtonOK");
+		Key(KeyCode.Return, 20);
+		Click("PlayButton");
+		Engine.Step(50);
+		Assert.Equal("Level1Movie", Application.loadedLevelName);
+
+		// Bob, made meanwhile, has the demo's second level open; Ada is selected again.
+		Profiles.CreateProfile("Bob", true);
+		Profiles.UnlockLevel(Demo.ConvertFromLevelID(4));
+		Profiles.SelectProfile("Ada");
+		Application.LoadLevel(Scenes.MainMenu);
+		Engine.Step(2);
+		Key(KeyCode.Return);
+		Click("SettingsButton");
+		Click("ProfileButton");
+		Click("Bob");
+		Click("ButtonLoad");
+		Key(KeyCode.Escape);
+		Key(KeyCode.Escape);
+		Key(KeyCode.Return, 20);
+		Click("PlayButton");
+		Engine.Step(50);
+		Assert.Equal(Demo.ConvertFromLevelID(4), Application.loadedLevel);
 	}
 
 	[Fact]

@@ -112,6 +112,12 @@ public class ProfileJobTests : IDisposable
 		Assert.Equal("Bea", Profiles.SelectedProfile.Name);
 		Assert.Equal(TimeSpan.FromSeconds(42), Profiles.GetBestTime(2));
 		Assert.Equal(7, Profiles.SelectedProfile.PickupFoundCount);
+
+		// The dialog opens again with an empty name, which it does not take.
+		Click("ButtonCopy");
+		Key(KeyCode.Return);
+		Line("Copy profile");
+		Key(KeyCode.Escape);
 		string selected;
 		Assert.Equal(new[] { "Bob", "Ada", "Bea" }, Stored(out selected));
 		Assert.Equal("Bea", selected);

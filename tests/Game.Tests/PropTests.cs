@@ -49,6 +49,7 @@ public class PropTests
 		torch.SetActive(false);
 		var fire = torch.AddComponent<LightTriggerByFire>();
 		fire.lightToTrigger = torch.AddComponent<Light>();
+		fire.lightToTrigger.intensity = 2;
 		torch.AddComponent<AudioSource>().clip = new AudioClip { length = 100 };
 		torch.SetActive(true);
 		Assert.False(fire.lightToTrigger.enabled);
@@ -60,6 +61,12 @@ public class PropTests
 		Engine.Send(torch, "OnParticleCollision", rocket);
 		Assert.True(fire.lightToTrigger.enabled);
 		Assert.True(torch.GetComponent<AudioSource>().isPlaying);
+
+		// It fades in to the intensity the scene gave it.
+		Engine.Step(10);
+		Assert.InRange(fire.lightToTrigger.intensity, 0.1f, 1.5f);
+		Engine.Step(50);
+		Assert.Equal(2f, fire.lightToTrigger.intensity);
 	}
 
 	[Fact]
@@ -98,7 +105,9 @@ public class PropTests
 	{
 		var pot = Body("Pot", Vector3.zero);
 		pot.rigidbody.isKinematic = true;
+		pot.rigidbody.mass = 4;
 		var breakable = pot.AddComponent<Breakable>();
+		breakable.massDistributionMethod = Breakable.MassDistributionMethod.FromMassDistribution;
 		breakable.impactForceThreshold = 10;
 		breakable.breakablePrefab = Body("Shards", Away * 3);
 		var ball = Body("Ball", new Vector3(0, 0.95f, 0));
@@ -112,6 +121,8 @@ public class PropTests
 		MoveAndStep(ball, new Vector3(0, -1.1f, 0));
 		Assert.False(pot.active);
 		Assert.Equal(Vector3.zero, GameObject.Find("Shards(Clone)").transform.position);
+		// The one swapped-in copy takes the pot's mass.
+		Assert.Equal(4f, GameObject.Find("Shards(Clone)").rigidbody.mass);
 	}
 
 	[Fact]

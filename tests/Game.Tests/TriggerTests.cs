@@ -409,24 +409,33 @@ public class TriggerTests
 	}
 
 	[Fact]
-	public void J62_TutorialHintTimerRisesToItsCapWhileAShipStaysAndItsCountFallsWhenTheShipLeaves()
+	public void J62_AOneTimeTutorialHintShowsWhileAShipStaysThenFadesAwayForGood()
 	{
-		GarlavexWidgetManager.RemoveAllWidgets();
+		new GameObject("GUI").AddComponent<GarlavexWidgetManagerComponent>();
 		var zone = Zone(Vector3.zero);
 		var speaker = zone.AddComponent<AudioSource>();
 		speaker.clip = new AudioClip();
 		var hint = zone.AddComponent<Trigger_Tutorial>();
+		hint.useOnlyOnce = true;
 		var timer = typeof(Trigger_Tutorial).GetField("timer", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
 		var ship = Body("Ship", Away, true);
 		Engine.Step();
+		Assert.False(TestSupport.WholeText.OnScreen("Hello world"));
 
 		MoveAndStep(ship, Vector3.zero, 5);
 		Assert.InRange((float)timer.GetValue(hint), 0.01f, 0.5f);
+		Assert.True(TestSupport.WholeText.OnScreen("Hello world"));
 		Engine.Step(100);
 		Assert.Equal(2.5f, (float)timer.GetValue(hint));
 
-		MoveAndStep(ship, Away);
-		MoveAndStep(ship, Vector3.zero);
-		Assert.Equal(2, speaker.playedOneShots.Count);
+		// The timer falls back at the rate it rose, 2.5 in about 63 steps.
+		MoveAndStep(ship, Away, 40);
+		Assert.True(TestSupport.WholeText.OnScreen("Hello world"));
+		Engine.Step(30);
+		Assert.False(TestSupport.WholeText.OnScreen("Hello world"));
+
+		MoveAndStep(ship, Vector3.zero, 20);
+		Assert.False(TestSupport.WholeText.OnScreen("Hello world"));
+		Assert.Single(speaker.playedOneShots);
 	}
 }
