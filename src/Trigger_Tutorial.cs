@@ -100,7 +100,8 @@ public class Trigger_Tutorial : MessageListener
 	/// </summary>
 	void FixedUpdate()
 	{
-		if(counter > 0 && !(useOnlyOnce && isUsed))
+		bool usedUp = useOnlyOnce && isUsed;
+		if(counter > 0 && !usedUp)
 			current = this;
 		else if(timer > 0)
 		{
@@ -108,7 +109,7 @@ public class Trigger_Tutorial : MessageListener
 			if(timer == 0 && useOnlyOnce)
 				isUsed = true;
 		}
-		center.enabled = current == this && timer > 0 && !(useOnlyOnce && isUsed);
+		center.enabled = current == this && timer > 0 && !usedUp;
 		background.color.a = tContainer.Transform(timer);
 	}
 

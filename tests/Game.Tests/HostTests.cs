@@ -24,7 +24,8 @@ public class HostTests : IDisposable
 		Directory.Delete(home, true);
 	}
 
-	static void CreateProfile(string name)
+	// On the splash screen without a profile: the welcome button, then the create dialog.
+	internal static void CreateProfile(string name)
 	{
 		Click("Button");
 		Engine.Type(Line("textfield"), name);

@@ -296,10 +296,7 @@ public class MenuJobTests : IDisposable
 	{
 		Application.LoadLevel(Scenes.MenuLoader);
 		Engine.Step(3);
-		Click("Button");
-		Engine.Type(Line("textfield"), "Ada");
-		Engine.Step();
-		Click("ButtonOK");
+		HostTests.CreateProfile("Ada");
 		Key(KeyCode.Return, 20);
 		Click("PlayButton");
 		Engine.Step(50);
