@@ -411,6 +411,8 @@ public class TriggerTests
 	[Fact]
 	public void J62_AOneTimeTutorialHintShowsWhileAShipStaysThenFadesAwayForGood()
 	{
+		// The widget manager opens the profile store, kept under a HOME of the test's own.
+		string home = TestSupport.ResetWithNewHome();
 		new GameObject("GUI").AddComponent<GarlavexWidgetManagerComponent>();
 		var zone = Zone(Vector3.zero);
 		var speaker = zone.AddComponent<AudioSource>();
@@ -437,5 +439,6 @@ public class TriggerTests
 		MoveAndStep(ship, Vector3.zero, 20);
 		Assert.False(TestSupport.WholeText.OnScreen("Hello world"));
 		Assert.Single(speaker.playedOneShots);
+		System.IO.Directory.Delete(home, true);
 	}
 }
