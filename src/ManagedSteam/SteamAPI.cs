@@ -12,15 +12,18 @@ namespace ManagedSteam
 		#region Steam API
 
         [DllImport("steam_api")]
+		[return: MarshalAs(UnmanagedType.I1)]
 		internal static extern bool SteamAPI_Init();
 
         [DllImport("steam_api")]
 		internal static extern void SteamAPI_Shutdown();
 
         [DllImport("steam_api")]
+		[return: MarshalAs(UnmanagedType.I1)]
 		internal static extern bool SteamAPI_IsSteamRunning();
 
         [DllImport("steam_api")]
+		[return: MarshalAs(UnmanagedType.I1)]
 		internal static extern bool SteamAPI_RestartApp(uint ownAppID);
 
         [DllImport("steam_api")]

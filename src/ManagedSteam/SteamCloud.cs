@@ -27,7 +27,7 @@ namespace ManagedSteam
 		private static extern int SteamWrap_RemoteStorage_GetFileCount(IntPtr thisPtr);
 
 		[DllImport("steamwrap")]
-		private static extern string SteamWrap_RemoteStorage_GetFileNameAndSize(IntPtr thisPtr, int iFile, ref int pnFileSizeInBytes);
+		private static extern IntPtr SteamWrap_RemoteStorage_GetFileNameAndSize(IntPtr thisPtr, int iFile, ref int pnFileSizeInBytes);
 
         [DllImport("steamwrap")]
 		private static extern bool SteamWrap_RemoteStorage_GetQuota(IntPtr thisPtr, ref int pnTotalBytes, ref int puAvailableBytes);
@@ -50,7 +50,7 @@ namespace ManagedSteam
 
         /// <summary>
         /// Returns null when the file does not exist. Otherwise the buffer is sized from a separate
-        /// size query made before the read.
+        /// size query made before the read, and a read that fills less of it throws.
         /// </summary>
         public byte[] ReadAllBytes(String file)
         {
@@ -58,7 +58,8 @@ namespace ManagedSteam
             {
                 int sz = this.FileSize(file);
                 byte[] data = new byte[sz];
-                SteamWrap_RemoteStorage_FileRead(ThisPtr(), file, data, sz);
+                if (SteamWrap_RemoteStorage_FileRead(ThisPtr(), file, data, sz) != sz)
+                    throw new System.IO.IOException("Steam cloud read failed: " + file);
                 return data;
             }
             return null;
@@ -101,7 +102,8 @@ namespace ManagedSteam
         public SteamCloudFileInfo GetFileInfo(Int32 index)
         {
             int sz = 0;
-            string name = SteamWrap_RemoteStorage_GetFileNameAndSize(ThisPtr(), index, ref sz);
+            // The name belongs to Steam: it is copied, never freed here.
+            string name = Marshal.PtrToStringAnsi(SteamWrap_RemoteStorage_GetFileNameAndSize(ThisPtr(), index, ref sz));
             SteamCloudFileInfo fi = new SteamCloudFileInfo();
             fi.FileName = name;
             fi.FileSize = sz;
