@@ -29,9 +29,9 @@ class CleanUpLegacyFiles : MonoBehaviour {
     // For Windows platforms
     if (Application.platform == RuntimePlatform.WindowsPlayer) {
       // Move profile and ships file
-      if ( File.Exists (ProfileName) ) {
-        // Only the Windows player moves anything. Sources are relative to the working directory,
-        // and File.Move throws if the destination file already exists.
+      if ( File.Exists (ProfileName) && !File.Exists (FilePath.ProfilePath+ProfileName) ) {
+        // Only the Windows player moves anything. Sources are relative to the working directory;
+        // a file already at the destination is kept, and the old one stays and is reported.
         File.Move(ProfileName, FilePath.ProfilePath+ProfileName);
       }
       // A file still present at the old path means the move did not happen.
@@ -39,17 +39,17 @@ class CleanUpLegacyFiles : MonoBehaviour {
         Debug.Log("Could not move Profile.data");
       }
 
-      if ( File.Exists (ShipsName) ) {
+      if ( File.Exists (ShipsName) && !File.Exists (FilePath.UserCreatedContentPath+ShipsName) ) {
         File.Move(ShipsName, FilePath.UserCreatedContentPath+ShipsName);
       }
       if ( File.Exists (ShipsName) ) {
         Debug.Log("Could not move Ships.data");
       }
 
-      if ( Directory.Exists (ShipsFolder) ) {
+      if ( Directory.Exists (ShipsFolder) && !Directory.Exists (FilePath.UserCreatedContentPath+ShipsFolder) ) {
         Directory.Move(ShipsFolder, FilePath.UserCreatedContentPath+ShipsFolder);
       }
-      if ( File.Exists (ShipsFolder) ) {
+      if ( Directory.Exists (ShipsFolder) ) {
         Debug.Log("Could not move Ships folder");
       }
     }

@@ -164,10 +164,11 @@ public class ConfirmDialog {
 
     void Hide(Result result) {
         GarlavexWidgetManager.RemoveWidget(guiWindow);
-        // The callback is invoked before it is cleared, so a Show called from inside it is undone
-        // by the next line.
-        resultCallback.Invoke(result);
+        // The callback is cleared before it is invoked, so a Show called from inside it keeps its
+        // own callback and leaves the dialog active.
+        System.Action<Result> callback = resultCallback;
         resultCallback = null;
+        callback.Invoke(result);
     }
 
     void HandleInput() {
@@ -177,9 +178,9 @@ public class ConfirmDialog {
         }
         
         if (Input.GetKeyDown(KeyCode.Escape)) {
-            // Escape and Return are checked on their own, so both on the same frame would invoke a
-            // null callback on the second Hide.
+            // Escape wins over a Return on the same frame, so the dialog closes only once.
             Hide(Result.Cancel);
+            return;
         }
 
         // Return confirms only in OK/Cancel mode; Yes/No/Cancel needs a click.

@@ -49,8 +49,8 @@ public class DropDownList : MonoBehaviour {
         GUI.skin = Skin;
 
         if (Open) {
-            // Window id 0 is fixed, so two open lists would share one window id.
-            GUI.Window(0, WindowRect, RenderWindow, GUIContent.none);
+            // Each list's own id keeps two open lists from sharing one window.
+            GUI.Window(GetInstanceID(), WindowRect, RenderWindow, GUIContent.none);
         } else {
             if (GUI.Button(Position, ListItems[Selection], "ClosedButton")) {
                 Open = true;
@@ -64,7 +64,7 @@ public class DropDownList : MonoBehaviour {
     }
 
     void RenderWindow(int id) {
-        Rect rect = new Rect(0, 0, WindowRect.width, WindowRect.height);
+        Rect rect = new Rect(0, 0, WindowRect.width, LineHeight);
 
         // The header row closes the list without changing the selection.
         if (GUI.Button(rect, ListItems[Selection], "OpenButton")) {
@@ -72,8 +72,7 @@ public class DropDownList : MonoBehaviour {
         }
 
         for (int i = 0; i < ListItems.Count; i++) {
-            // Items start one line below the header, while the window size counts items only, so
-            // the last row falls outside it.
+            // Items start one line below the header, which the window size counts too.
             rect.y += LineHeight;
 
             if (GUI.Button(rect, ListItems[i], "Item")) {
@@ -84,15 +83,15 @@ public class DropDownList : MonoBehaviour {
     }
 
     /// <summary>
-    /// Width is the widest item plus horizontal padding; height is one line per item plus vertical
-    /// padding. Skipped until both items and skin exist.
+    /// Width is the widest item plus horizontal padding; height is one line for the header and one
+    /// per item plus vertical padding. Skipped until both items and skin exist.
     /// </summary>
     void CalculateWindowSize() {
         if (ListItems.Count < 1 || Skin == null) {
             return;
         }
 
-        float maxwidth = 0.0f, height = 0.0f;
+        float maxwidth = 0.0f, height = LineHeight;
 
         foreach (string s in ListItems) {
             GUIContent content = new GUIContent(s);

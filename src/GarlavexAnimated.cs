@@ -34,9 +34,8 @@ public class GarlavexAnimated : BaseWidget {
         // Position the box around the widget 
         allowEvents    = false; // We don't want to take the events
         position       = widget.position;
-        // The box starts padding above and left, but width and height only add padding once, so it
-        // extends past the widget on two sides only.
-        box.position   = new Rect(position.x - padding, position.y - padding, position.width + padding, position.height + padding);
+        // The box extends padding past the widget on every side.
+        box.position   = new Rect(position.x - padding, position.y - padding, position.width + padding * 2, position.height + padding * 2);
         allowEvents    = true;
 
         // Update the animation

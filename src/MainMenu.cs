@@ -22,7 +22,7 @@ public class MainMenu : MonoBehaviour
 	float mTransitionTimer = 0;
 	public float mTransitionTime = 2;
 
-	Color mTransitionColor;
+	Color mTransitionColor = Color.white;
 
 	bool mTransitionSlow = false;
 	public float mTransitionSlowTime = 3;

@@ -147,10 +147,11 @@ public class MessageDialog
 	{
 		GarlavexWidgetManager.RemoveWidget(guiWindow);
 		
-		// The callback runs before it is cleared, so it still sees the dialog as active, and a
-		// Show made from inside it is undone by the next line.
-		resultCallback();
+		// The callback is cleared before it runs, so a Show made from inside it keeps its own
+		// callback and leaves the dialog active.
+		Action callback = resultCallback;
         resultCallback = null;
+		callback();
 	}
 	
 	/// <summary>

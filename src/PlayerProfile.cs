@@ -179,6 +179,8 @@ public class PlayerProfile
 
         // ModuleCollectedData is a struct, so copying the dictionary also copies its values.
         collectedModules = new Dictionary<int, ModuleCollectedData>(profileToCopy.collectedModules);
+        player = profileToCopy.player;
+        useTimer = profileToCopy.useTimer;
     }
 
 	/// <summary>

@@ -117,7 +117,10 @@ public class ResultsScreen : MonoBehaviour
 		int height = (int)(guiPreviewArea.height - padding.vertical);
 		
 		if (previewTexture != null)
+		{
 			previewTexture.Release();
+			Destroy(previewTexture);
+		}
 		previewTexture = new RenderTexture(width, height, 24);
 		ShipPreview.RenderShipPreview(previewTexture, previewCamera, AutomaticShipLoader.ShipToUseInNextLevel, ShipRenderPosition.position);
 		guiPreviewArea.content = new GUIContent(previewTexture);
@@ -566,6 +569,7 @@ public class ResultsScreen : MonoBehaviour
 			foreach (RenderTexture texture in renderTextures)
 			{
 				texture.Release();
+				Destroy(texture);
 			}
 			renderTextures.Clear();
 		}
@@ -580,6 +584,7 @@ public class ResultsScreen : MonoBehaviour
 		CleanupCollectedModules();
 		CleanupModuleRenderTextures();
 		previewTexture.Release();
+		Destroy(previewTexture);
 		GarlavexWidgetManager.RemoveWidget(guiWindow);
 	}
 	

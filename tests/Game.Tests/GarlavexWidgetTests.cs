@@ -160,7 +160,8 @@ public class GarlavexWidgetTests : IDisposable
 		var hiddenGroup = new GarlavexToolGroup { enabled = false };
 		hiddenGroup.Header.content.text = "HiddenTools";
 		tools.Groups.Add(hiddenGroup);
-		foreach (IGarlavexWidget widget in new IGarlavexWidget[] { group, center, scroll, skin, tools, new GarlavexColor(Label("Faded", 0, 0)), new GarlavexColor(Label("HiddenFaded", 0, 0, false)) })
+		var animated = new GarlavexAnimated(Label("Animated", 300, 100), null, 8);
+		foreach (IGarlavexWidget widget in new IGarlavexWidget[] { group, center, scroll, skin, tools, animated, new GarlavexColor(Label("Faded", 0, 0)), new GarlavexColor(Label("HiddenFaded", 0, 0, false)) })
 		{
 			GarlavexWidgetManager.AddWidget(widget);
 		}
@@ -173,6 +174,9 @@ public class GarlavexWidgetTests : IDisposable
 		Assert.Equal(Scaled(500, 300, 100, 20), At("InScroll"));
 		Assert.Equal(Scaled(0, 0, 100, 20), At("InSkin"));
 		Assert.Equal(Scaled(0, 624, 64, 64), At("Tool"));
+		// The animated box, drawn just before its widget, surrounds it by the padding on every side.
+		string box = Engine.Screen[Line("Animated") - 1];
+		Assert.Equal(Scaled(292, 92, 116, 36), box.Substring(box.LastIndexOf('[')));
 		Assert.True(Line("Tools") >= 0 && Line("Faded") >= 0);
 		Assert.DoesNotContain(Engine.Screen, l => l.Contains("Hidden"));
 	}

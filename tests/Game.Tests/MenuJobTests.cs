@@ -140,9 +140,20 @@ public class MenuJobTests : IDisposable
 		Click("ButtonNo");
 		Assert.Equal(new[] { ConfirmDialog.Result.OK, ConfirmDialog.Result.Cancel, ConfirmDialog.Result.No }, answers);
 
-		bool read = false;
-		GUIDialogs.MessageDialog.Show(() => read = true, "Saved.", "OK");
+		// An answer may ask the next question on the same dialog, which then takes its own answer.
+		GUIDialogs.ConfirmDialog.Show(answer => GUIDialogs.ConfirmDialog.Show(answers.Add, "Sure?", "Yes", "No"), "Really?", "Yes", "No");
 		Engine.Step();
+		Key(KeyCode.Return);
+		Line("Sure?");
+		Key(KeyCode.Escape);
+		Assert.Equal(ConfirmDialog.Result.Cancel, answers.Last());
+		Assert.False(OnScreen("Sure?"));
+
+		// So may an OK bring up the next message.
+		bool read = false;
+		GUIDialogs.MessageDialog.Show(() => GUIDialogs.MessageDialog.Show(() => read = true, "Saved.", "OK"), "Saving done.", "OK");
+		Engine.Step();
+		Click("ButtonOK");
 		Line("Saved.");
 		Key(KeyCode.Return);
 		Assert.False(read);

@@ -92,11 +92,12 @@ public class ProfileJobTests : IDisposable
 	}
 
 	[Fact]
-	public void J23_CopyMakesASelectedProfileWithTheSameProgress()
+	public void J23_CopyMakesASelectedProfileWithTheSameProgressAndTimer()
 	{
 		Profiles.Initialize();
 		Profiles.CreateProfile("Bob", false);
 		Profiles.SelectProfile("Bob");
+		Profiles.UseTimer(true);
 		Profiles.CompletedLevel(2, TimeSpan.FromSeconds(42));
 		Profiles.ModulePickedUp("Standard:ModuleY", System.Guid.NewGuid());
 		OpenManager("Ada");
@@ -112,6 +113,7 @@ public class ProfileJobTests : IDisposable
 		Assert.Equal("Bea", Profiles.SelectedProfile.Name);
 		Assert.Equal(TimeSpan.FromSeconds(42), Profiles.GetBestTime(2));
 		Assert.Equal(7, Profiles.SelectedProfile.PickupFoundCount);
+		Assert.True(Profiles.UseTimer());
 
 		// The dialog opens again with an empty name, which it does not take.
 		Click("ButtonCopy");

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestSupport;
@@ -66,6 +67,33 @@ public class TutorialAndLegacyMenuTests
 		Assert.False(builder.InBuildMode);
 	}
 
+	// Draws a drop-down list at (10, 10), as a settings screen would.
+	class DropDownHost : MonoBehaviour
+	{
+		public DropDownList List;
+		public int Selection;
+		void OnGUI() { Selection = List.DoGUI(new Rect(10, 10, 100, 20)); }
+	}
+
+	[Fact]
+	public void J89_TheOpenDropDownListHasOneClickableRowPerItemBelowItsHeaderInsideItsWindow()
+	{
+		var host = new GameObject("Settings").AddComponent<DropDownHost>();
+		host.List = host.gameObject.AddComponent<DropDownList>();
+		host.List.SetSkin(ScriptableObject.CreateInstance<GUISkin>());
+		host.List.AddItem("Fast");
+		host.List.AddItem("Good");
+		Engine.Step();
+		Click("Fast");
+
+		// The stand-in's styles measure 8 pixels a letter and 20 a line.
+		Assert.EndsWith("[10,10,32,60]", Engine.Screen.First(l => l.Contains(": Window ")));
+		Assert.EndsWith("[10,50,32,20]", Engine.Screen[Line("Good")]);
+		Click("Good");
+		Assert.Equal(1, host.Selection);
+		Assert.False(OnScreen("Fast"));
+	}
+
 	[Fact]
 	public void J89_LegacyMainMenuQuitsOnReallyQuitAndAnOpenLevelButtonLoadsItsScene()
 	{
@@ -101,6 +129,8 @@ public class TutorialAndLegacyMenuTests
 		Click("Level 2");
 		Engine.Step(60);
 		Assert.Equal(1, Application.loadedLevel);
+		// The menu is drawn untinted once faded in.
+		Assert.Equal(new Vector3(1, 1, 1), new Vector3(GUI.color.r, GUI.color.g, GUI.color.b));
 		Click("Level 1");
 		Engine.Step(60);
 		Assert.Equal(2, Application.loadedLevel);
