@@ -13,7 +13,7 @@ public class AddIgnore : MonoBehaviour {
   void Start(){
     CollisionIgnoreManager singleton = CollisionIgnoreManager.GetSingleton();
     singleton.AddIgnore(collider,
-      overrideMyLayer?overriddenMyLayer.value:gameObject.layer,
+      overrideMyLayer?Mathf.RoundToInt(Mathf.Log((uint)overriddenMyLayer.value, 2)):gameObject.layer,
       ignoreLayer.value);
   }
 }

@@ -70,15 +70,13 @@ public class AxisTransfer : MonoBehaviour
 			case AxisComponent.Y:
 				return Vector3.up * p;
 			case AxisComponent.Z:
-				// Z maps to Vector3.down, so the Z and NegativeZ target choices move along the
-				// world Y axis.
-				return Vector3.down * p;
+				return Vector3.forward * p;
 			case AxisComponent.NegativeX:
 				return Vector3.right * (-p);
 			case AxisComponent.NegativeY:
 				return Vector3.up * (-p);
 			case AxisComponent.NegativeZ:
-				return Vector3.down * (-p);
+				return Vector3.forward * (-p);
 			default:
 				throw new System.InvalidOperationException("Unknown axis component.");
 		}

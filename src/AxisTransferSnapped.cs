@@ -74,14 +74,13 @@ public class AxisTransferSnapped : MonoBehaviour {
 			case AxisComponent.Y:
 				return Vector3.up * p;
 			case AxisComponent.Z:
-				// Z maps to Vector3.down, so the Z target choices move along Y.
-				return Vector3.down * p;
+				return Vector3.forward * p;
 			case AxisComponent.NegativeX:
 				return Vector3.right * (-p);
 			case AxisComponent.NegativeY:
 				return Vector3.up * (-p);
 			case AxisComponent.NegativeZ:
-				return Vector3.down * (-p);
+				return Vector3.forward * (-p);
 			default:
 				throw new System.InvalidOperationException("Unknown axis component.");
 		}

@@ -25,11 +25,13 @@ public class CompositeBuilder : MonoBehaviour {
       Component[] boxes                   = transform.GetComponentsInChildren(typeof(BoxCollider));
       foreach (BoxCollider box in boxes)  {
         PointMass point                   = new PointMass();
-        // The offset is taken along world axes from transform.position.
-        point.DesignPosition              = box.bounds.center - transform.position;
+        // The offset from transform.position is turned into this object's axes, where the
+        // Rigidbody keeps its center of mass.
+        point.DesignPosition              = Quaternion.Inverse(transform.rotation) * (box.bounds.center - transform.position);
         point.Mass                        = part.weight / boxes.Length;
-        // box.size is the collider's local size, without the transform's scale.
-        point.BoxInertia(box.size.x, box.size.y, box.size.z);
+        // box.size is the collider's local size; the transform's scale gives the box's real size.
+        Vector3 scale                     = box.transform.lossyScale;
+        point.BoxInertia(box.size.x * scale.x, box.size.y * scale.y, box.size.z * scale.z);
         PointMasses.Add(point);
       }
     }
@@ -76,7 +78,9 @@ public class CompositeBuilder : MonoBehaviour {
       CenterOfMass += point.DesignPosition * point.Mass;
       CombinedMass += point.Mass;
     }
-    // With no points CombinedMass is 0 and the center becomes NaN.
+    // With no points there is nothing to build from, and the body keeps its own values.
+    if (points.Count == 0)
+      return;
     CenterOfMass /= CombinedMass;
     
     // Physx seems to use diagonal inertia matrixes only, for simplicity

@@ -15,11 +15,10 @@ public class Locator : MonoBehaviour
 	
 	void OnDrawGizmos()
 	{
-		// Every other case draws the "Missing" icon, including AlwaysHidden and an unassigned
-		// Icon.
+		// An unassigned Icon draws the "Missing" icon unless the locator is hidden.
 		if(Icon != null && (Visibility == VisibilityOption.AlwaysVisible || (Visibility == VisibilityOption.FromIconSetup && Icon.Visible && !Icon.OnlyVisibleOnSelect)))
 			Gizmos.DrawIcon(transform.position, Icon.Icon);
-		else
+		else if(Icon == null && Visibility != VisibilityOption.AlwaysHidden)
 			Gizmos.DrawIcon(transform.position, "Missing");
 	}
 

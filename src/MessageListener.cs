@@ -11,9 +11,11 @@ public class MessageListener : MonoBehaviour
 
 	public static void Broadcast(string methodName, object value)
 	{
-		foreach (var listener in listeners)
+		// A copy, as a receiver may deactivate or destroy listeners; those it removes hear no more.
+		foreach (var listener in listeners.ToArray())
 		{
-			listener.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+			if (listeners.Contains(listener))
+				listener.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

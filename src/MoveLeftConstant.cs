@@ -19,8 +19,8 @@ public class MoveLeftConstant : MonoBehaviour
         // The step uses timeScale rather than deltaTime, so it is Speed units per frame and stops
         // when the game is paused.
         transform.position += (Vector3.left * Time.timeScale * Speed);
-        // The reset only happens at or past endX.
-        if (transform.position.x >= endX)
+        // The reset only happens at or past endX, on the left.
+        if (transform.position.x <= endX)
         {
             transform.position = new Vector3(startX, transform.position.y, transform.position.z);
         }

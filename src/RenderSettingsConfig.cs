@@ -32,7 +32,7 @@ public class RenderSettingsConfig : ScriptableObject
 	
 	public static RenderSettingsConfig CreateFromRenderSettings()
 	{
-		RenderSettingsConfig result = new RenderSettingsConfig();
+		RenderSettingsConfig result = ScriptableObject.CreateInstance<RenderSettingsConfig>();
 		result.CopyFromRenderSettings();
 		return result;
 	}

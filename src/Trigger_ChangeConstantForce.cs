@@ -56,6 +56,8 @@ public class Trigger_ChangeConstantForce : MonoBehaviour
 		  // child collider of TriggerObject does not match.
 		  if (other.gameObject==TriggerObject)
 		  {
+			// Coming back in cancels a running exit countdown.
+			timer=-1;
 			ConstantForce cf = (ConstantForce)AffectedObject.GetComponent(typeof(ConstantForce));
 			cf.force=ChangeToForce;
 		  }

@@ -80,6 +80,8 @@ public class Trigger_ChangeConstantForceShipMass : MonoBehaviour
               if (shipColliders.Count>0)
 				   if (other.attachedRigidbody.mass>TriggerMass)
 				   {
+					// A heavy ship coming in cancels a running exit countdown.
+					timer=-1;
 					ConstantForce cf = (ConstantForce)TargetObject.GetComponent(typeof(ConstantForce));
 					cf.force=NewForce;
 				   }

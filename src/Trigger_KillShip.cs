@@ -16,8 +16,10 @@ public class Trigger_KillShip : MonoBehaviour {
 
 	void OnTriggerEnter(Collider other)
 	{
-		// Throws if the collider has no attached Rigidbody. Only the hit collider's own object is
+		// A collider with no attached Rigidbody is no ship. Only the hit collider's own object is
 		// deactivated, not the whole ship.
+		if (other.attachedRigidbody == null)
+			return;
 		ShipIdentifier ship = other.attachedRigidbody.gameObject.GetComponent(typeof(ShipIdentifier)) as ShipIdentifier;
 		if (ship != null)
 		{

@@ -17,6 +17,7 @@ public class Trigger_Physicalize_MultiTrigger : MonoBehaviour
    {
         if (PhysicsObject!=null)
 		{
+		    oldMass=PhysicsObject.rigidbody.mass;
 		}
    }
    
@@ -50,13 +51,7 @@ public class Trigger_Physicalize_MultiTrigger : MonoBehaviour
    {
 	    colliders.Add(other);
 		
-        // oldMass is taken on every entry, even after setMass has been applied, so the restore can
-        // bring back setMass rather than the first mass.
-        if (PhysicsObject!=null)
-		{
-		    oldMass=PhysicsObject.rigidbody.mass;
-		}
-		
+        // oldMass is the mass taken at Start, which the restore below brings back.
         if (IsAllInsideTrigger())
         {
 			

@@ -19,9 +19,9 @@ public class Trigger_Physicalize_MultiTriggerAny : MonoBehaviour
    {
       foreach(GameObject go in TriggerObjects)
       {
-	     // Any of the listed trigger objects releases all targets. An entering collider with no
-	     // rigidbody throws an exception here.
-	     if (other.attachedRigidbody.gameObject==go)
+	     // Any of the listed trigger objects releases all targets; a collider with no rigidbody is
+	     // none of them.
+	     if (other.attachedRigidbody!=null && other.attachedRigidbody.gameObject==go)
 		 {
 			SetKinematic(TargetObjects, false);
 		 }

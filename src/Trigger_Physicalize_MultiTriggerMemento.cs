@@ -43,8 +43,9 @@ public class Trigger_Physicalize_MultiTriggerMemento : Memento
 		// Clearing first means the live list is replaced and not merged with the snapshot.
 		target.colliders.Clear();
 		target.oldMass = oldMass;
-		// PhysicsObject and every entry of PhysicsObjects need a rigidbody, or this throws.
-		target.PhysicsObject.rigidbody.isKinematic = physicsObjectKinematic;
+		// An assigned PhysicsObject and every entry of PhysicsObjects need a rigidbody, or this throws.
+		if(target.PhysicsObject != null)
+			target.PhysicsObject.rigidbody.isKinematic = physicsObjectKinematic;
 		// physicsObjectsKinematic must be at least as long as PhysicsObjects.
 		for(int i = 0; i < target.PhysicsObjects.Length; ++i)
 		{
@@ -69,7 +70,7 @@ public class Trigger_Physicalize_MultiTriggerMemento : Memento
 		setForce = target.setForce;
 		setMass = target.setMass;
 		oldMass = target.oldMass;
-		physicsObjectKinematic = target.PhysicsObject.rigidbody.isKinematic;
+		physicsObjectKinematic = target.PhysicsObject != null && target.PhysicsObject.rigidbody.isKinematic;
 		// Sized from the live array so that indices line up with PhysicsObjects.
 		physicsObjectsKinematic = new bool[target.PhysicsObjects.Length];
 		for(int i = 0; i < target.PhysicsObjects.Length; ++i)

@@ -25,15 +25,13 @@ public class Trigger_ToggleRenderSettings : MonoBehaviour {
 	{
 		if(DoFade == true)
         {
-          // FadeCounter advances twice per frame, so a fade takes about 0.5 / FadeSpeed seconds
-          // and fog lags ambient by one step.
+          // FadeCounter advances once per frame, so a fade takes about 1 / FadeSpeed seconds.
           if(FadeCounter < 1)
             {
                 FadeCounter = FadeCounter + (Time.deltaTime*FadeSpeed);
                 CurrentFogColor = Color.Lerp(OldFogColor, NewFogColor, FadeCounter);
                 RenderSettings.fogColor = CurrentFogColor;
                  
-                FadeCounter = FadeCounter + (Time.deltaTime*FadeSpeed);
                 CurrentAmbientLightColor = Color.Lerp(OldAmbientLightColor, NewAmbientLightColor, FadeCounter);
                 RenderSettings.ambientLight = CurrentAmbientLightColor;
                 

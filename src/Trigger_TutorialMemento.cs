@@ -49,8 +49,8 @@ public class Trigger_TutorialMemento : Memento {
     target.useOnlyOnce = useOnlyOnce;
     target.isUsed = isUsed;
     target.counter = counter;
-    // current stays null unless this trigger was the active one at some save, so only that memento
-    // writes the static field back.
+    // current stays null unless this trigger was the active one at the last save, so only that
+    // memento writes the static field back.
     if (current != null) {
       Trigger_Tutorial.current = current;
     }
@@ -70,8 +70,8 @@ public class Trigger_TutorialMemento : Memento {
     useOnlyOnce = target.useOnlyOnce;
     isUsed = target.isUsed;
     counter = target.counter;
-    // Saved only when this trigger is active; an earlier saved value is never cleared here, so it
-    // carries over to later loads.
+    // Saved only when this trigger is active; otherwise an earlier saved value is cleared.
+    current = null;
     if (Trigger_Tutorial.current == target) {
       current = Trigger_Tutorial.current;
     }

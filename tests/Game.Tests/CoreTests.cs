@@ -70,6 +70,15 @@ public class CoreTests
 		Assert.Equal(new Vector3(0, 5, 0), force.force);
 		Engine.Step(10);
 		Assert.Equal(new Vector3(0, 1, 0), force.force);
+
+		// Coming back before the delay is over keeps the changed force.
+		ship.transform.position = Vector3.zero;
+		Engine.Step();
+		ship.transform.position = new Vector3(10, 0, 0);
+		Engine.Step(3);
+		ship.transform.position = Vector3.zero;
+		Engine.Step(10);
+		Assert.Equal(new Vector3(0, 5, 0), force.force);
 	}
 
 	[Fact]

@@ -33,6 +33,28 @@ public class HelperTests
 	}
 
 	[Fact]
+	public void J83_CompositeBuilderPutsTheMassAtItsBoxOnATurnedBodyWithTheBoxsScaledInertia()
+	{
+		var hull = new GameObject("Hull");
+		hull.transform.rotation = Quaternion.AngleAxis(90, Vector3.forward);
+		hull.AddComponent<Rigidbody>().useGravity = false;
+		hull.AddComponent<Weight>().weight = 12;
+		var plank = new GameObject("Plank");
+		plank.transform.parent = hull.transform;
+		plank.transform.localPosition = new Vector3(2, 0, 0);
+		plank.transform.localScale = new Vector3(2, 1, 1);
+		plank.AddComponent<BoxCollider>();
+		hull.AddComponent<CompositeBuilder>();
+		Engine.Step();
+
+		Assert.Equal(12, hull.rigidbody.mass);
+		Assert.Equal(0, hull.rigidbody.worldCenterOfMass.x, 3);
+		Assert.Equal(2, hull.rigidbody.worldCenterOfMass.y, 3);
+		// 12 kg over a 2 x 1 x 1 box.
+		Assert.Equal(new Vector3(2, 5, 5), hull.rigidbody.inertiaTensor);
+	}
+
+	[Fact]
 	public void J84_StabilizatorLocksTheBodyToThePlaneWithAnAngularDrive()
 	{
 		var go = new GameObject("Plank");

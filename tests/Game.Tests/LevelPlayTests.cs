@@ -222,5 +222,15 @@ public class LevelPlayTests
 		Body("Crate", new Vector3(0, -0.5f, 0), 1).layer = 10;
 		Engine.Step(3);
 		Assert.True(contacts.count > 0);
+
+		// A collider registered under an overridden layer counts as being on that layer.
+		var decoy = Body("Decoy", new Vector3(0.5f, 0, 0), 1);
+		var ignore = decoy.AddComponent<AddIgnore>();
+		ignore.ignoreLayer = (1 << 9) | (1 << 10);
+		ignore.overrideMyLayer = true;
+		ignore.overriddenMyLayer = 1 << 9;
+		var decoyContacts = decoy.AddComponent<Contacts>();
+		Engine.Step(3);
+		Assert.Equal(0, decoyContacts.count);
 	}
 }

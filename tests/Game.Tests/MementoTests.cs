@@ -119,6 +119,14 @@ public class MementoTests
 		zone.AddComponent<Trigger_CollideWithShipMemento>();
 		zone.AddComponent<Trigger_IgnoreCollisionWithShipMemento>();
 		zone.AddComponent<Trigger_SetPositionAndRotationMemento>();
+		// A multi-trigger with no PhysicsObject, only PhysicsObjects.
+		var plank = Body("Plank", new Vector3(0, 100, 0));
+		plank.rigidbody.isKinematic = true;
+		var key = Body("Key", Away * 3);
+		var planks = Zone<Trigger_Physicalize_MultiTrigger>(new Vector3(0, -40, 0));
+		planks.triggerObjects = new[] { key };
+		planks.PhysicsObjects = new[] { plank };
+		planks.gameObject.AddComponent<Trigger_Physicalize_MultiTriggerMemento>();
 		var hits = crate.AddComponent<Hits>();
 		var shipHits = ship.AddComponent<Hits>();
 		Engine.Step();
@@ -132,10 +140,13 @@ public class MementoTests
 		Assert.False(lid.rigidbody.isKinematic);
 		Assert.False(box.rigidbody.isKinematic);
 		Assert.True(lamp.active);
+		MoveAndStep(key, new Vector3(0, -40, 0));
+		Assert.False(plank.rigidbody.isKinematic);
 
 		LoadAll();
 		lid.rigidbody.isKinematic = true;
 		Assert.True(box.rigidbody.isKinematic);
+		Assert.True(plank.rigidbody.isKinematic);
 		Assert.False(lamp.active);
 		MoveAndStep(crate, new Vector3(0, 20, 0));
 		Assert.Equal(1, hits.count);
@@ -270,7 +281,7 @@ public class MementoTests
 		Assert.Single(horn.playedOneShots);
 		float midFade = RenderSettings.fogColor.r;
 		horn.Stop();
-		MoveAndStep(ship, Away, 30);
+		MoveAndStep(ship, Away, 50);
 		Assert.True(RenderSettings.fogColor.r > 0.95f);
 		tint.lightColor = Color.blue;
 		large.enter = false;

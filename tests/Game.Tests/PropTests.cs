@@ -12,7 +12,8 @@ public class PropTests
 	internal class Ear : MessageListener
 	{
 		public object heard;
-		void Ping(object value) { heard = value; }
+		public GameObject drop;
+		void Ping(object value) { heard = value; if (drop != null) drop.SetActive(false); }
 	}
 
 	[Fact]
@@ -27,6 +28,32 @@ public class PropTests
 		Assert.Equal(12, buoy.transform.position.y, 1);
 		Engine.Step(50);
 		Assert.Equal(8, buoy.transform.position.y, 1);
+	}
+
+	[Fact]
+	public void J72_AxisTransferCanMoveItsTargetInDepthAndTheLeftScrollerWrapsAtItsEnd()
+	{
+		var hinge = new GameObject("Hinge");
+		hinge.AddComponent<HingeJoint>();
+		var gate = Body("Gate", Away);
+		var lever = new GameObject("Lever").AddComponent<AxisTransferSnapped>();
+		lever.target = gate.transform;
+		lever.snappers = new[] { hinge };
+		lever.fromAxis = AxisTransferSnapped.AxisComponent.X;
+		lever.toAxis = AxisTransferSnapped.AxisComponent.Z;
+		var cloud = new GameObject("Cloud").AddComponent<MoveLeftConstant>();
+		cloud.transform.position = new Vector3(10, 0, 0);
+		cloud.Speed = 1;
+		cloud.startX = 10;
+		Engine.Step();
+
+		lever.transform.position = new Vector3(2, 0, 0);
+		Engine.Step(4);
+		Assert.Equal(Away + new Vector3(0, 0, 2), gate.transform.position);
+		Assert.Equal(5, cloud.transform.position.x);
+		// At endX 0 it goes back to startX.
+		Engine.Step(7);
+		Assert.Equal(8, cloud.transform.position.x);
 	}
 
 	[Fact]
@@ -201,5 +228,12 @@ public class PropTests
 		ear.enabled = false;
 		MessageListener.Broadcast("Ping", 6);
 		Assert.Equal(6, ear.heard);
+
+		// A listener that a receiver takes away during the broadcast hears no more of it.
+		var late = new GameObject("Late").AddComponent<Ear>();
+		ear.drop = late.gameObject;
+		MessageListener.Broadcast("Ping", 7);
+		Assert.Equal(7, ear.heard);
+		Assert.Null(late.heard);
 	}
 }

@@ -91,6 +91,12 @@ public class TriggerTests
 		Assert.Equal(Vector3.right, fan.force);
 		Engine.Step(10);
 		Assert.Equal(Vector3.up, fan.force);
+
+		// A heavy ship back in before the delay is over keeps the new force.
+		MoveAndStep(ship, Vector3.zero);
+		MoveAndStep(ship, Away, 3);
+		MoveAndStep(ship, Vector3.zero, 10);
+		Assert.Equal(Vector3.right, fan.force);
 	}
 
 	[Fact]
@@ -151,6 +157,11 @@ public class TriggerTests
 		Assert.True(gate.rigidbody.isKinematic);
 		MoveAndStep(b, new Vector3(0, -20, 0));
 		Assert.False(gate.rigidbody.isKinematic);
+
+		// Once not all of them are inside, an entry gives the lid back its first mass.
+		MoveAndStep(a, Away);
+		MoveAndStep(b, Vector3.zero);
+		Assert.Equal(1, lid.rigidbody.mass);
 	}
 
 	[Fact]
@@ -380,11 +391,11 @@ public class TriggerTests
 		Assert.True(crate.renderer.enabled);
 		Engine.Step(5);
 		Assert.True(RenderSettings.fogColor.r > 0 && RenderSettings.fogColor.r < 1);
-		Engine.Step(30);
+		Engine.Step(50);
 		Assert.True(RenderSettings.fogColor.r > 0.95f);
 
 		MoveAndStep(crate, Away);
-		MoveAndStep(crate, new Vector3(0, 20, 0), 40);
+		MoveAndStep(crate, new Vector3(0, 20, 0), 60);
 		Assert.True(RenderSettings.fogColor.r < 0.05f);
 	}
 	[Fact]
