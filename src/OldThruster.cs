@@ -49,9 +49,10 @@ public class OldThruster : MonoBehaviour
 
     private void AddForce(Vector3 force)
     {
-        // Find returns null when there is no "Jet" child, and reading particleEmitter would then
-        // throw.
-        ParticleEmitter jet = transform.Find("Jet").particleEmitter;
+        // Find returns null when there is no "Jet" child; the force is then applied without jet
+        // particles.
+        Transform jetTransform = transform.Find("Jet");
+        ParticleEmitter jet = jetTransform != null ? jetTransform.particleEmitter : null;
 
         if(jet != null)
         {

@@ -47,6 +47,7 @@ public class ShipBuilder : MonoBehaviour
 	
 	private Texture2D backgroundTexture;
 	private Camera activeCamera;
+	private Color oldBackgroundColor;
 	
 	public ShipBuilderModuleTracker ModuleTracker
 	{
@@ -228,7 +229,8 @@ public class ShipBuilder : MonoBehaviour
 				}
 			}
 			
-			if (!isShipBuilderLight)
+			// Lights that are already off are left out, so the restore step does not turn them on.
+			if (!isShipBuilderLight && sceneLight.enabled)
 			{
 				sceneLight.enabled = false;
 				toggledLights.Add(sceneLight);
@@ -391,6 +393,7 @@ public class ShipBuilder : MonoBehaviour
 	{
 		followingCamera.target = null;
 		activeCamera = followingCamera.gameObject.camera;
+		oldBackgroundColor = activeCamera.backgroundColor;
 		activeCamera.backgroundColor = BackgroundColor;
 		activeCamera.orthographic = true;
 	}
@@ -401,6 +404,7 @@ public class ShipBuilder : MonoBehaviour
 		{
 			Camera camera = followingCamera.gameObject.camera;
 			camera.orthographic = false;
+			camera.backgroundColor = oldBackgroundColor;
 		}
 		else
 		{

@@ -576,6 +576,7 @@ public class ShipBuilderGui
         {
             item.Cleanup();
         }
+        guiToolItems.Clear();
         ReleaseController();
         guiSaveLoadDialog = null;
         IngameGui.Show = true;
@@ -894,9 +895,9 @@ public class ShipBuilderGui
         createNewAfterSave = false;
         loadedShipBlueprint.Saved = true;
         safeCopy = loadedShipBlueprint.Clone();
-        // The controller receives safeCopy itself rather than a separate clone, so the live
-        // blueprint and the snapshot start out as the same object.
-        Controller.ReplaceCurrentShip(safeCopy, true);
+        // The controller receives its own clone, so edits to the live blueprint never reach the
+        // snapshot.
+        Controller.ReplaceCurrentShip(safeCopy.Clone(), true);
         // Compared without regard to case, unlike CreateGui, which checks for "DefaultShip"
         // exactly.
         isDefaultShip = safeCopy.Name.Equals("defaultship", StringComparison.OrdinalIgnoreCase);

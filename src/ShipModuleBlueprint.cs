@@ -40,6 +40,7 @@ public class ShipModuleBlueprint : IEquatable<ShipModuleBlueprint>
     public ShipModuleBlueprint(ShipModuleBlueprint source)
         : this(source.theme, source.name, source.oldKeyBinding, source.Rotation)
     {
+        keyBinding = source.keyBinding;
     }
 
 

@@ -47,11 +47,13 @@ public class Thruster : MonoBehaviour {
 		offsetRotation = shipModule.OffsetRotation;
 		// Turns the jet to match the module's mounting offset so particles leave along the thrust
 		// direction.
-		emitter.transform.rotation *= offsetRotation;
+		if(emitter != null) {
+			emitter.transform.rotation *= offsetRotation;
+		}
 
-		Ship = transform.parent.gameObject;				//Gets ship object
+		Ship = transform.parent != null ? transform.parent.gameObject : gameObject;	//Gets ship object
 
-		if(Ship == this) {								//If ship is itself
+		if(Ship == gameObject) {								//If ship is itself
 			throw new System.Exception ("A thruster must be a child to another object");	//Throw error
 		}
 	}

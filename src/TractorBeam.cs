@@ -60,7 +60,6 @@ public class TractorBeam : MonoBehaviour {
 	// Initialization
 	void Start () {
 		actualReach = Reach;
-		FindActualReach();
 		// Layer 2 keeps the beam module out of default raycasts, including its own.
 		gameObject.layer = 2;
 		pullAudioSource = (AudioSource)gameObject.AddComponent(typeof(AudioSource));
@@ -87,6 +86,8 @@ public class TractorBeam : MonoBehaviour {
 		Effect.transform.parent = transform;
 		ShipModule shipModule = gameObject.GetComponent(typeof(ShipModule)) as ShipModule;
 		offsetRotation = shipModule.OffsetRotation;
+		// Runs once offsetRotation is known, so the reach is measured along the beam.
+		FindActualReach();
 		if (oldKeyBinding == string.Empty)
 			oldKeyBinding = shipModule.OldKeyBinding;
 	}
@@ -97,8 +98,8 @@ public class TractorBeam : MonoBehaviour {
 		Component[] cols = transform.parent.rigidbody.transform.GetComponentsInChildren(typeof(Collider)); 
 		foreach (Collider col in cols)
 		{
-			// This ray ignores offsetRotation, unlike the beam rays in Pull and Push.
-			Ray ray = new Ray(transform.position, transform.rotation * Vector3.down);
+			// The same direction as the beam rays in Pull and Push.
+			Ray ray = new Ray(transform.position, transform.rotation * offsetRotation * Vector3.down);
 			RaycastHit hit;
 			if (col.Raycast(ray, out hit, Reach))
 			{

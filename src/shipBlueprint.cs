@@ -40,7 +40,7 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
 	
 	private const string TutorialFolder = "Tutorial/Ships/";
 	
-	public static string SaveLoadFolder = ShipAssetFolder;
+	public static string SaveLoadFolder = FilePath.UserCreatedContentPath + ShipAssetFolder;
 	
 	private static string shipFileName = "Ships.data";
 	
@@ -61,8 +61,8 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
 	private string name;
 	
 	/// <summary>
-	/// Each constructor re-points the shared static paths at the user content folder. The static
-	/// initial values apply only until the first ShipBlueprint is made.
+	/// Each constructor re-points the shared static paths at the user content folder, where
+	/// SaveLoadFolder already starts.
 	/// </summary>
 	private ShipBlueprint()
 	{
@@ -241,15 +241,15 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
 	{
 		if(CloudFile.UsingSteam)
 		{
-			// If the cloud list has never been loaded, nothing is deleted.
-			if(availableShips != null)
+			if(availableShips == null)
 			{
-				int index = CloudFindShipIndex(shipName);
-				if(index >= 0)
-				{
-					availableShips.RemoveAt(index);
-					CloudSaveShips();
-				}
+				availableShips = CloudLoadShips();
+			}
+			int index = CloudFindShipIndex(shipName);
+			if(index >= 0)
+			{
+				availableShips.RemoveAt(index);
+				CloudSaveShips();
 			}
 		}
 		else
@@ -424,16 +424,17 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
 		}
 		string fullFileName = GetFullSaveName ();
 		Directory.CreateDirectory (SaveLoadFolder);
-		FileStream fileStream = File.Create (fullFileName); // overwrites file if it exists
-		BinaryWriter writer = new BinaryWriter(fileStream);
-		
-		WriteBlueprint(writer);
-		
-		writer.Flush();
-		fileStream.Flush();
-		
-		writer.Close();
-		fileStream.Close();
+		using (FileStream fileStream = File.Create (fullFileName)) // overwrites file if it exists
+		using (BinaryWriter writer = new BinaryWriter(fileStream))
+		{
+			WriteBlueprint(writer);
+			
+			writer.Flush();
+			fileStream.Flush();
+			
+			writer.Close();
+			fileStream.Close();
+		}
 	}
 	
 	/// <summary>
@@ -635,8 +636,10 @@ public class ShipBlueprint : IEnumerable, IEquatable<ShipBlueprint>
 		
 		if(File.Exists(fullFileName))
 		{
-			var fileStream = File.OpenRead(fullFileName);
-			return StreamToShipBlueprint(fileStream);
+			using (var fileStream = File.OpenRead(fullFileName))
+			{
+				return StreamToShipBlueprint(fileStream);
+			}
 		}
 		
 		return null;

@@ -77,8 +77,11 @@ public class ShipBuilderHistory
 	
 	public void UndoAll()
 	{
-		// Sets the index to 0 even when the history is empty.
-		activeIndex = 0;
+		// The index stays at -1 while the history is empty.
+		if(history.Count > 0)
+		{
+			activeIndex = 0;
+		}
 	}
 	
 	public void RedoAll()

@@ -198,6 +198,22 @@ public class BuilderJobTests
 	}
 
 	[Fact]
+	public void J40_AClosedBuilderGuiOpensAgain()
+	{
+		Click("ExitShipButton");
+		ShipBuilderGui gui = new ShipBuilderGui(builder);
+		gui.Controller = Controller;
+		gui.Grid = builder.Grid;
+		for (int i = 0; i < 2; i++)
+		{
+			gui.CreateGui(builder.shipBuilderSkin, Profiles.GetAvailableModules(), Camera.main);
+			Engine.Step();
+			Line("ExitShipButton");
+			gui.DestroyGui();
+		}
+	}
+
+	[Fact]
 	public void J41_TheTrackerRefusesAShipWithMoreModulesThanTheProfileOwns()
 	{
 		ShipBlueprint ship = ShipBlueprint.LoadDefaultShip();

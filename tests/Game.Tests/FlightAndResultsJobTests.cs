@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -37,6 +38,8 @@ public class FlightAndResultsJobTests
 		zone.isTrigger = true;
 		zone.size = new Vector3(8, 8, 8);
 		podObject.AddComponent<RepairPod>().ShipBuilder = builder;
+		Light unlit = new GameObject("Unlit").AddComponent<Light>();
+		unlit.enabled = false;
 		Engine.Step();
 
 		ship.transform.position = podObject.transform.position;
@@ -54,6 +57,7 @@ public class FlightAndResultsJobTests
 		Assert.Equal(10f, rebuilt.transform.position.x, 3);
 		Assert.Same(rebuilt.transform, Find<SmoothCameraFollow>().target);
 		Assert.Equal(3, ModuleCount(rebuilt.Blueprint));
+		Assert.False(unlit.enabled);
 	}
 
 	// A ship with one beam below its cabin, held still above a crate that the beam can take.
@@ -84,6 +88,25 @@ public class FlightAndResultsJobTests
 	}
 
 	[Fact]
+	public void J46_ADiagonalBeamReachesPastAModuleBesideIt()
+	{
+		StartLevel();
+		ShipBlueprint blueprint = ShipBlueprint.CreateFromScratch(new ShipModuleBlueprint("Standard", "Cabin3x3"));
+		blueprint.AddModule(new ShipModuleBlueprint("Standard", "ToolTractorBeamPull", "space", Rotation45._45), new Point(0, -2));
+		blueprint.AddModule(new ShipModuleBlueprint("Standard", "ModuleI"), new Point(2, -2));
+		ShipIdentifier ship = ShipAssembler.CreateShip(blueprint, new Vector3(100, 20));
+		ship.rigidbody.isKinematic = true;
+		Vector3 beam = ship.GetComponentsInChildren<TractorBeam>()[0].transform.position;
+		GameObject crate = TriggerTests.Body("Crate", beam + new Vector3(6, -6));
+		crate.AddComponent<TractorBeamAffected>();
+		Engine.Step();
+
+		Engine.HoldKey(KeyCode.Space);
+		Engine.Step(3);
+		Assert.True(crate.rigidbody.velocity.y > 0);
+	}
+
+	[Fact]
 	public void J45_HoldingARocketsKeyPushesTheShipAndLightsTheJet()
 	{
 		ShipIdentifier ship = StartLevel();
@@ -100,6 +123,35 @@ public class FlightAndResultsJobTests
 		Vector3 before = ship.rigidbody.velocity;
 		Engine.Step(10);
 		Assert.Equal(before.y, ship.rigidbody.velocity.y, 3);
+	}
+
+	[Fact]
+	public void J45_ARocketWithNoJetStartsCleanlyAndPushes()
+	{
+		GameObject ship = new GameObject("Ship");
+		ship.AddComponent<Rigidbody>().useGravity = false;
+		GameObject rocket = new GameObject("Rocket");
+		rocket.transform.parent = ship.transform;
+		rocket.AddComponent<AudioSource>();
+		ShipModule module = rocket.AddComponent<ShipModule>();
+		module.SetKeyBinding("space");
+		module.OffsetRotation = Quaternion.identity;
+		rocket.AddComponent<Thruster>();
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			Engine.HoldKey(KeyCode.Space);
+			Engine.Step(3);
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.True(ship.rigidbody.velocity.y > 0);
 	}
 
 	[Fact]

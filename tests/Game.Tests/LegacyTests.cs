@@ -29,6 +29,13 @@ public class LegacyTests
 		Engine.Step();
 		Assert.True(ship.rigidbody.velocity.y > 0);
 		Assert.True(jet.GetComponent<ParticleEmitter>().emit);
+
+		// Without its jet it still pushes.
+		Object.Destroy(jet);
+		Engine.Step();
+		float speed = ship.rigidbody.velocity.y;
+		Engine.Step();
+		Assert.True(ship.rigidbody.velocity.y > speed);
 	}
 
 	[Fact]
