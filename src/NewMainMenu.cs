@@ -281,12 +281,12 @@ public class NewMainMenu : MonoBehaviour
 	private void SaveSettings()
 	{
 		Resolution res = resolutions[settingsScreenSlider.value];
-		QualityLevel gl = (QualityLevel)settingsGraphicsSlider.value;
+		QualityLevel quality = (QualityLevel)settingsGraphicsSlider.value;
 
 		PlayerPrefs.SetInt("ScreenWidth", res.width);
 		PlayerPrefs.SetInt("ScreenHeight", res.height);
 		PlayerPrefs.SetInt("Refresh", res.refreshRate);
-		PlayerPrefs.SetString("Quality", gl.ToString());
+		PlayerPrefs.SetString("Quality", quality.ToString());
 		PlayerPrefs.SetInt("Fullscreen", settingsFullscreenCheckbox.toggleValue ? 1 : 0);
 		PlayerPrefs.SetFloat("SoundLevel", settingsSoundSlider.value);
 		PlayerPrefs.SetFloat("MusicLevel", settingsMusicSlider.value);
@@ -354,7 +354,7 @@ public class NewMainMenu : MonoBehaviour
 			return;
 		}
 
-		for (int levelIndex = 13; levelIndex >= 0; levelIndex--)
+		for (int levelIndex = Profiles.TotalLevelCount - 1; levelIndex >= 0; levelIndex--)
 		{
 			int levelId;
 			if (Demo.IsDemo)
@@ -403,9 +403,9 @@ public class NewMainMenu : MonoBehaviour
 	private void BuildingDone(ShipBlueprint shipBlueprint)
 	{
 		Profiles.ModuleTracker.UnlimitedModules = false;
-		GameObject locatorSplash = GameObject.Find("LocatorShipBuilder");
-		Camera.mainCamera.transform.position = locatorSplash.transform.position;
-		Camera.mainCamera.transform.rotation = locatorSplash.transform.rotation;
+		GameObject locatorShipBuilder = GameObject.Find("LocatorShipBuilder");
+		Camera.mainCamera.transform.position = locatorShipBuilder.transform.position;
+		Camera.mainCamera.transform.rotation = locatorShipBuilder.transform.rotation;
 
 		SetState(MenuState.ShipBuilder);
 		Cursor.Visible = true;
@@ -645,9 +645,9 @@ public class NewMainMenu : MonoBehaviour
 		mFadeColor.a = 0;
 	}
 
-	public void GotoLevel(int LevelIndex)
+	public void GotoLevel(int levelIndex)
 	{
-		mNextLevel = LevelIndex;
+		mNextLevel = levelIndex;
 		FadeOut();
 	}
 
@@ -812,9 +812,9 @@ public class NewMainMenu : MonoBehaviour
 			AutomaticShipLoader.ShipToUseInNextLevel = blueprint;
 			// The camera is snapped to the locator before SetState, so the transition starts and
 			// ends at the same pose and does not visibly move.
-			GameObject locatorSplash = GameObject.Find("LocatorAdventure");
-			Camera.mainCamera.transform.position = locatorSplash.transform.position;
-			Camera.mainCamera.transform.rotation = locatorSplash.transform.rotation;
+			GameObject locatorAdventure = GameObject.Find("LocatorAdventure");
+			Camera.mainCamera.transform.position = locatorAdventure.transform.position;
+			Camera.mainCamera.transform.rotation = locatorAdventure.transform.rotation;
 
 			Cursor.Visible = true;
 			SetState(MenuState.Adventure);
@@ -886,8 +886,8 @@ public class NewMainMenu : MonoBehaviour
 		}
 		else
 		{
-			string example = "http://steamcommunity.com/stats/BobCameInPieces/leaderboards/";
-			SteamOverlay.ToURL(example);
+			string leaderboardUrl = "http://steamcommunity.com/stats/BobCameInPieces/leaderboards/";
+			SteamOverlay.ToURL(leaderboardUrl);
 		}
 	}
 
@@ -1234,7 +1234,7 @@ public class NewMainMenu : MonoBehaviour
 
 		adventureScrollGrid.Items.Clear();
 
-		for (int i = 0; i < 14; ++i)
+		for (int i = 0; i < Profiles.TotalLevelCount; ++i)
 		{
 			GarlavexButtonOverlay button = LevelItem(AdventureScreen.ScrollViewItem);
 			button.content.text = AdventureScreen.LevelInfo[i].Name;
@@ -1268,16 +1268,16 @@ public class NewMainMenu : MonoBehaviour
     {
         LevelButtonPressed(sender);
         var button = sender as GarlavexButton;
-        var level_id = (int) button.Tag;
+        var levelIndex = (int) button.Tag;
         
-		StartCoroutine(LoadLevel(level_id));
+		StartCoroutine(LoadLevel(levelIndex));
     }
 
 	private void LevelButtonPressed(IGarlavexWidget sender)
 	{
         GarlavexButton button = sender as GarlavexButton;
-        var level_id = (int)button.Tag;
-        PrepareLevel(level_id);
+        var levelIndex = (int)button.Tag;
+        PrepareLevel(levelIndex);
 	}
 
 	/// <summary>
@@ -1355,21 +1355,20 @@ public class NewMainMenu : MonoBehaviour
 		adventureLevelTimeNumbers.height = timeSizes.y;
 
 		adventureLevelParts.content = Content(adventureLevelParts.content);
-		int CollectedParts = 0;
-	    CollectedParts = Profiles.GetCollectedParts(id).CollectedParts;
+	    int collectedParts = Profiles.GetCollectedParts(id).CollectedParts;
 	    {
-	        string text;
+	        string partsText;
 	        // A pickup count of zero or less means the level has no parts, and the collected count
 	        // is then not shown.
 	        if (PickupCount[levelIndex] <= 0)
 	        {
-	            text = "No parts on level";
+	            partsText = "No parts on level";
 	        }
 	        else
 	        {
-	            text = string.Format("Parts: {0}/{1}", CollectedParts, PickupCount[levelIndex]);
+	            partsText = string.Format("Parts: {0}/{1}", collectedParts, PickupCount[levelIndex]);
 	        }
-	        adventureLevelParts.content.text = text;
+	        adventureLevelParts.content.text = partsText;
 
             // The Play button reads this tag in PlayPressed, and Return on the Adventure screen
             // reads CurrentlySelectedLevelIndex, so both must name the same level.
@@ -1457,9 +1456,9 @@ public class NewMainMenu : MonoBehaviour
         adventureLevelPreview.position = Position(AdventureScreen.RightPanel.PreviewImage.Position);
         adventureLevelParts.position = Position(AdventureScreen.RightPanel.PartsLabel.Position);
 	    adventureLevelTimeText.position = Position(AdventureScreen.RightPanel.TimeLabelText.Position);
-	    Rect tln = Position(AdventureScreen.RightPanel.TimeLabelNumbers.Position);
-	    adventureLevelTimeNumbers.x = tln.x;
-        adventureLevelTimeNumbers.y = tln.y;
+	    Rect timeNumbersPosition = Position(AdventureScreen.RightPanel.TimeLabelNumbers.Position);
+	    adventureLevelTimeNumbers.x = timeNumbersPosition.x;
+        adventureLevelTimeNumbers.y = timeNumbersPosition.y;
 	    adventureLevelUseTimer.position = Position(AdventureScreen.RightPanel.TimerCheckbox.Position);
         adventureLevelPlay.position = Position(AdventureScreen.RightPanel.PlayButton.Position);
 	    adventureLevelSelectShip.position = Position(AdventureScreen.RightPanel.SelectShipButton.Position);
@@ -1499,25 +1498,25 @@ public class NewMainMenu : MonoBehaviour
     /// </summary>
     private void RepositionMedals()
     {
-        var rpm = AdventureScreen.RightPanel.Medals;
+        var medals = AdventureScreen.RightPanel.Medals;
 
-        Rect p = adventureLevelTimeText.position;
-        p.width = rpm.GoldMedal.width;
-        p.height = rpm.GoldMedal.height;
-        p.x += rpm.GoldSilverPaddingX;
-        p.y += rpm.GoldSilverPaddingY;
-        adventureLevelTimeGoldMedal.position = p;
-        p.y += rpm.RowOffset;
-        adventureLevelTimeSilverMedal.position = p;
+        Rect medalPosition = adventureLevelTimeText.position;
+        medalPosition.width = medals.GoldMedal.width;
+        medalPosition.height = medals.GoldMedal.height;
+        medalPosition.x += medals.GoldSilverPaddingX;
+        medalPosition.y += medals.GoldSilverPaddingY;
+        adventureLevelTimeGoldMedal.position = medalPosition;
+        medalPosition.y += medals.RowOffset;
+        adventureLevelTimeSilverMedal.position = medalPosition;
 
-        Rect pn = adventureLevelTimeNumbers.position;
-        pn.width = rpm.GoldMedal.width;
-        pn.height = rpm.GoldMedal.height;
+        Rect awardedPosition = adventureLevelTimeNumbers.position;
+        awardedPosition.width = medals.GoldMedal.width;
+        awardedPosition.height = medals.GoldMedal.height;
         // The time numbers label's width comes from CalcSize in PrepareLevel, so a longer time
         // string pushes the awarded medal further right.
-        pn.x += adventureLevelTimeNumbers.width + rpm.AwardedPaddingX;
-        pn.y += rpm.AwardedPaddingY;
-        adventureLevelTimeAwardedMedal.position = pn;
+        awardedPosition.x += adventureLevelTimeNumbers.width + medals.AwardedPaddingX;
+        awardedPosition.y += medals.AwardedPaddingY;
+        adventureLevelTimeAwardedMedal.position = awardedPosition;
 	}
 
 	/// <summary>
@@ -1531,8 +1530,7 @@ public class NewMainMenu : MonoBehaviour
 		setup.End = resolutions.Length;
 		setup.Size = 1;
 		setup.Value = GetResolutionId();
-		var garlavex = DiscreteSlider(setup);
-		return garlavex;
+		return DiscreteSlider(setup);
 	}
 
 	/// <summary>
@@ -1809,8 +1807,8 @@ public class NewMainMenu : MonoBehaviour
 	private void PlayPressed(IGarlavexWidget sender)
 	{
         GarlavexButton button = sender as GarlavexButton;
-        var level_id = (int)button.Tag;
-		StartCoroutine(LoadLevel(level_id));
+        var levelIndex = (int)button.Tag;
+		StartCoroutine(LoadLevel(levelIndex));
 	}
 
 	private void SelectShipPressed(IGarlavexWidget sender)
@@ -1824,7 +1822,7 @@ public class NewMainMenu : MonoBehaviour
     /// during the fade cannot start another load. The timer toggle is locked so its value is fixed
     /// before it is copied to GameTimer.
     /// </summary>
-    private IEnumerator LoadLevel(int i)
+    private IEnumerator LoadLevel(int levelIndex)
     {
         adventureLevelUseTimer.toggleEnabled = false;
         UnbindEvents();
@@ -1841,13 +1839,13 @@ public class NewMainMenu : MonoBehaviour
 
         // Index 0 is the first level, which opens through its movie scene. All other levels go
         // through the intro text with their level id.
-        if (i == 0)
+        if (levelIndex == 0)
         {    
             Application.LoadLevel("Level1Movie");
         }
         else
         {
-            int levelId = i + 2;
+            int levelId = levelIndex + 2;
             if (Demo.IsDemo)
             {
                 levelId = Demo.ConvertFromLevelID(levelId);
