@@ -182,7 +182,7 @@ public class PauseMenu : MonoBehaviour
         r.refreshRate = PlayerPrefs.GetInt("Refresh");
 
         // This falls back to index 0 when no supported resolution has the saved width and height.
-        int rId = 0;
+        int resolutionId = 0;
         // A width and height match is remembered even if the refresh rate differs, and later
         // matches replace it. The loop stops early only on an exact refresh match. For example, if
         // 1920x1080 is listed at 50Hz and 60Hz and 60 was saved, the 60Hz index is kept. If 75 was
@@ -191,7 +191,7 @@ public class PauseMenu : MonoBehaviour
         {
             if (resolutions[i].width == r.width && resolutions[i].height == r.height)
             {
-                rId = i;
+                resolutionId = i;
                 if (resolutions[i].refreshRate == r.refreshRate)
                 {
                     break;
@@ -199,7 +199,7 @@ public class PauseMenu : MonoBehaviour
             }
         }
 
-        settingsScreenSlider.value = rId;
+        settingsScreenSlider.value = resolutionId;
 
         settingsSoundSlider.value = PlayerPrefs.GetFloat("SoundLevel");
         settingsMusicSlider.value = PlayerPrefs.GetFloat("MusicLevel");
@@ -365,14 +365,14 @@ public class PauseMenu : MonoBehaviour
 
         // This repeats the offset calculation from CreatePauseMenuGUI so that the buttons keep the
         // same layout when it is recomputed.
-        float maxButtonWidth = Mathf.Max(Skin.GetStyle("ButtonQuit").normal.background.width, Skin.GetStyle("ButtonMainMenu").normal.background.width);
-        float maxButtonWidth2 = Mathf.Max(Skin.GetStyle("ButtonRestart").normal.background.width, Skin.GetStyle("ButtonResume").normal.background.width);
-        float maxButtonWidth3 = Mathf.Max(maxButtonWidth, maxButtonWidth2);
+        float maxQuitMainMenuWidth = Mathf.Max(Skin.GetStyle("ButtonQuit").normal.background.width, Skin.GetStyle("ButtonMainMenu").normal.background.width);
+        float maxRestartResumeWidth = Mathf.Max(Skin.GetStyle("ButtonRestart").normal.background.width, Skin.GetStyle("ButtonResume").normal.background.width);
+        float maxButtonWidth = Mathf.Max(maxQuitMainMenuWidth, maxRestartResumeWidth);
         // This is half the width of the widest button. Each button's x is this value minus half
         // its own width, which centres every button on one vertical line. For example, with a
         // widest button of 200 pixels the offset is 100, and a 160-pixel button is placed at x =
         // 100 - 80 = 20.
-        float buttonXOffset = maxButtonWidth3 / 2;
+        float buttonXOffset = maxButtonWidth / 2;
 
         guiFrame.position = new Rect(0, 0, guiFrame.style.normal.background.width, guiFrame.style.normal.background.height);
 
@@ -517,8 +517,7 @@ public class PauseMenu : MonoBehaviour
         setup.Size = 1;
         setup.Value = GetResolutionId();
 
-        GarlavexDiscreteSlider result = DiscreteSlider(setup);
-        return result;
+        return DiscreteSlider(setup);
     }
 
     /// <summary>
@@ -567,10 +566,10 @@ public class PauseMenu : MonoBehaviour
     /// </summary>
     private void CreatePauseMenuGUI()
     {
-        float maxButtonWidth = Mathf.Max(Skin.GetStyle("ButtonQuit").normal.background.width, Skin.GetStyle("ButtonMainMenu").normal.background.width);
-        float maxButtonWidth2 = Mathf.Max(Skin.GetStyle("ButtonRestart").normal.background.width, Skin.GetStyle("ButtonResume").normal.background.width);
-        float maxButtonWidth3 = Mathf.Max(maxButtonWidth, maxButtonWidth2);
-        float buttonXOffset = maxButtonWidth3 / 2;
+        float maxQuitMainMenuWidth = Mathf.Max(Skin.GetStyle("ButtonQuit").normal.background.width, Skin.GetStyle("ButtonMainMenu").normal.background.width);
+        float maxRestartResumeWidth = Mathf.Max(Skin.GetStyle("ButtonRestart").normal.background.width, Skin.GetStyle("ButtonResume").normal.background.width);
+        float maxButtonWidth = Mathf.Max(maxQuitMainMenuWidth, maxRestartResumeWidth);
+        float buttonXOffset = maxButtonWidth / 2;
 
         float yPos = 0;
 
@@ -788,8 +787,7 @@ public class PauseMenu : MonoBehaviour
             Paused = true;
             // The blur is added to whichever camera FindCamera returns. The reference is kept so
             // the component can be destroyed on resume.
-            BlurEffect effect = FindCamera().gameObject.AddComponent("BlurEffect") as BlurEffect;
-            this.effect = effect;
+            effect = FindCamera().gameObject.AddComponent("BlurEffect") as BlurEffect;
         }
 
         return pause;
@@ -826,15 +824,14 @@ public class PauseMenu : MonoBehaviour
     /// </summary>
     bool PauseToGame()
     {
-        bool gameToPause = true;
-        bool setGameToPause = Input.GetKeyDown(PauseKey) && Paused == gameToPause;
-        if (setGameToPause)
+        bool unpause = Input.GetKeyDown(PauseKey) && Paused;
+        if (unpause)
         {
             Paused = false;
             if (effect != null) Destroy(effect);
         }
 
-        return setGameToPause;
+        return unpause;
     }
 
     /// <summary>
