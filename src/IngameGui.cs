@@ -65,8 +65,8 @@ class IngameGui : MonoBehaviour
         Matrix4x4 current = GUI.matrix;
 
         // Maps layout units to pixels, e.g. 1920x1080 over 1280x720 scales by 1.5 on both axes.
-        Vector3 s = new Vector3(Screen.width / GarlavexWidgetManager.Width, Screen.height / GarlavexWidgetManager.Height, 1);
-        GUI.matrix = current * Matrix4x4.Scale(s);
+        Vector3 scale = new Vector3(Screen.width / GarlavexWidgetManager.Width, Screen.height / GarlavexWidgetManager.Height, 1);
+        GUI.matrix = current * Matrix4x4.Scale(scale);
 
         TimeGUI();
         // CoinGUI is not called here, so the coin counter never draws.
@@ -115,9 +115,9 @@ class IngameGui : MonoBehaviour
         timerRect.x += center - timerRect.width / 2;
         timerRect.y += MarginTop;
 
-        TimeSpan t = GameTimer.ToTimeSpan();
+        TimeSpan time = GameTimer.ToTimeSpan();
         // Only minutes and seconds; hours are dropped, so 1:05:09 shows 05:09.
-        List<int>[] timeDigits = new List<int>[] { ToDigits(2, t.Minutes), ToDigits(2, t.Seconds) };
+        List<int>[] timeDigits = new List<int>[] { ToDigits(2, time.Minutes), ToDigits(2, time.Seconds) };
 
 
         Size digitSize = SizeOf(timeDigits[0]);
@@ -162,44 +162,44 @@ class IngameGui : MonoBehaviour
         List<int> totalPartDigits = ToDigits(2, TotalParts);
 
         // Right edge of the parts block, MarginRight in from the layout's right side.
-        float center = GarlavexWidgetManager.Width - MarginRight;
+        float rightEdge = GarlavexWidgetManager.Width - MarginRight;
 
         Rect partTexturePosition = SizeOf(PartPicture);
         Rect partDividerPosition = SizeOf(PartDividerPicture);
 
-        Rect part1DigitsPosition = SizeOf(collectedPartDigits);
-        Rect part2DigitsPosition = part1DigitsPosition;
+        Rect collectedDigitsPosition = SizeOf(collectedPartDigits);
+        Rect totalDigitsPosition = collectedDigitsPosition;
 
         Rect multiplierPosition = new Rect(0, 0, MultiplierSize.Width, MultiplierSize.Height);
 
         Size partTextureSize = PartPicturePadding.Add(partTexturePosition);
         Size partDivideSize = PartDividerPadding.Add(partDividerPosition);
         // Both counts use the collected count's width, so a longer total may overrun.
-        Size partDigitsSize = part1DigitsPosition;
+        Size partDigitsSize = collectedDigitsPosition;
 
         // Laid out right to left from the edge: picture, collected digits, divider, total digits.
-        partTexturePosition.x = center - (partTextureSize.Width + partDigitsSize.Width * 2 + partDivideSize.Width);
+        partTexturePosition.x = rightEdge - (partTextureSize.Width + partDigitsSize.Width * 2 + partDivideSize.Width);
         partTexturePosition.y = MarginTop + PartPicturePadding.top;
 
-        part1DigitsPosition.x = partTexturePosition.x + partTextureSize.Width;
-        part1DigitsPosition.y = MarginTop + PartsMarginTop;
+        collectedDigitsPosition.x = partTexturePosition.x + partTextureSize.Width;
+        collectedDigitsPosition.y = MarginTop + PartsMarginTop;
 
-        partDividerPosition.x = part1DigitsPosition.x + partDigitsSize.Width + PartDividerPadding.left;
-        partDividerPosition.y = part1DigitsPosition.y + PartDividerPadding.top;
+        partDividerPosition.x = collectedDigitsPosition.x + partDigitsSize.Width + PartDividerPadding.left;
+        partDividerPosition.y = collectedDigitsPosition.y + PartDividerPadding.top;
 
-        part2DigitsPosition.x = partDividerPosition.x + partDivideSize.Width;
-        part2DigitsPosition.y = part1DigitsPosition.y;
+        totalDigitsPosition.x = partDividerPosition.x + partDivideSize.Width;
+        totalDigitsPosition.y = collectedDigitsPosition.y;
 
-        multiplierPosition.x = part1DigitsPosition.x + PartMultiplierOffset.x;
-        multiplierPosition.y = part1DigitsPosition.y + PartMultiplierOffset.y;
+        multiplierPosition.x = collectedDigitsPosition.x + PartMultiplierOffset.x;
+        multiplierPosition.y = collectedDigitsPosition.y + PartMultiplierOffset.y;
 
         // Hidden when there are no parts, though layout still runs.
         if (TotalParts != 0)
         {
             GUI.Label(partTexturePosition, PartPicture, GUIStyle.none);
-            DigitsGUI(part1DigitsPosition, collectedPartDigits);
+            DigitsGUI(collectedDigitsPosition, collectedPartDigits);
             GUI.Label(partDividerPosition, PartDividerPicture, GUIStyle.none);
-            DigitsGUI(part2DigitsPosition, totalPartDigits);
+            DigitsGUI(totalDigitsPosition, totalPartDigits);
             GUI.Label(multiplierPosition, MultiplierPicture, GUIStyle.none);
         }
     }
@@ -219,9 +219,9 @@ class IngameGui : MonoBehaviour
         }
     }
 
-    private List<int> ToDigits(int digits)
+    private List<int> ToDigits(int number)
     {
-        return ToDigits(digits.ToString());
+        return ToDigits(number.ToString());
     }
 
     private List<int> ToDigits(string str)
@@ -241,20 +241,20 @@ class IngameGui : MonoBehaviour
         return result;
     }
 
-    private List<int> ToDigits(int requiredDigits, int digit)
+    private List<int> ToDigits(int requiredDigits, int number)
     {
-        return ToDigits(requiredDigits, digit.ToString());
+        return ToDigits(requiredDigits, number.ToString());
     }
 
-    private List<int> ToDigits(int requiredDigits, string digit)
+    private List<int> ToDigits(int requiredDigits, string number)
     {
-        List<int> result = ToDigits(digit);
+        List<int> result = ToDigits(number);
         // Pads with leading zeros only; longer numbers keep all digits, e.g. 123 stays three
         // digits.
         if (result.Count < requiredDigits)
         {
-            int missing_amount = requiredDigits - result.Count;
-            for (int i = 0; i < missing_amount; i++)
+            int missingCount = requiredDigits - result.Count;
+            for (int i = 0; i < missingCount; i++)
             {
                 result.Insert(0, 0);
             }
