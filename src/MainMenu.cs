@@ -193,9 +193,9 @@ public class MainMenu : MonoBehaviour
 		mFadeColor.a = 0f;
 	}
 
-	public void GotoLevel (int LevelIndex)
+	public void GotoLevel (int levelIndex)
 	{
-		mNextLevel = LevelIndex;
+		mNextLevel = levelIndex;
 		FadeOut ();
 	}
 
@@ -448,8 +448,8 @@ public class MainMenu : MonoBehaviour
         inShipBuilder = true;
         // The current camera view is rendered before the builder takes over, for use as its
         // background.
-        Texture2D tempImage = mShipBuilder.RenderBackgroundImage(Camera.mainCamera);
-        mShipBuilder.EnterBuilderMode(BuildingDone, blueprint, null, true, tempImage);
+        Texture2D background = mShipBuilder.RenderBackgroundImage(Camera.mainCamera);
+        mShipBuilder.EnterBuilderMode(BuildingDone, blueprint, null, true, background);
 	}
 	
 	void MenuCredits ()
@@ -496,28 +496,28 @@ public class MainMenu : MonoBehaviour
 			btnArea.y += 50;
 			GUI.Label (btnArea, "Fullscreen", "SettingsButton");
 
-			Rect btnArea2 = new Rect (settingsWindow.x + 300, settingsWindow.y + 110, 150, 25);
-			mSoundLevel = GUI.HorizontalSlider (btnArea2, mSoundLevel, 0.0f, 8.0f);
-			btnArea2.y += 50;
-			mMusicLevel = GUI.HorizontalSlider (btnArea2, mMusicLevel, 0.0f, 8.0f);
-			btnArea2.y += 50;
+			Rect sliderArea = new Rect (settingsWindow.x + 300, settingsWindow.y + 110, 150, 25);
+			mSoundLevel = GUI.HorizontalSlider (sliderArea, mSoundLevel, 0.0f, 8.0f);
+			sliderArea.y += 50;
+			mMusicLevel = GUI.HorizontalSlider (sliderArea, mMusicLevel, 0.0f, 8.0f);
+			sliderArea.y += 50;
 			// The 15 + 35 steps keep the value label just under its slider while still moving 50
 			// per row, matching the left-hand labels.
-			qualitySetting = DiscreteHorizontalSlider (btnArea2, qualitySetting, qualityOptions);
-			btnArea2.y += 15;
-			GUI.Label (btnArea2, qualitySetting);
-			btnArea2.y += 35;
-			resolutionSetting = DiscreteHorizontalSlider (btnArea2, resolutionSetting, resolutionOptions);
-			btnArea2.y += 15;
-			GUI.Label (btnArea2, resolutionSetting);
-			btnArea2.y += 35;
-			GUI.Toggle (btnArea2, false, GUIContent.none);
+			qualitySetting = DiscreteHorizontalSlider (sliderArea, qualitySetting, qualityOptions);
+			sliderArea.y += 15;
+			GUI.Label (sliderArea, qualitySetting);
+			sliderArea.y += 35;
+			resolutionSetting = DiscreteHorizontalSlider (sliderArea, resolutionSetting, resolutionOptions);
+			sliderArea.y += 15;
+			GUI.Label (sliderArea, resolutionSetting);
+			sliderArea.y += 35;
+			GUI.Toggle (sliderArea, false, GUIContent.none);
 
-			Rect btnArea3 = new Rect (settingsWindow.xMax - 200, settingsWindow.yMax - 50, 80, 40);
-			GUI.Button (btnArea3, "Cancel");
+			Rect cancelButtonArea = new Rect (settingsWindow.xMax - 200, settingsWindow.yMax - 50, 80, 40);
+			GUI.Button (cancelButtonArea, "Cancel");
 
-			Rect btnArea4 = new Rect (settingsWindow.xMax - 100, settingsWindow.yMax - 50, 80, 40);
-			GUI.Button (btnArea4, "Save");
+			Rect saveButtonArea = new Rect (settingsWindow.xMax - 100, settingsWindow.yMax - 50, 80, 40);
+			GUI.Button (saveButtonArea, "Save");
 		}
 
 		GUI.skin = mMenuSkin;
@@ -537,7 +537,7 @@ public class MainMenu : MonoBehaviour
 	{
 		int size = values.Count;
 		int index = values.IndexOf (value);
-		float result = GUI.HorizontalSlider (position, (float)index, 0, size - 1);
+		float result = GUI.HorizontalSlider (position, index, 0, size - 1);
 		int newIndex = Mathf.RoundToInt (result);
 		return values [newIndex];
 	}
