@@ -15,11 +15,11 @@ public class PlayerProfile
 	{
 		get
 		{
-			return player;
+			return name;
 		}
 		set
 		{
-			player = value;
+			name = value;
 		}
 	}
 
@@ -179,28 +179,28 @@ public class PlayerProfile
 
         // ModuleCollectedData is a struct, so copying the dictionary also copies its values.
         collectedModules = new Dictionary<int, ModuleCollectedData>(profileToCopy.collectedModules);
-        player = profileToCopy.player;
+        name = profileToCopy.name;
         useTimer = profileToCopy.useTimer;
     }
 
 	/// <summary>
 	/// Returns the module data of a specified level.
 	/// </summary>
-	/// <param name="p">The index of an level in the array in <see cref="LevelProgression.Levels"/></param>
+	/// <param name="levelId">The index of an level in the array in <see cref="LevelProgression.Levels"/></param>
 	/// <returns>How many parts a player have collected.</returns>
-	public ModuleCollectedData GetCollectedParts(int p)
+	public ModuleCollectedData GetCollectedParts(int levelId)
 	{
 		// Levels with no record yield a value with zero parts instead of throwing.
-		if (!collectedModules.ContainsKey(p))
+		if (!collectedModules.ContainsKey(levelId))
 		{
             //Return value 0 if nothing exist for that level.
-			ModuleCollectedData obj;
-			obj.LevelId = p;
-			obj.CollectedParts = 0;
-			return obj;			
+			ModuleCollectedData noParts;
+			noParts.LevelId = levelId;
+			noParts.CollectedParts = 0;
+			return noParts;			
 		}
 
-		return collectedModules[p];
+		return collectedModules[levelId];
 	}
 
 	/// <summary>
@@ -381,7 +381,7 @@ public class PlayerProfile
     /// <summary>
     /// The name of the profile
     /// </summary>
-    private string player = "Unnamed";
+    private string name = "Unnamed";
     
     /// <summary>
     /// Temporary variable to keep track of which guid is being used when converting id.
@@ -406,7 +406,7 @@ public class PlayerProfile
     public void CloudSave(BinaryWriter writer)
     {
         // Field order here is the file format and must match CloudLoad exactly, field for field.
-        writer.Write(player);
+        writer.Write(name);
         writer.Write(useTimer);
 
         writer.Write(completedLevels.Count);
@@ -449,7 +449,7 @@ public class PlayerProfile
     public static PlayerProfile CloudLoad(BinaryReader reader, bool version_1_0_File)
     {
         var profile = new PlayerProfile();
-        profile.player = reader.ReadString();
+        profile.name = reader.ReadString();
         profile.useTimer = reader.ReadBoolean();
 
         int levelCount = reader.ReadInt32();
@@ -470,8 +470,8 @@ public class PlayerProfile
 	        }
 	        else
 	        {
-		        var timeLeft = reader.ReadInt64();
-		        profile.completedLevels.Add(levelIndex, new TimeSpan(timeLeft));
+		        var ticks = reader.ReadInt64();
+		        profile.completedLevels.Add(levelIndex, new TimeSpan(ticks));
 	        }
         }
         int unlockedLevelCount = reader.ReadInt32();
@@ -484,7 +484,7 @@ public class PlayerProfile
         int modulesCount = reader.ReadInt32();
         for (int i = 0; i < modulesCount; i++)
         {
-            var theme = reader.ReadString();
+            var moduleId = reader.ReadString();
             var guids = new List<System.Guid>();
             int guidCount = reader.ReadInt32();
             for (int l = 0; l < guidCount; l++)
@@ -493,7 +493,7 @@ public class PlayerProfile
             }
 
             // The key is the full "theme:name" module id, the same key ModulePickedUp uses.
-            profile.acquiredModules.Add(theme, guids);
+            profile.acquiredModules.Add(moduleId, guids);
         }
 
         var collectedModulesCount = reader.ReadInt32();
@@ -522,16 +522,16 @@ public class PlayerProfile
 		// the first hit.
 		for (var index = 0; index < ModulesToConvert.Length; index++)
 		{
-			var t = ModulesToConvert[index];
-			if (acquiredModules.ContainsKey(t.ModuleType))
+			var replacement = ModulesToConvert[index];
+			if (acquiredModules.ContainsKey(replacement.ModuleType))
 			{
-				var guids = acquiredModules[t.ModuleType];
+				var guids = acquiredModules[replacement.ModuleType];
 				//store this in a temp so the predicate can find it.
 				this.convertCurrentGuidIndex = index;
 				var findIndex = guids.FindIndex(ConvertFind);
 
 				if (findIndex >= 0)
-					guids[findIndex] = t.NewGuid;
+					guids[findIndex] = replacement.NewGuid;
 			}
 		}
 	}

@@ -566,11 +566,11 @@ public static class Profiles
 	/// <summary>
 	/// Gets the data about how many pickups a player found on a level.
 	/// </summary>
-	/// <param name="p">The index to look for. The index of the level in the array in <see cref="LevelProgression.Levels"/></param>
+	/// <param name="levelId">The index to look for. The index of the level in the array in <see cref="LevelProgression.Levels"/></param>
 	/// <returns>A <see cref="PlayerProfile.ModuleCollectedData"/> structure.</returns>
-	public static PlayerProfile.ModuleCollectedData GetCollectedParts(int p)
+	public static PlayerProfile.ModuleCollectedData GetCollectedParts(int levelId)
 	{
-		return currentProfile.GetCollectedParts(p);
+		return currentProfile.GetCollectedParts(levelId);
 	}
 
     /// <summary>
@@ -675,9 +675,8 @@ public static class Profiles
 	private static void CloudSaveAllProfiles()
 	{
 		var profileStream = CloudOpenProfilesFileWrite();
-	    MemoryStream accessStream = profileStream;
 
-        BinaryWriter writer = new BinaryWriter(accessStream);
+        BinaryWriter writer = new BinaryWriter(profileStream);
 	    // The header order is revision, demo flag, selection flag and optional name, then the
 	    // profiles; the loader reads them in this order.
 	    writer.Write(currentFormatRevision);
@@ -707,8 +706,7 @@ public static class Profiles
     /// <returns>A memory stream</returns>
     private static MemoryStream CloudOpenProfilesFileRead()
     {
-        var accessStream = new MemoryStream(CloudFile.ReadFromFile(FileName));
-        return accessStream;
+        return new MemoryStream(CloudFile.ReadFromFile(FileName));
     }
 
     /// <summary>
@@ -717,8 +715,7 @@ public static class Profiles
     /// <returns>A memory stream</returns>
     private static MemoryStream CloudOpenProfilesFileWrite()
     {
-        var accessStream = new MemoryStream();
-        return accessStream;
+        return new MemoryStream();
     }
 
 	/// <summary>
