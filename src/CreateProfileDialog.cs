@@ -169,12 +169,12 @@ public class CreateProfileDialog
   /// Called when the text in the text field is changed.
   /// </summary>
   /// <param name="sender">The widget that has sent this message.</param>
-  /// <param name="property">The new text in the widget.</param>
-  private void ProfileNameChanged(IGarlavexWidget sender, string property)
+  /// <param name="newName">The new text in the widget.</param>
+  private void ProfileNameChanged(IGarlavexWidget sender, string newName)
   {
     // A name is rejected when it is empty or matches an existing profile. Any other text, within
     // the field's limits, enables the button.
-    if (Profiles.ProfileExists(property) || property == string.Empty)
+    if (Profiles.ProfileExists(newName) || newName == string.Empty)
     {
       validProfileName = false;
       DisableCreateCopyButton();

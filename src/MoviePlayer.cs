@@ -77,24 +77,24 @@ public class MoviePlayer : MonoBehaviour
         // The quad is scaled to the movie's pixel size, so one world unit equals one movie pixel.
         transform.localScale = new Vector3(width, height, 1);
 
-        float newWidth = 0;
+        float viewHeight = 0;
         switch (GarlavexWidgetManager.AspectRatio)
         {
             case AspectRatio.A16_10:
-                newWidth = width / 1.6f;
+                viewHeight = width / 1.6f;
                 break;
             case AspectRatio.A4_3:
             default:
-                newWidth = width / 1.3333334f;
+                viewHeight = width / 1.3333334f;
                 break;
             case AspectRatio.A16_9:
-                newWidth = width / 1.7777778f;
+                viewHeight = width / 1.7777778f;
                 break;
         }
 
         // The orthographic size is half the view height. Dividing the movie width by the aspect
         // ratio gives the height that fills the screen horizontally. For example, 1280 wide at
         // 16:9 gives 720, so the size is 360.
-        MainCamera.orthographicSize = newWidth / 2;
+        MainCamera.orthographicSize = viewHeight / 2;
     }
 }

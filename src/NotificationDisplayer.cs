@@ -159,9 +159,9 @@ public class NotificationDisplayer : MonoBehaviour {
 			// Clamped so that overshoot from the last frame's delta stops exactly on the target
 			// colour. With a duration of zero the loop never runs and the colour is left
 			// unchanged.
-			float pingPongTime = Mathf.Clamp01(time / duration);
+			float progress = Mathf.Clamp01(time / duration);
 			
-			material.color = Color.Lerp(from, to, pingPongTime);
+			material.color = Color.Lerp(from, to, progress);
 			
 			yield return 0;
 		}

@@ -379,7 +379,7 @@ public class ResultsScreen : MonoBehaviour
 		List<ShipModuleSB> modules = GetSortedModules();
 		GUIStyle boxStyle = settings.CurrentSkin.FindStyle("ResultsPartBox");
 		GUIStyle textStyle = settings.CurrentSkin.FindStyle("ResultsPartBoxText");
-		RectOffset frameStyle = guiPartsFrame.style.padding;
+		RectOffset framePadding = guiPartsFrame.style.padding;
 		int rows = settings.PartRows;
 		int size = ItemSize;
 
@@ -387,8 +387,8 @@ public class ResultsScreen : MonoBehaviour
 		
 		CleanupCollectedModules();
 		collectedModules = new List<CollectedModule>(modules.Count);
-		int x = (int)(guiPartsFrame.x + frameStyle.left);
-		int y = (int)(guiPartsFrame.y + frameStyle.top + guiPartsHeader.height);
+		int x = (int)(guiPartsFrame.x + framePadding.left);
+		int y = (int)(guiPartsFrame.y + framePadding.top + guiPartsHeader.height);
 
 		for (int index = 0; index < modules.Count; index++)
 		{
