@@ -29,16 +29,16 @@ public class GUISMock : MonoBehaviour {
 	}
 	
 	void CalculateAspectRatio(){
-		float ar = ((float)Screen.width/(float)Screen.height);
+		float aspectRatio = ((float)Screen.width/Screen.height);
 		
 		// A tolerance of 0.05 catches near matches, e.g. 1366x768 gives 1.779, close enough to
 		// 16:9 at 1.778.
-		if( Mathf.Abs( ar-(16f/9f) ) < 0.05f ){
+		if( Mathf.Abs( aspectRatio-(16f/9f) ) < 0.05f ){
 			CurrentAspectRatio = AspectRatio.A16_9;
 			Width=1280;
 			Height=720;
 		}
-		else if( Mathf.Abs( ar-(16f/10f) ) < 0.05f ){
+		else if( Mathf.Abs( aspectRatio-(16f/10f) ) < 0.05f ){
 			CurrentAspectRatio = AspectRatio.A16_10;
 			Width=1280;
 			Height=800;
