@@ -663,54 +663,54 @@ public class NewMainMenu : MonoBehaviour
 		mTransitionStartRot = Camera.mainCamera.transform.rotation;
 		mTransitionTimer = 0.0f;
 
-		GameObject NextLoc = null;
+		GameObject nextLocator = null;
 		// CreateProfile and Buy reuse the locators of other screens (LocatorMain and LocatorQuit),
 		// and VR uses LocatorAdventure.
 		switch (menuState)
 		{
 			case MenuState.Splash:
-				NextLoc = GameObject.Find("LocatorSplash");
+				nextLocator = GameObject.Find("LocatorSplash");
 				break;
 			case MenuState.Main:
-				NextLoc = GameObject.Find("LocatorMain");
+				nextLocator = GameObject.Find("LocatorMain");
 				break;
 			case MenuState.CreateProfile:
-				NextLoc = GameObject.Find("LocatorMain");
+				nextLocator = GameObject.Find("LocatorMain");
 				break;
 			case MenuState.Adventure:
-				NextLoc = GameObject.Find("LocatorAdventure");
+				nextLocator = GameObject.Find("LocatorAdventure");
 				adventureLevelUseTimer.toggleValue = Profiles.UseTimer();
 				break;
 			case MenuState.ShipBuilder:
-				NextLoc = GameObject.Find("LocatorShipBuilder");
+				nextLocator = GameObject.Find("LocatorShipBuilder");
 				break;
 			case MenuState.Credits:
-				NextLoc = GameObject.Find("LocatorCredits");
+				nextLocator = GameObject.Find("LocatorCredits");
 				break;
 			case MenuState.ShipBrowser:
-				NextLoc = GameObject.Find("LocatorBrowseShips");
+				nextLocator = GameObject.Find("LocatorBrowseShips");
 				break;
 			case MenuState.Settings:
-				NextLoc = GameObject.Find("LocatorSettings");
+				nextLocator = GameObject.Find("LocatorSettings");
 				break;
 			case MenuState.Quit:
-				NextLoc = GameObject.Find("LocatorQuit");
+				nextLocator = GameObject.Find("LocatorQuit");
 				break;
 			case MenuState.Buy:
-				NextLoc = GameObject.Find("LocatorQuit");
+				nextLocator = GameObject.Find("LocatorQuit");
 				break;
 			case MenuState.Leaderboard:
-				NextLoc = GameObject.Find("LocatorLeaderboard");
+				nextLocator = GameObject.Find("LocatorLeaderboard");
 				break;
 			case MenuState.VR:
-				NextLoc = GameObject.Find("LocatorAdventure");
+				nextLocator = GameObject.Find("LocatorAdventure");
 				break;
 		}
 
-		if (NextLoc != null)
+		if (nextLocator != null)
 		{
-			mTransitionEndPos = NextLoc.transform.position;
-			mTransitionEndRot = NextLoc.transform.rotation;
+			mTransitionEndPos = nextLocator.transform.position;
+			mTransitionEndRot = nextLocator.transform.rotation;
 		}
 
 		// Resetting the slow flag here is why the two-argument overload must set it after calling
