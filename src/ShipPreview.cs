@@ -10,11 +10,11 @@ public static class ShipPreview
 	/// </summary>
 	public static void RenderModulePreview(RenderTexture target, Camera renderCamera, ShipModuleSB shipModule, Vector3 worldPosition)
 	{
-		List<GameObject> list = new List<GameObject>(1);
+		List<GameObject> previewShip = new List<GameObject>(1);
 		Vector3 position = shipModule.transform.position;
 		shipModule.transform.position = worldPosition;
-		list.Add(shipModule.gameObject);
-		Bounds shipBounds = ShipPreview.PreviewCalculateShipBounds(list);
+		previewShip.Add(shipModule.gameObject);
+		Bounds shipBounds = ShipPreview.PreviewCalculateShipBounds(previewShip);
 		renderCamera.orthographic = true;
 		ShipPreview.PreviewSetupCameraRT(target, renderCamera, shipBounds);
 		shipModule.transform.position = position;
@@ -26,13 +26,13 @@ public static class ShipPreview
 	/// </summary>
 	public static void RenderShipPreview(RenderTexture target, Camera renderCamera, ShipBlueprint shipBlueprint, Vector3 worldPosition)
 	{
-		List<GameObject> list = ShipPreview.PreviewCreateShip(shipBlueprint, worldPosition);
-		Bounds shipBounds = ShipPreview.PreviewCalculateShipBounds(list);
+		List<GameObject> previewShip = ShipPreview.PreviewCreateShip(shipBlueprint, worldPosition);
+		Bounds shipBounds = ShipPreview.PreviewCalculateShipBounds(previewShip);
 		renderCamera.orthographic = true;
 		ShipPreview.PreviewSetupCameraRT(target, renderCamera, shipBounds);
-		foreach (GameObject obj in list)
+		foreach (GameObject part in previewShip)
 		{
-			UnityEngine.Object.Destroy(obj);
+			UnityEngine.Object.Destroy(part);
 		}
 	}
 
@@ -45,10 +45,10 @@ public static class ShipPreview
 		List<GameObject> gameObjects = ShipPreview.GetGameObjects(ship);
 		shipBounds = ShipPreview.PreviewCalculateShipBounds(gameObjects);
 		renderCamera.orthographic = true;
-		Transform target2 = gameCamera.target;
+		Transform oldTarget = gameCamera.target;
 		gameCamera.target = ship.transform;
 		target = ShipPreview.CreateRenderTexture(shipBounds, gameCamera);
-		gameCamera.target = target2;
+		gameCamera.target = oldTarget;
 		ShipPreview.PreviewSetupCameraRT(target, renderCamera, shipBounds);
 	}
 
@@ -61,16 +61,14 @@ public static class ShipPreview
 	{
 		gameCamera.transform.position = gameCamera.GetWantedPosition();
 		gameCamera.transform.rotation = gameCamera.GetWantedRotation();
-		Vector3 min = shipBounds.min;
-		Vector3 vector = new Vector3(min.x, shipBounds.min.y, shipBounds.center.z);
-		vector = gameCamera.camera.WorldToScreenPoint(vector);
-		Vector3 max = shipBounds.max;
-		Vector3 vector2 = new Vector3(max.x, shipBounds.max.y, shipBounds.center.z);
-		vector2 = gameCamera.camera.WorldToScreenPoint(vector2);
+		Vector3 screenMin = new Vector3(shipBounds.min.x, shipBounds.min.y, shipBounds.center.z);
+		screenMin = gameCamera.camera.WorldToScreenPoint(screenMin);
+		Vector3 screenMax = new Vector3(shipBounds.max.x, shipBounds.max.y, shipBounds.center.z);
+		screenMax = gameCamera.camera.WorldToScreenPoint(screenMax);
 		// The extent is truncated to an int before doubling, so the size is always even.
-		int num = (int)(Math.Abs(vector2.x - vector.x)) * 2;
-		int num2 = (int)(Math.Abs(vector2.y - vector.y)) * 2;
-		RenderTexture result = new RenderTexture(num, num2, 24);
+		int width = (int)(Math.Abs(screenMax.x - screenMin.x)) * 2;
+		int height = (int)(Math.Abs(screenMax.y - screenMin.y)) * 2;
+		RenderTexture result = new RenderTexture(width, height, 24);
 		result.format = RenderTextureFormat.ARGB32;
 		result.isPowerOfTwo = false;
 		result.useMipMap = false;
@@ -87,21 +85,18 @@ public static class ShipPreview
 	{
 		int width = target.width;
 		int height = target.height;
-		float num = (float)width / (float)height;
-		Vector3 size = shipBounds.size;
-		float num2 = size.x / shipBounds.size.y;
-		float num3;
-		if (num2 >= num)
+		float targetAspect = (float)width / height;
+		float shipAspect = shipBounds.size.x / shipBounds.size.y;
+		float viewHeight;
+		if (shipAspect >= targetAspect)
 		{
-			Vector3 size2 = shipBounds.size;
-			num3 = size2.x / num;
+			viewHeight = shipBounds.size.x / targetAspect;
 		}
 		else
 		{
-			Vector3 size3 = shipBounds.size;
-			num3 = size3.y;
+			viewHeight = shipBounds.size.y;
 		}
-		renderCamera.orthographicSize = num3 / 2f;
+		renderCamera.orthographicSize = viewHeight / 2f;
 		// The camera sits 1 unit in front of min.z, so the near plane at 0.5 and far plane at
 		// size.z + 2 cover the whole depth with a margin on each side.
 		renderCamera.nearClipPlane = 0.5f;
@@ -124,24 +119,19 @@ public static class ShipPreview
 	private static Bounds PreviewCalculateShipBounds(List<GameObject> previewShip)
 	{
 		Bounds result = new Bounds(previewShip[0].transform.position, Vector3.zero);
-		foreach (GameObject gameObject in previewShip)
+		foreach (GameObject part in previewShip)
 		{
-			Component[] componentsInChildren = gameObject.GetComponentsInChildren(typeof(Renderer));
-			Component[] array = componentsInChildren;
+			Component[] componentsInChildren = part.GetComponentsInChildren(typeof(Renderer));
 			int j = 0;
-			int num = array.Length;
-			while (j < num)
+			int count = componentsInChildren.Length;
+			while (j < count)
 			{
-				Renderer renderer = (Renderer)array[j];
-				Bounds bounds = renderer.bounds;
-				Vector3 extents = bounds.extents;
+				Renderer renderer = (Renderer)componentsInChildren[j];
 				// Renderers that are flat along any axis are left out so they do not stretch the
 				// bounds.
-				if (!Mathf.Approximately(extents.x, 0f))
+				if (!Mathf.Approximately(renderer.bounds.extents.x, 0f))
 				{
-					Bounds bounds2 = renderer.bounds;
-					Vector3 extents2 = bounds2.extents;
-					if (!Mathf.Approximately(extents2.y, 0f))
+					if (!Mathf.Approximately(renderer.bounds.extents.y, 0f))
 					{
 						if (!Mathf.Approximately(renderer.bounds.extents.z, 0f))
 						{
@@ -161,32 +151,32 @@ public static class ShipPreview
 	/// </summary>
 	private static List<GameObject> PreviewCreateShip(ShipBlueprint shipBlueprint, Vector3 worldPosition)
 	{
-		List<GameObject> list = new List<GameObject>();
-		foreach (object obj in shipBlueprint)
+		List<GameObject> previewShip = new List<GameObject>();
+		foreach (object entry in shipBlueprint)
 		{
-			ShipBlueprint.ModuleBlueprint moduleBlueprint = (ShipBlueprint.ModuleBlueprint)obj;
-			GameObject gameObject;
+			ShipBlueprint.ModuleBlueprint moduleBlueprint = (ShipBlueprint.ModuleBlueprint)entry;
+			GameObject part;
 			if (moduleBlueprint.Blueprint.GetShipPartType() == ShipPart.Cabin)
 			{
 				ShipCabin shipCabin = moduleBlueprint.Blueprint.CreateShipBuilderCabin();
-				gameObject = shipCabin.gameObject;
+				part = shipCabin.gameObject;
 			}
 			else
 			{
 				ShipModuleSB shipModuleSB = moduleBlueprint.Blueprint.CreateShipBuilderModule();
 				shipModuleSB.DestroyGhost();
-				gameObject = shipModuleSB.gameObject;
+				part = shipModuleSB.gameObject;
 			}
 			Vector3 worldOffset = ShipBuilderGrid.GetWorldOffset(moduleBlueprint.Offset);
-			gameObject.transform.position = worldPosition + worldOffset;
-			list.Add(gameObject);
+			part.transform.position = worldPosition + worldOffset;
+			previewShip.Add(part);
 		}
 		// An empty blueprint would break the bounds calculation, which needs at least one object.
-		if (list.Count == 0)
+		if (previewShip.Count == 0)
 		{
 			throw new Exception("Invalid blueprint (" + shipBlueprint.Name + "). No modules or cabins have been created.");
 		}
-		return list;
+		return previewShip;
 	}
 
 	/// <summary>
@@ -194,11 +184,11 @@ public static class ShipPreview
 	/// </summary>
 	private static List<GameObject> GetGameObjects(GameObject ship)
 	{
-		List<GameObject> list = new List<GameObject>(ship.transform.childCount);
+		List<GameObject> children = new List<GameObject>(ship.transform.childCount);
 		for (int i = 0; i < ship.transform.childCount; i++)
 		{
-			list.Add(ship.transform.GetChild(i).gameObject);
+			children.Add(ship.transform.GetChild(i).gameObject);
 		}
-		return list;
+		return children;
 	}
 }
