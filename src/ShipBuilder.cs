@@ -137,7 +137,7 @@ public class ShipBuilder : MonoBehaviour
 		
 		// The effect is attached only for this single render and removed afterwards, so later
 		// frames are unaffected.
-		BlurEffect deswizzleEffect = activeCamera.gameObject.AddComponent<BlurEffect>();
+		BlurEffect blurEffect = activeCamera.gameObject.AddComponent<BlurEffect>();
 		
 		// Let's try this on a render texture
 		RenderTexture renderTexture = RenderTexture.GetTemporary(width, height, 24, RenderTextureFormat.ARGB32);
@@ -161,7 +161,7 @@ public class ShipBuilder : MonoBehaviour
 		RenderTexture.ReleaseTemporary(renderTexture);
 		
 		// Cleanup
-		Destroy(deswizzleEffect);
+		Destroy(blurEffect);
 		
 		return texture;
 	}
@@ -449,11 +449,7 @@ public class ShipBuilder : MonoBehaviour
 	/// Return a list of modules that describes the current content of the module trackers.
 	private List<ShipBuilderModuleTracker.Module> UpdateFromProfile()
 	{
-		List<ShipBuilderModuleTracker.Module> modules = new List<ShipBuilderModuleTracker.Module>();
-		
-		modules = Profiles.GetAvailableModules();
-		
-		return modules;
+		return Profiles.GetAvailableModules();
 	}
 	
 	private void InitializeTutorial()

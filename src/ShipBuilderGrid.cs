@@ -466,13 +466,13 @@ public class ShipBuilderGrid : MonoBehaviour
 		int height = topToBottomConnectors.GetLength(1);
 		for (int x = 0; x < width; x++)
 		{
-			// Despite its name, true means x is even, and odd columns break out at once. Each even
+			// True means x is even, and odd columns break out at once. Each even
 			// top-to-bottom point is linked to the left-to-right point at the same grid corner,
 			// e.g. (4,3) to (2,6).
-			bool isOdd = (x & 1) == 0;
+			bool isEven = (x & 1) == 0;
 			for (int y = 0; y < height; y++)
 			{
-				if (!isOdd)
+				if (!isEven)
 				{
 					break;
 				}

@@ -196,7 +196,7 @@ public class ShipBuilderGridGraph : MonoBehaviour
 	private bool IsConnectedToRoot(Point gridPosition, GridCell ignore)
 	{
 		var visited = new List<GridCell>();
-		var stack = new Queue<GridCell>();
+		var queue = new Queue<GridCell>();
 		var cell = Grid.cells[gridPosition.x, gridPosition.y];
 		
 		if (cell.Module == null)
@@ -209,10 +209,10 @@ public class ShipBuilderGridGraph : MonoBehaviour
 			return true;
 		}
 		
-		stack.Enqueue(cell);
-		while (stack.Count > 0)
+		queue.Enqueue(cell);
+		while (queue.Count > 0)
 		{
-			var current = stack.Dequeue();
+			var current = queue.Dequeue();
 			if (current.Module.IsCabin)
 			{
 				return true;
@@ -224,7 +224,7 @@ public class ShipBuilderGridGraph : MonoBehaviour
 			{
 				if (neighbors[i] != null && neighbors[i] != ignore && !visited.Contains(neighbors[i]))
 				{
-					stack.Enqueue(neighbors[i]);
+					queue.Enqueue(neighbors[i]);
 				}
 			}
 		}
@@ -239,7 +239,7 @@ public class ShipBuilderGridGraph : MonoBehaviour
 	private void GetBranch(GridCell rootCell, ShipModuleCollection moduleCollection, SnapDirection direction)
 	{
 		var visited = new List<Node>();
-		var stack = new Queue<Node>();
+		var queue = new Queue<Node>();
 		
 		var neighbors = GetGridNeighbors(rootCell.Module, rootCell.GridPosition);
 		var neighbor = neighbors[(int)direction];
@@ -253,11 +253,11 @@ public class ShipBuilderGridGraph : MonoBehaviour
 		
 		var node = moduleCollection.Root.AddNeighbor(neighbor.Module, direction);
 		visited.Add(new Node(rootCell, moduleCollection.Root));
-		stack.Enqueue(new Node(neighbor, node));
+		queue.Enqueue(new Node(neighbor, node));
 
-		while (stack.Count > 0)
+		while (queue.Count > 0)
 		{
-			var current = stack.Dequeue();
+			var current = queue.Dequeue();
 			if (current.Cell.Module.IsCabin)
 			{
 				throw new Exception("Invalid usage of AddBranch");
@@ -272,10 +272,10 @@ public class ShipBuilderGridGraph : MonoBehaviour
 				if (neighbor != null && neighbor.Module != null)
 				{
 					node = current.CollectionNode.AddNeighbor(neighbor.Module, (SnapDirection)i);
-					var node2 = Node.TestNode(neighbor);
-					if (!visited.Contains(node2) && !stack.Contains(node2))
+					var probe = Node.TestNode(neighbor);
+					if (!visited.Contains(probe) && !queue.Contains(probe))
 					{
-						stack.Enqueue(new Node(neighbor, node));
+						queue.Enqueue(new Node(neighbor, node));
 					}
 				}
 			}
@@ -283,7 +283,7 @@ public class ShipBuilderGridGraph : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Equality compares only the grid position, so visited.Contains and stack.Contains match on
+	/// Equality compares only the grid position, so visited.Contains and queue.Contains match on
 	/// cell alone and ignore the collection node.
 	/// </summary>
 	private struct Node : IEquatable<Node>

@@ -759,8 +759,8 @@ public class ShipBuilderGui
     private void Load()
     {
         shipBuilder.ConfirmSound.Play();
-        bool dateIsNotTheSame = !ShipBlueprint.IsSameShip(safeCopy, Controller.GetCurrentBlueprint());
-        if (dateIsNotTheSame)
+        bool shipChanged = !ShipBlueprint.IsSameShip(safeCopy, Controller.GetCurrentBlueprint());
+        if (shipChanged)
         {
             GUIDialogs.ConfirmDialog.Show(HandleConfirmLoad, "Do you want to save your ship?", "Yes", "No", "Cancel");
             // Keeps input blocked while the prompt is up; HandleConfirmLoad and HandleConfirmNew
@@ -776,8 +776,8 @@ public class ShipBuilderGui
     private void New()
     {
         shipBuilder.ConfirmSound.Play();
-        bool dateIsNotTheSame = !ShipBlueprint.IsSameShip(safeCopy, Controller.GetCurrentBlueprint());
-        if (dateIsNotTheSame)
+        bool shipChanged = !ShipBlueprint.IsSameShip(safeCopy, Controller.GetCurrentBlueprint());
+        if (shipChanged)
         {
             GUIDialogs.ConfirmDialog.Show(HandleConfirmNew, "Do you want to save your ship?", "Yes", "No", "Cancel");
             isSaveLoadDialogOpen = true;
@@ -962,11 +962,11 @@ public class ShipBuilderGui
         float worldTop = corner.y + 42f;
         float worldBottom = corner.y;
 
-	    Line line = new Line();
+	    Line horizontalLines = new Line();
     	// 44 vertices make 22 segments. For example, i = 2 gives a line at worldBottom + 2 drawn
     	// from right to left.
-    	line.Vertices = new Vector3[44];
-    	for (int i = 0; i < line.Vertices.Length; i += 2)
+    	horizontalLines.Vertices = new Vector3[44];
+    	for (int i = 0; i < horizontalLines.Vertices.Length; i += 2)
     	{
     		Vector3 v = new Vector3(0, worldBottom + (i / 2) * 2f, corner.z);
     		Vector3 w = v;
@@ -983,14 +983,14 @@ public class ShipBuilderGui
     			v.x = worldLeft;
     			w.x = worldRight;
     		}
-    		line.Vertices[i] = v;
-    		line.Vertices[i + 1] = w;
+    		horizontalLines.Vertices[i] = v;
+    		horizontalLines.Vertices[i + 1] = w;
     	}
-        lineDrawer.Lines[0] = line;
+        lineDrawer.Lines[0] = horizontalLines;
 	
-    	Line line2 = new Line();
-    	line2.Vertices = new Vector3[44];
-    	for (int i = 0; i < line2.Vertices.Length; i += 2)
+    	Line verticalLines = new Line();
+    	verticalLines.Vertices = new Vector3[44];
+    	for (int i = 0; i < verticalLines.Vertices.Length; i += 2)
     	{
     		Vector3 v = new Vector3(worldLeft + (i / 2) * 2f, 0, corner.z);
     		Vector3 w = v;
@@ -1005,10 +1005,10 @@ public class ShipBuilderGui
     			v.y = worldTop;
     			w.y = worldBottom;
     		}
-            line2.Vertices[i] = v;
-            line2.Vertices[i + 1] = w;
+            verticalLines.Vertices[i] = v;
+            verticalLines.Vertices[i + 1] = w;
         }
-        lineDrawer.Lines[1] = line2;
+        lineDrawer.Lines[1] = verticalLines;
     }
 
     private void SetupCamera(Camera activeCamera)
