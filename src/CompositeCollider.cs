@@ -28,15 +28,15 @@ public class CompositeCollider : MonoBehaviour
 			
 			if(child.gameObject.GetComponent(typeof(CompositeColliderChild)) == null)											
 			{
-				CompositeColliderChild child2 = child.gameObject.AddComponent(typeof(CompositeColliderChild)) as CompositeColliderChild;
+				CompositeColliderChild forwarder = child.gameObject.AddComponent(typeof(CompositeColliderChild)) as CompositeColliderChild;
 				
 				// The two forwarding modes are set as opposites, so each added child forwards in
 				// exactly one form.
-				child2.SendAsChild = !sendAsCollider;
-				child2.SendAsCollider = sendAsCollider;
+				forwarder.SendAsChild = !sendAsCollider;
+				forwarder.SendAsCollider = sendAsCollider;
 				
-				child2.EnableCollisionEvents = sendCollisionEvents;
-				child2.EnableTriggerEvents = sendTriggerEvents;
+				forwarder.EnableCollisionEvents = sendCollisionEvents;
+				forwarder.EnableTriggerEvents = sendTriggerEvents;
 			}
 
 			if(recursively)

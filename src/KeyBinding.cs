@@ -17,8 +17,7 @@ public struct KeyBinding
     {
         get
         {
-            var keyBinding = new KeyBinding(KeyCode.None);
-            return keyBinding;
+            return new KeyBinding(KeyCode.None);
         }
     }
 
@@ -164,7 +163,7 @@ public struct KeyBinding
         this.axisName = axisName;
         this.positiveAxis = positiveAxis;
         // The key code is unused for axis bindings; the KeyCode getter throws for this type.
-        this.keyCode = 0;
+        this.keyCode = KeyCode.None;
         this.type = KeyBindingType.Axis;
     }
 

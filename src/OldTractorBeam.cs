@@ -69,9 +69,9 @@ public class OldTractorBeam : MonoBehaviour
             RaycastHit hit = new RaycastHit();
             if (Physics.Raycast(transform.position, transform.rotation * Vector3.down, out hit, Reach))
             {
-                TractorBeamAffected to = hit.transform.gameObject.GetComponent(typeof(TractorBeamAffected)) as TractorBeamAffected;
+                TractorBeamAffected affected = hit.transform.gameObject.GetComponent(typeof(TractorBeamAffected)) as TractorBeamAffected;
                 // An object that is already being pulled is skipped.
-                if (to != null && !to.PulledByTractorBeam)
+                if (affected != null && !affected.PulledByTractorBeam)
                 {
                     AttachTarget(hit.point, hit.transform.gameObject);
                     affectedObject = hit.transform.gameObject;
@@ -142,9 +142,9 @@ public class OldTractorBeam : MonoBehaviour
         hJoint.anchor = Vector3.zero;
         hJoint.xMotion = ConfigurableJointMotion.Limited;
         hJoint.yMotion = ConfigurableJointMotion.Limited;
-        SoftJointLimit tmp = hJoint.linearLimit;
-        tmp.damper = 50.00f;
-        hJoint.linearLimit = tmp;
+        SoftJointLimit limit = hJoint.linearLimit;
+        limit.damper = 50.00f;
+        hJoint.linearLimit = limit;
         hJoint.configuredInWorldSpace = false;
 
         // The spring pulls the hook toward the connector, no further away than HoldingDistance.
@@ -169,7 +169,7 @@ public class OldTractorBeam : MonoBehaviour
             pJoint.yMotion = ConfigurableJointMotion.Locked;
             pJoint.connectedBody = transform.parent.rigidbody;
             pJoint.configuredInWorldSpace = false;
-            pJoint.linearLimit = tmp;
+            pJoint.linearLimit = limit;
         }
     }
 
