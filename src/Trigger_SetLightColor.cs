@@ -26,7 +26,7 @@ public class Trigger_SetLightColor : MonoBehaviour
    
    void ActivateTarget()
    {
-	   ((Light)targetLight).light.color = lightColor;
+	   targetLight.light.color = lightColor;
    }
    
    void OnTriggerEnter(Collider other)
@@ -51,7 +51,7 @@ public class Trigger_SetLightColor : MonoBehaviour
    
    void DeactivateTarget()
    {
-	   ((Light)targetLight).light.color = originalColor;
+	   targetLight.light.color = originalColor;
    }
    
    /// <summary>

@@ -30,10 +30,10 @@ public class Trigger_SetPositionAndRotation : MonoBehaviour
                     }
                     // Copies the current rotation and overwrites its Euler angles, so Rotation is
                     // given in degrees.
-                    Quaternion r1 = TriggerObject.rigidbody.rotation;
-                    r1.eulerAngles = Rotation;
+                    Quaternion bodyRotation = TriggerObject.rigidbody.rotation;
+                    bodyRotation.eulerAngles = Rotation;
 
-                    TriggerObject.rigidbody.rotation = r1;
+                    TriggerObject.rigidbody.rotation = bodyRotation;
                     TriggerObject.rigidbody.position = Position;
 					if(ActivateObject != null)
 					{

@@ -19,8 +19,8 @@ class Trigger_SpawnObject : MonoBehaviour {
 	{
 		if(other == Trigger.collider)
 		{
-			GameObject g = Instantiate(Spawn) as GameObject;
-			g.transform.position =  transform.position + Offset;
+			GameObject spawned = Instantiate(Spawn) as GameObject;
+			spawned.transform.position =  transform.position + Offset;
 		}
 	}
 

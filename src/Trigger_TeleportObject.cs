@@ -14,9 +14,9 @@ public class Trigger_TeleportObject : MonoBehaviour {
 	}
 	void OnTriggerEnter(Collider other) 
 	{
-		foreach(Rigidbody I in Objects)
+		foreach(Rigidbody body in Objects)
 		{
-			if(other == I.collider)
+			if(other == body.collider)
 			{
 				
 				other.rigidbody.velocity = Vector3.zero;

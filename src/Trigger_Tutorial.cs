@@ -129,8 +129,8 @@ public class Trigger_Tutorial : MessageListener
 	{
 		if(other.attachedRigidbody != null)
 		{
-			ShipIdentifier a = other.attachedRigidbody.gameObject.GetComponent(typeof(ShipIdentifier)) as ShipIdentifier;
-			if(a != null)
+			ShipIdentifier ship = other.attachedRigidbody.gameObject.GetComponent(typeof(ShipIdentifier)) as ShipIdentifier;
+			if(ship != null)
 			{
 				// counter tracks ship colliders inside. The sound plays only for the first of
 				// them.
@@ -148,8 +148,8 @@ public class Trigger_Tutorial : MessageListener
 	{
 		if(other.attachedRigidbody != null)
 		{
-			ShipIdentifier a = other.attachedRigidbody.gameObject.GetComponent(typeof(ShipIdentifier)) as ShipIdentifier;
-			if(a != null)
+			ShipIdentifier ship = other.attachedRigidbody.gameObject.GetComponent(typeof(ShipIdentifier)) as ShipIdentifier;
+			if(ship != null)
 			{
 				counter--;
 			}

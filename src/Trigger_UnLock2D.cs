@@ -24,13 +24,13 @@ public class Trigger_UnLock2D : MonoBehaviour {
 	{
 	    if(TriggerObject != null)
         {
-            ConfigurableJoint i = (ConfigurableJoint)TriggerObject.GetComponent(typeof(ConfigurableJoint));
-            if(i != null)
+            ConfigurableJoint joint = (ConfigurableJoint)TriggerObject.GetComponent(typeof(ConfigurableJoint));
+            if(joint != null)
             {
-                i.zMotion = ConfigurableJointMotion.Free;      
-                i.angularXMotion = ConfigurableJointMotion.Free;      
-                i.angularYMotion = ConfigurableJointMotion.Free;      
-			i.configuredInWorldSpace=true; 
+                joint.zMotion = ConfigurableJointMotion.Free;      
+                joint.angularXMotion = ConfigurableJointMotion.Free;      
+                joint.angularYMotion = ConfigurableJointMotion.Free;      
+			joint.configuredInWorldSpace=true; 
             }
             
         }
