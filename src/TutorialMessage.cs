@@ -249,11 +249,11 @@ public class TutorialMessage
 			this.Position = this.windowPosition.Position;
 		}
 		this.guiWindow.position = new Rect(0f, 0f, this.guiDialogGroup.width, this.guiDialogGroup.height);
-		int num = (int)this.guiDialogGroup.width - this.guiWindow.style.padding.horizontal;
-		int num2 = (int)this.guiDialogGroup.height - this.guiWindow.style.padding.vertical;
-		this.guiText.position = new Rect((float)this.guiWindow.style.padding.left, (float)this.guiWindow.style.padding.top, (float)num, (float)num2);
-		this.guiSkip.position = new Rect(this.guiText.x, this.guiText.y + (float)num2 - (float)TutorialMessage.settings.SkipButtonHeight, (float)TutorialMessage.settings.SkipButtonWidth, (float)TutorialMessage.settings.SkipButtonHeight);
-		this.guiNext.position = new Rect(this.guiText.x + (float)num - (float)TutorialMessage.settings.NextButtonWidth, this.guiText.y + (float)num2 - (float)TutorialMessage.settings.NextButtonHeight, (float)TutorialMessage.settings.NextButtonWidth, (float)TutorialMessage.settings.NextButtonHeight);
+		int innerWidth = (int)this.guiDialogGroup.width - this.guiWindow.style.padding.horizontal;
+		int innerHeight = (int)this.guiDialogGroup.height - this.guiWindow.style.padding.vertical;
+		this.guiText.position = new Rect(this.guiWindow.style.padding.left, this.guiWindow.style.padding.top, innerWidth, innerHeight);
+		this.guiSkip.position = new Rect(this.guiText.x, this.guiText.y + innerHeight - TutorialMessage.settings.SkipButtonHeight, TutorialMessage.settings.SkipButtonWidth, TutorialMessage.settings.SkipButtonHeight);
+		this.guiNext.position = new Rect(this.guiText.x + innerWidth - TutorialMessage.settings.NextButtonWidth, this.guiText.y + innerHeight - TutorialMessage.settings.NextButtonHeight, TutorialMessage.settings.NextButtonWidth, TutorialMessage.settings.NextButtonHeight);
 		// Tooltips carry the '#' prefix so the timed tooltip system picks them up.
 		this.guiNext.content.tooltip = string.Format("{0}Next Step", TimedTooltip.TooltipPrefix);
 		this.guiSkip.content.tooltip = string.Format("{0}Skip Tutorial", TimedTooltip.TooltipPrefix);
@@ -261,8 +261,7 @@ public class TutorialMessage
 
 	private Rect Scale(Rect scale, Rect sourceRect)
 	{
-		Rect result = new Rect(sourceRect.x * scale.x, sourceRect.y * scale.y, sourceRect.width * scale.width, sourceRect.height * scale.height);
-		return result;
+		return new Rect(sourceRect.x * scale.x, sourceRect.y * scale.y, sourceRect.width * scale.width, sourceRect.height * scale.height);
 	}
 
 	private void NextPressed(IGarlavexWidget sender)
