@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using UnityEngine;
 
 /// <summary>
@@ -29,65 +28,9 @@ public class TutorialMessage
 
 	private bool waitOneframeForInput;
 
-	private Action OnSkippedPressedEvent;
+	public event Action OnSkippedPressed;
 
-	private Action OnNextPressedEvent;
-
-	/// <summary>
-	/// Lock-free add and remove: retries until the delegate swap lands on an unchanged value, so
-	/// concurrent subscriptions are not lost.
-	/// </summary>
-	public event Action OnSkippedPressed
-	{
-		add
-		{
-			Action action = this.OnSkippedPressedEvent;
-			Action action2;
-			do
-			{
-				action2 = action;
-				action = Interlocked.CompareExchange<Action>(ref this.OnSkippedPressedEvent, (Action)Delegate.Combine(action2, value), action);
-			}
-			while (action != action2);
-		}
-		remove
-		{
-			Action action = this.OnSkippedPressedEvent;
-			Action action2;
-			do
-			{
-				action2 = action;
-				action = Interlocked.CompareExchange<Action>(ref this.OnSkippedPressedEvent, (Action)Delegate.Remove(action2, value), action);
-			}
-			while (action != action2);
-		}
-	}
-
-	public event Action OnNextPressed
-	{
-		add
-		{
-			Action action = this.OnNextPressedEvent;
-			Action action2;
-			do
-			{
-				action2 = action;
-				action = Interlocked.CompareExchange<Action>(ref this.OnNextPressedEvent, (Action)Delegate.Combine(action2, value), action);
-			}
-			while (action != action2);
-		}
-		remove
-		{
-			Action action = this.OnNextPressedEvent;
-			Action action2;
-			do
-			{
-				action2 = action;
-				action = Interlocked.CompareExchange<Action>(ref this.OnNextPressedEvent, (Action)Delegate.Remove(action2, value), action);
-			}
-			while (action != action2);
-		}
-	}
+	public event Action OnNextPressed;
 
 	public bool Active
 	{
@@ -267,18 +210,18 @@ public class TutorialMessage
 	private void NextPressed(IGarlavexWidget sender)
 	{
 		this.Hide();
-		if (this.OnNextPressedEvent != null)
+		if (this.OnNextPressed != null)
 		{
-			this.OnNextPressedEvent();
+			this.OnNextPressed();
 		}
 	}
 
 	private void SkipPressed(IGarlavexWidget sender)
 	{
 		this.Hide();
-		if (this.OnSkippedPressedEvent != null)
+		if (this.OnSkippedPressed != null)
 		{
-			this.OnSkippedPressedEvent();
+			this.OnSkippedPressed();
 		}
 	}
 }
