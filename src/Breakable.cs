@@ -74,8 +74,8 @@ public class Breakable : MonoBehaviour
 	{
 		// Impact force is relative speed times the other body's mass, or times 1 against static
 		// geometry. E.g. 6 m/s against a 3 kg body gives 18.
-		float num = collision.relativeVelocity.magnitude * ((!(collision.rigidbody == null)) ? collision.rigidbody.mass : 1f);
-		if (this.notYetCollided && num > this.impactForceThreshold)
+		float impactForce = collision.relativeVelocity.magnitude * ((collision.rigidbody != null) ? collision.rigidbody.mass : 1f);
+		if (this.notYetCollided && impactForce > this.impactForceThreshold)
 		{
 			// The broadcast runs before the pieces are spawned and this object is deactivated, so
 			// receivers still see the intact object.
@@ -122,10 +122,10 @@ public class Breakable : MonoBehaviour
 
 	private void SwapMethod(Collision collision)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.breakablePrefab, base.transform.position, base.transform.rotation) as GameObject;
-		gameObject.transform.localScale = base.transform.localScale;
+		GameObject clone = UnityEngine.Object.Instantiate(this.breakablePrefab, base.transform.position, base.transform.rotation) as GameObject;
+		clone.transform.localScale = base.transform.localScale;
 		this.numClones = 1;
-		this.DoPhysicsStep(gameObject, collision);
+		this.DoPhysicsStep(clone, collision);
 	}
 
 	/// <summary>
@@ -134,42 +134,41 @@ public class Breakable : MonoBehaviour
 	/// </summary>
 	private void DoPhysicsStep(GameObject clone, Collision collision)
 	{
-		Component[] componentsInChildren = clone.transform.GetComponentsInChildren(typeof(Rigidbody));
-		float num = base.rigidbody.mass / (float)this.numClones;
-		Component[] array = componentsInChildren;
+		Component[] bodies = clone.transform.GetComponentsInChildren(typeof(Rigidbody));
+		float cloneMass = base.rigidbody.mass / this.numClones;
 		int i = 0;
-		int num2 = array.Length;
-		while (i < num2)
+		int count = bodies.Length;
+		while (i < count)
 		{
-			Rigidbody rigidbody = (Rigidbody)array[i];
+			Rigidbody piece = (Rigidbody)bodies[i];
 			// Deactivating then reactivating the piece's object before its mass and force are set.
-			rigidbody.gameObject.active = false;
-			rigidbody.gameObject.active = true;
+			piece.gameObject.active = false;
+			piece.gameObject.active = true;
 			switch (this.massDistributionMethod)
 			{
 			case Breakable.MassDistributionMethod.FromFixedMass:
-				rigidbody.mass = this.fixedMass;
+				piece.mass = this.fixedMass;
 				break;
 			case Breakable.MassDistributionMethod.FromMassDistribution:
-				rigidbody.mass = num / (float)componentsInChildren.Length;
+				piece.mass = cloneMass / bodies.Length;
 				break;
 			}
 			if (this.useExplosionForce)
 			{
 				if (this.isExplosionForceCentroid)
 				{
-					rigidbody.AddExplosionForce(this.centroidForce, base.rigidbody.position, base.collider.bounds.size.magnitude);
+					piece.AddExplosionForce(this.centroidForce, base.rigidbody.position, base.collider.bounds.size.magnitude);
 				}
 				else
 				{
-					rigidbody.AddExplosionForce(collision.relativeVelocity.magnitude, collision.transform.position, base.collider.bounds.size.magnitude);
+					piece.AddExplosionForce(collision.relativeVelocity.magnitude, collision.transform.position, base.collider.bounds.size.magnitude);
 				}
 			}
 			// Pieces inherit a blend of the pre-impact velocity and the local point velocity at
 			// their position, weighted by preserveVelocityFactor.
 			if (!base.rigidbody.isKinematic)
 			{
-				rigidbody.velocity += Vector3.Lerp(this.preLinearVelocity, base.rigidbody.GetPointVelocity(rigidbody.position), this.preserveVelocityFactor);
+				piece.velocity += Vector3.Lerp(this.preLinearVelocity, base.rigidbody.GetPointVelocity(piece.position), this.preserveVelocityFactor);
 			}
 			i++;
 		}
@@ -181,24 +180,24 @@ public class Breakable : MonoBehaviour
 	/// </summary>
 	private void ProceduralMethod(Collision collision)
 	{
-		int num = Mathf.CeilToInt(base.transform.lossyScale.x / this.desiredSize.x);
-		int num2 = Mathf.CeilToInt(base.transform.lossyScale.y / this.desiredSize.y);
-		int num3 = Mathf.CeilToInt(base.transform.lossyScale.z / this.desiredSize.z);
-		Vector3 vector = new Vector3(base.transform.lossyScale.x / (float)num, base.transform.lossyScale.y / (float)num2, base.transform.lossyScale.z / (float)num3);
-		this.numClones = num * num2 * num3;
-		for (int i = 0; i < num; i++)
+		int countX = Mathf.CeilToInt(base.transform.lossyScale.x / this.desiredSize.x);
+		int countY = Mathf.CeilToInt(base.transform.lossyScale.y / this.desiredSize.y);
+		int countZ = Mathf.CeilToInt(base.transform.lossyScale.z / this.desiredSize.z);
+		Vector3 pieceSize = new Vector3(base.transform.lossyScale.x / countX, base.transform.lossyScale.y / countY, base.transform.lossyScale.z / countZ);
+		this.numClones = countX * countY * countZ;
+		for (int i = 0; i < countX; i++)
 		{
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < countY; j++)
 			{
-				for (int k = 0; k < num3; k++)
+				for (int k = 0; k < countZ; k++)
 				{
-					Vector3 vector2 = new Vector3(vector.x * (float)i, vector.y * (float)j, vector.z * (float)k);
+					Vector3 offset = new Vector3(pieceSize.x * i, pieceSize.y * j, pieceSize.z * k);
 					// Each cell centre is offset from the object's centre by half the scale minus
 					// half a cell, then rotated with the object.
-					Vector3 position = base.transform.position + base.transform.rotation * (vector2 - base.transform.lossyScale / 2f + vector / 2f);
-					GameObject gameObject = UnityEngine.Object.Instantiate(this.breakablePrefab, position, base.transform.rotation) as GameObject;
-					gameObject.transform.localScale = vector;
-					this.DoPhysicsStep(gameObject, collision);
+					Vector3 position = base.transform.position + base.transform.rotation * (offset - base.transform.lossyScale / 2f + pieceSize / 2f);
+					GameObject clone = UnityEngine.Object.Instantiate(this.breakablePrefab, position, base.transform.rotation) as GameObject;
+					clone.transform.localScale = pieceSize;
+					this.DoPhysicsStep(clone, collision);
 				}
 			}
 		}
