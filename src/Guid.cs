@@ -26,16 +26,16 @@ public partial class Guid : MonoBehaviour
 	
 	public void GenerateGuid()
 	{
-		System.Guid temp;
-		temp = System.Guid.NewGuid();
+		System.Guid newGuid;
+		newGuid = System.Guid.NewGuid();
 		
 		// Redraws until the id is non-empty and not already registered to another object.
-		while(temp == System.Guid.Empty || temp == default(System.Guid) || guidTable.ContainsKey(temp))
+		while(newGuid == System.Guid.Empty || newGuid == default(System.Guid) || guidTable.ContainsKey(newGuid))
 		{
-			temp = System.Guid.NewGuid();
+			newGuid = System.Guid.NewGuid();
 		}
 
-		guid = temp;
+		guid = newGuid;
 		guidArray = guid.ToByteArray();
 		
 		guidTable.Add(guid, this);
@@ -58,10 +58,10 @@ public partial class Guid : MonoBehaviour
 			}
 			else if (guidTable.ContainsKey(guid))
 			{					
-				Guid g = guidTable[guid];
+				Guid owner = guidTable[guid];
 				// A destroyed owner compares equal to null under Unity's overloaded ==, so its
 				// entry is reclaimed instead of counted as a duplicate.
-				if (g == null)
+				if (owner == null)
 				{
 					guidTable[guid] = this;
 				}
@@ -69,11 +69,11 @@ public partial class Guid : MonoBehaviour
 				{
 					// A second live object holding the same id, for example a duplicated one,
 					// receives a fresh id.
-					if (g != this)
+					if (owner != this)
 					{
 						if (Debug.isDebugBuild)
 						{
-							Debug.Log(string.Format("Duplicate guid detected on {0} and {1}, generating new guid...", this.name, g.name));
+							Debug.Log(string.Format("Duplicate guid detected on {0} and {1}, generating new guid...", this.name, owner.name));
 						}
 						
 						// generate new guid
