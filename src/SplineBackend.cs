@@ -208,11 +208,11 @@ public class SplineBackend
         // The !(t >= 0) form also rejects NaN.
         if (!(t >= 0.0f) || t > 1.0f) throw new Exception();
 
-        float tScount = t * (m_points.Count - 1);
+        float scaledT = t * (m_points.Count - 1);
         // At t = 1 the index is the last point, and the overload below returns that point
         // directly.
-        int fromIndex = (int)tScount;             //intentional cutoff
-        t = tScount - fromIndex;
+        int fromIndex = (int)scaledT;             //intentional cutoff
+        t = scaledT - fromIndex;
 
         return Interpolate(fromIndex, t);
     }
@@ -257,13 +257,11 @@ public class SplineBackend
         float h3 = t3 - 2 * t2 + t;
         float h4 = t3 - t2;
 
-        Vector3 final = new Vector3(
+        return new Vector3(
             h1 * p0.x + h2 * p1.x + h3 * m0.x + h4 * m1.x,
             h1 * p0.y + h2 * p1.y + h3 * m0.y + h4 * m1.y,
             h1 * p0.z + h2 * p1.z + h3 * m0.z + h4 * m1.z
         );
-
-        return final;
     }
  
 	public void CalculateTangents()
@@ -342,8 +340,8 @@ public class SplineBackend
             // come out slightly short.
             for (int substepIndex = 0; substepIndex < 15; substepIndex++)
             {
-                float startT = (float)substepIndex / (float)15;
-                float endT = (float)(substepIndex + 1) / (float)15;
+                float startT = (float)substepIndex / 15;
+                float endT = (float)(substepIndex + 1) / 15;
                 arcLength += Vector3.Distance(Interpolate(p, startT), Interpolate(p, endT));
             }
             m_arcLengths.Add(arcLength);

@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class TimeTable : ScriptableObject
 {
-	public TimeEntry[] Silver = new TimeEntry[14];
-	public TimeEntry[] Gold = new TimeEntry[14];
+	public TimeEntry[] Silver = new TimeEntry[Profiles.TotalLevelCount];
+	public TimeEntry[] Gold = new TimeEntry[Profiles.TotalLevelCount];
 }
 
 [Serializable]
@@ -18,7 +18,6 @@ public class TimeEntry
 	{
 		// Hundredths become milliseconds, so the default 59, 59, 99 gives 59 minutes 59.990
 		// seconds.
-		TimeSpan result = new TimeSpan(0, 0, Minutes, Seconds, Hundreths * 10);
-		return result;
+		return new TimeSpan(0, 0, Minutes, Seconds, Hundreths * 10);
 	}
 }
