@@ -34,17 +34,17 @@ public class LightFlicker : MonoBehaviour
 	{
 		// The noise is about 0 to 1, so the changes only add to the start values and never go
 		// below them.
-		float alpha = Mathf.PerlinNoise(this.x, this.y);
+		float noise = Mathf.PerlinNoise(this.x, this.y);
 
 		Color color = this.startColor;
-		color.r += (alpha) * this.redDeviation;
-		color.g += (alpha) * this.greenDeviation;
-		color.b += (alpha) * this.blueDeviation;
-		color.a += (alpha) * this.alphaDeviation;
+		color.r += (noise) * this.redDeviation;
+		color.g += (noise) * this.greenDeviation;
+		color.b += (noise) * this.blueDeviation;
+		color.a += (noise) * this.alphaDeviation;
 
 		this.light.color = color;
-		this.light.intensity = this.startIntensity + (this.intensityDeviation * alpha);
-		this.light.range = this.startRange + (this.rangeDeviation * alpha);
+		this.light.intensity = this.startIntensity + (this.intensityDeviation * noise);
+		this.light.range = this.startRange + (this.rangeDeviation * noise);
 
 		// Speed sets how fast the noise is sampled; faster means quicker flicker.
 		this.x += xSpeed * Time.deltaTime;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class Timer
 {
-    internal float reset;
+    internal float resetTime;
 
     public Timer()
     {
@@ -14,11 +14,11 @@ public class Timer
 
     public void Reset()
     {
-        reset = Time.time;
+        resetTime = Time.time;
     }
 
     public float GetElapsed()
     {
-        return Time.time - reset;
+        return Time.time - resetTime;
     }
 }
