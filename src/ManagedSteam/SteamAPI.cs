@@ -27,7 +27,7 @@ namespace ManagedSteam
 		internal static extern bool SteamAPI_RestartApp(uint ownAppID);
 
         [DllImport("steam_api")]
-		internal static extern void SteamAPI_WriteMiniDump(uint structuredExecpetionCode, byte[] exceptionInfo, uint buildID);
+		internal static extern void SteamAPI_WriteMiniDump(uint structuredExceptionCode, byte[] exceptionInfo, uint buildID);
 
         [DllImport("steam_api")]
 		internal static extern void SteamAPI_SetMiniDumpComment(string message);

@@ -35,8 +35,8 @@ namespace ManagedSteam
 		public static extern bool SteamWrap_Achievements_ClearAchievement(IntPtr achievements,
 		                                                                       [MarshalAs(UnmanagedType.LPStr)] string achievementId);
 
-		[DllImport("steamwrap")]
-		public static extern bool SteamWrap_Achievements_IsAcievementUnlocked(IntPtr achievements,
+		[DllImport("steamwrap", EntryPoint = "SteamWrap_Achievements_IsAcievementUnlocked")]
+		public static extern bool SteamWrap_Achievements_IsAchievementUnlocked(IntPtr achievements,
 		                                                                             [MarshalAs(UnmanagedType.LPStr)] string achievementId);
 		#endregion
 		
@@ -52,7 +52,7 @@ namespace ManagedSteam
 		
 		public bool IsAchievementUnlocked(string achievementId)
 		{
-			return SteamWrap_Achievements_IsAcievementUnlocked(achievements, achievementId);
+			return SteamWrap_Achievements_IsAchievementUnlocked(achievements, achievementId);
 		}
 		
 		public bool SetAchievement(string achievementId)

@@ -56,9 +56,9 @@ namespace ManagedSteam
         {
             if (this.FileExists(file))
             {
-                int sz = this.FileSize(file);
-                byte[] data = new byte[sz];
-                if (SteamWrap_RemoteStorage_FileRead(ThisPtr(), file, data, sz) != sz)
+                int size = this.FileSize(file);
+                byte[] data = new byte[size];
+                if (SteamWrap_RemoteStorage_FileRead(ThisPtr(), file, data, size) != size)
                     throw new System.IO.IOException("Steam cloud read failed: " + file);
                 return data;
             }
@@ -68,8 +68,7 @@ namespace ManagedSteam
         public bool WriteAllBytes(String file, byte[] bytes)
         {
             // Same as FileWrite(file, bytes): the full array in a single write.
-            bool res = SteamWrap_RemoteStorage_FileWrite(ThisPtr(), file, bytes, bytes.Length);
-            return res;
+            return SteamWrap_RemoteStorage_FileWrite(ThisPtr(), file, bytes, bytes.Length);
         }
 
         /// <summary>
@@ -101,13 +100,13 @@ namespace ManagedSteam
         /// </summary>
         public SteamCloudFileInfo GetFileInfo(Int32 index)
         {
-            int sz = 0;
+            int size = 0;
             // The name belongs to Steam: it is copied, never freed here.
-            string name = Marshal.PtrToStringAnsi(SteamWrap_RemoteStorage_GetFileNameAndSize(ThisPtr(), index, ref sz));
-            SteamCloudFileInfo fi = new SteamCloudFileInfo();
-            fi.FileName = name;
-            fi.FileSize = sz;
-            return fi;
+            string name = Marshal.PtrToStringAnsi(SteamWrap_RemoteStorage_GetFileNameAndSize(ThisPtr(), index, ref size));
+            SteamCloudFileInfo info = new SteamCloudFileInfo();
+            info.FileName = name;
+            info.FileSize = size;
+            return info;
         }
 
         public SteamCloudQuota GetQuota()
@@ -119,12 +118,12 @@ namespace ManagedSteam
 
             // totalBytes is the maximum the user can save in the cloud
             // availableBytes is the remaining quota the user has 
-            bool output = SteamWrap_RemoteStorage_GetQuota(ThisPtr(), ref totalBytes, ref availableBytes);
-            Console.WriteLine(output);
-            SteamCloudQuota sq = new SteamCloudQuota();
-            sq.AvailableBytes = availableBytes;
-            sq.TotalBytes = totalBytes;
-            return sq;
+            bool succeeded = SteamWrap_RemoteStorage_GetQuota(ThisPtr(), ref totalBytes, ref availableBytes);
+            Console.WriteLine(succeeded);
+            SteamCloudQuota quota = new SteamCloudQuota();
+            quota.AvailableBytes = availableBytes;
+            quota.TotalBytes = totalBytes;
+            return quota;
         }
     }
 }

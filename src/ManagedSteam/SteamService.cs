@@ -59,9 +59,7 @@ namespace ManagedSteam
 		/// </summary>
 		public static SteamLeaderboard Fetch(string leaderboard)
 		{
-			SteamLeaderboard result = new SteamLeaderboard(leaderboard);
-			
-			return result;
+			return new SteamLeaderboard(leaderboard);
 		}
 
 		public void Dispose()
