@@ -162,7 +162,7 @@ public class SteamService : MonoBehaviour
 					
 					// Index i (0..13) stands for profile level i + 2. This holds across every
 					// method below.
-					for (int i = 0; i < 14; ++i)
+					for (int i = 0; i < Profiles.TotalLevelCount; ++i)
 					{
 						string leaderboardKey = string.Format("TIME_LEVEL_{0:00}", i);
 						Leaderboards[leaderboardKey] = SteamLeaderboard.Fetch(leaderboardKey);
@@ -231,7 +231,7 @@ public class SteamService : MonoBehaviour
 
 		if (profile == null || !CloudFile.UsingSteam) return;
 
-		for (int i = 0; i < 14; ++i)
+		for (int i = 0; i < Profiles.TotalLevelCount; ++i)
 		{
 			if (!profile.IsLevelCompleted(i + 2)) continue;
 			TimeSpan time = profile.GetCompletionTime(i + 2);
@@ -246,7 +246,7 @@ public class SteamService : MonoBehaviour
 		
 		if (profile == null || !CloudFile.UsingSteam) return;
 
-		for (int i = 0; i < 14; ++i)
+		for (int i = 0; i < Profiles.TotalLevelCount; ++i)
 		{
 			if (!profile.IsLevelCompleted(i + 2)) continue;
 			TimeSpan time = profile.GetCompletionTime(i + 2);
@@ -260,7 +260,7 @@ public class SteamService : MonoBehaviour
 		
 		if (profile == null || !CloudFile.UsingSteam) return;
 
-		for (int i = 0; i < 14; ++i)
+		for (int i = 0; i < Profiles.TotalLevelCount; ++i)
 		{
 			// Levels with 0 parts are skipped. Without this, 0 == 0 would unlock them.
 			if (profile.GetCollectedParts(i+2).CollectedParts == partTable.PartsInLevel[i] && partTable.PartsInLevel[i] != 0) // 0 for tutorial
@@ -277,7 +277,7 @@ public class SteamService : MonoBehaviour
 	{
 		if (CloudFile.UsingSteam == false) return;
 		if (Achievements.IsAchievementUnlocked("SILVER_TROPHY")) return;
-		for (int i = 0; i < 14; ++i){
+		for (int i = 0; i < Profiles.TotalLevelCount; ++i){
 			string key = string.Format("SILVER_LEVEL_{0:00}", i);
 			if (!Achievements.IsAchievementUnlocked(key)) return;
 		}
@@ -290,7 +290,7 @@ public class SteamService : MonoBehaviour
 	{
 		if (CloudFile.UsingSteam == false) return;
 		if (Achievements.IsAchievementUnlocked("GOLD_TROPHY")) return;
-		for (int i = 0; i < 14; ++i){
+		for (int i = 0; i < Profiles.TotalLevelCount; ++i){
 			string key = string.Format("GOLD_LEVEL_{0:00}", i);
 			if (!Achievements.IsAchievementUnlocked(key)) return;
 		}
@@ -452,7 +452,7 @@ public class SteamService : MonoBehaviour
 	public static void ClearAchievements()
 	{
 		if (!CloudFile.UsingSteam) return;
-		for (int i = 0; i < 14; ++i)
+		for (int i = 0; i < Profiles.TotalLevelCount; ++i)
 		{
 			Achievements.ClearAchievement(string.Format("SILVER_LEVEL_{0:00}", i));
 			Achievements.ClearAchievement(string.Format("GOLD_LEVEL_{0:00}", i));
