@@ -31,26 +31,26 @@ public class GarlavexToolTip : BaseWidget
         {
             return;
         }
-        string text = string.Empty;
+        string tooltip = string.Empty;
         // Tooltips flagged by TimedTooltip are handled there, not here.
         if (GUI.tooltip != string.Empty && !TimedTooltip.IsGlobalTooltip(GUI.tooltip))
         {
-            text = GUI.tooltip;
+            tooltip = GUI.tooltip;
         }
-        if (text == string.Empty)
+        if (tooltip == string.Empty)
         {
             return;
         }
-        // Expects exactly one ';'; a tooltip with none leaves array[1] out of range, and more than
+        // Expects exactly one ';'; a tooltip with none leaves parts[1] out of range, and more than
         // one throws.
-        string[] array = text.Split(new char[]{';'});
-        if (array.Length > 2)
+        string[] parts = tooltip.Split(new char[]{';'});
+        if (parts.Length > 2)
         {
             throw new Exception("Invalid use of ';' in tooltip string");
         }
-        string[] tooltipHeader = array[0].Split(new char[]{':'});
+        string[] tooltipHeader = parts[0].Split(new char[]{':'});
         // Everything after the ';' is the body, split further on '|' into heading and lines.
-        string tooltipText = array[1];
+        string tooltipText = parts[1];
         GarlavexToolTip.TooltipType tooltipType = this.GetTooltipType(tooltipHeader);
         switch (tooltipType)
         {
@@ -80,11 +80,10 @@ public class GarlavexToolTip : BaseWidget
         // Parses a Point printed as "(x, y)"; taking the first and last comma pieces tolerates any
         // middle parts.
         positionStr = positionStr.Trim(new char[]{'(', ')'});
-        string[] array = positionStr.Split(new char[]{','});
-        int x = int.Parse(array[0]);
-        int y = int.Parse(array[array.Length - 1]);
-        Point result = new Point(x, y);
-        return result;
+        string[] coordinates = positionStr.Split(new char[]{','});
+        int x = int.Parse(coordinates[0]);
+        int y = int.Parse(coordinates[coordinates.Length - 1]);
+        return new Point(x, y);
     }
 
     private void ShowToolbarTooltip(string[] tooltipHeader, string tooltipText)
@@ -97,8 +96,8 @@ public class GarlavexToolTip : BaseWidget
 
     private void ShowGridModuleTooltip(string[] tooltipHeader, string tooltipText)
     {
-        Point position = this.GetPosition(tooltipHeader[1]);
-        Vector3 worldPosition = this.Grid.GetWorldPosition(position);
+        Point gridPosition = this.GetPosition(tooltipHeader[1]);
+        Vector3 worldPosition = this.Grid.GetWorldPosition(gridPosition);
         // Offsets one world unit so the window appears beside the grid cell rather than on it.
         worldPosition += new Vector3(1f, 1f);
         Point point = new Point(Camera.main.WorldToScreenPoint(worldPosition));
@@ -119,23 +118,23 @@ public class GarlavexToolTip : BaseWidget
 
     private void ShowTooltipWindow(Point windowPosition, TooltipSettings settings, string tooltipText)
     {
-        Rect screenRect = new Rect((float)windowPosition.x, (float)windowPosition.y, (float)settings.WindowWidth, (float)settings.WindowHeight);
+        Rect screenRect = new Rect(windowPosition.x, windowPosition.y, settings.WindowWidth, settings.WindowHeight);
         GUI.BeginGroup(screenRect);
         screenRect.x = 0f;
         screenRect.y = 0f;
         GUI.Box(screenRect, GUIContent.none, settings.WindowStyle);
         // The first '|' piece uses HeadingStyle and the rest TextStyle, stacked by their measured
         // heights.
-        string[] array = tooltipText.Split(new char[]{'|'});
-        float num = 0f;
-        GUIStyle gUIStyle = settings.HeadingStyle;
-        for (int i = 0; i < array.Length; i++)
+        string[] lines = tooltipText.Split(new char[]{'|'});
+        float lineY = 0f;
+        GUIStyle lineStyle = settings.HeadingStyle;
+        for (int i = 0; i < lines.Length; i++)
         {
-            float num2 = gUIStyle.CalcHeight(new GUIContent(array[i]), (float)settings.WindowWidth);
-            Rect position = new Rect(0f, num, (float)settings.WindowWidth, num2);
-            GUI.Label(position, array[i], gUIStyle);
-            num += num2;
-            gUIStyle = settings.TextStyle;
+            float lineHeight = lineStyle.CalcHeight(new GUIContent(lines[i]), settings.WindowWidth);
+            Rect lineRect = new Rect(0f, lineY, settings.WindowWidth, lineHeight);
+            GUI.Label(lineRect, lines[i], lineStyle);
+            lineY += lineHeight;
+            lineStyle = settings.TextStyle;
         }
         GUI.EndGroup();
     }
