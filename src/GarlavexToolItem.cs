@@ -14,7 +14,7 @@ public class GarlavexToolItem : GarlavexRepeatButton
     public ShipBuilderModuleTracker.Module Module;
 
     private Camera guiCamera;
-    private GameObject obj;
+    private GameObject cameraObject;
 
     private RenderTexture renderTexture;
 
@@ -29,8 +29,8 @@ public class GarlavexToolItem : GarlavexRepeatButton
         this.Module = module;
         // Each item owns its own hidden camera and render texture; Cleanup must be called to
         // destroy them.
-        this.obj = new GameObject("GUICameraToolTip");
-        this.guiCamera = this.obj.AddComponent(typeof(Camera)) as Camera;
+        this.cameraObject = new GameObject("GUICameraToolTip");
+        this.guiCamera = this.cameraObject.AddComponent(typeof(Camera)) as Camera;
         // Disabled so the camera renders only when UpdateGUI calls Render, not every frame on its
         // own.
         this.guiCamera.enabled = false;
@@ -40,10 +40,10 @@ public class GarlavexToolItem : GarlavexRepeatButton
         this.guiCamera.backgroundColor = Color.clear;
         this.renderTexture = new RenderTexture(this.RenderTextureSize, this.RenderTextureSize, 24);
         this.guiCamera.targetTexture = this.renderTexture;
-        Vector3 position = this.Module.ShipModule.transform.position;
+        Vector3 cameraPosition = this.Module.ShipModule.transform.position;
         // Pulls the camera back along z so the module sits in front of it.
-        position.z += this.CameraOffset;
-        this.guiCamera.transform.position = position;
+        cameraPosition.z += this.CameraOffset;
+        this.guiCamera.transform.position = cameraPosition;
         this.guiCamera.orthographicSize = this.CameraCabinOrthographicSize;
         content = new GUIContent(this.renderTexture);
         Pressed += new ButtonEvent(this.OnPress);
@@ -69,12 +69,12 @@ public class GarlavexToolItem : GarlavexRepeatButton
         Vector2 local = new Vector2((position.x + position.width) + 8f, position.y);
         // Converts from the current GUI group's local space so the tooltip can be placed in global
         // coordinates.
-        Vector2 vector2 = GUIClip.Unclip(local);
-        Point point = new Point((int) vector2.x, (int) vector2.y);
+        Vector2 unclipped = GUIClip.Unclip(local);
+        Point point = new Point((int) unclipped.x, (int) unclipped.y);
         // Header "2:(x, y);" marks a GUIModule tooltip at that point; GarlavexToolTip splits on ';' and
         // ':' to read it back.
-        string str = 2 + ":" + point + ";";
-        this.content.tooltip = str + this.Module.ShipModule.Tooltip;
+        string header = (int)TooltipType.GUIModule + ":" + point + ";";
+        this.content.tooltip = header + this.Module.ShipModule.Tooltip;
     }
 
     public override void UpdateGUI()
@@ -90,20 +90,20 @@ public class GarlavexToolItem : GarlavexRepeatButton
         }
         else
         {
-            string text = this.Module.ExpectedAvailable.ToString();
+            string countText = this.Module.ExpectedAvailable.ToString();
             // With zero or fewer expected modules the button stays drawn but stops raising events,
             // and the count uses the disabled style.
             if (this.Module.ExpectedAvailable > 0)
             {
                 this.allowEvents = true;
                 base.UpdateGUI();
-                GUI.Label(position, text, this.TextOverlayStyle);
+                GUI.Label(position, countText, this.TextOverlayStyle);
             }
             else
             {
                 this.allowEvents = false;
                 base.UpdateGUI();
-                GUI.Label(position, text, this.TextOverlayStyleDisabled);
+                GUI.Label(position, countText, this.TextOverlayStyleDisabled);
             }
         }
     }
@@ -119,7 +119,7 @@ public class GarlavexToolItem : GarlavexRepeatButton
     /// </summary>
     public void Cleanup()
     {
-        UnityEngine.Object.Destroy(this.obj);
+        UnityEngine.Object.Destroy(this.cameraObject);
         this.renderTexture.Release();
     }
 }
