@@ -28,16 +28,16 @@ public class GarlavexToolbar : BaseWidget
 
     public override void UpdateGUI()
     {
-        GUIContent[] array = contents.ToArray();
-        int num = Toolbar(array);
+        GUIContent[] items = contents.ToArray();
+        int selected = Toolbar(items);
         // GUI.changed may also be set by other controls drawn earlier in the same pass, so this
         // can fire without the index changing.
         if (GUI.changed)
         {
-            SendEvent(selectedIndexChanged, num);
+            SendEvent(selectedIndexChanged, selected);
         }
         // Stored after the event, so handlers still see the old value in selectedIndex.
-        selectedIndex = num;
+        selectedIndex = selected;
     }
 
     private int Toolbar(GUIContent[] contents)

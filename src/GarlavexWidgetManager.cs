@@ -95,11 +95,11 @@ public static class GarlavexWidgetManager
         return result;
     }
 
-    public static Rect TranslateToGlobal(Rect localPoint)
+    public static Rect TranslateToGlobal(Rect localRect)
     {
-        Vector2 vector = new Vector2(localPoint.x, localPoint.y);
-        vector = TranslateToGlobal(vector);
-        return new Rect(vector.x, vector.y, localPoint.width, localPoint.height);
+        Vector2 corner = new Vector2(localRect.x, localRect.y);
+        corner = TranslateToGlobal(corner);
+        return new Rect(corner.x, corner.y, localRect.width, localRect.height);
     }
 
     public static int GetNewWindowID()
@@ -111,16 +111,16 @@ public static class GarlavexWidgetManager
 
     private static void CalculateAspectRatio()
     {
-        float num = (float)Screen.width / (float)Screen.height;
+        float ratio = (float)Screen.width / Screen.height;
         // A tolerance of 0.05 accepts near-matches; e.g. 1366x768 gives 1.779 and counts as 16:9.
-        if (Math.Abs(num - 1.77777779f) < 0.05f)
+        if (Math.Abs(ratio - 1.77777779f) < 0.05f)
         {
             aspectRatio = AspectRatio.A16_9;
             width = 1280f;
             height = 720f;
             return;
         }
-        if (Math.Abs(num - 1.6f) < 0.05f)
+        if (Math.Abs(ratio - 1.6f) < 0.05f)
         {
             aspectRatio = AspectRatio.A16_10;
             width = 1280f;
