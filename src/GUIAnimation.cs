@@ -69,7 +69,7 @@ public class GUIAnimation
                 {
                     // Wraps once per update; a delta larger than the whole loop leaves the index
                     // out of range.
-                    currentFrame -= (float)Frames.Length;
+                    currentFrame -= Frames.Length;
                 }
             }
         }

@@ -105,8 +105,8 @@ public class GarlavexToolTip : BaseWidget
         point.y = Screen.height - point.y;
         // Rescales screen pixels into the virtual layout size, e.g. x 960 on a 1920 wide screen
         // becomes 640 in a 1280 layout.
-        point.x = (int)((float)point.x / (float)Screen.width * GarlavexWidgetManager.Width);
-        point.y = (int)((float)point.y / (float)Screen.height * GarlavexWidgetManager.Height);
+        point.x = (int)((float)point.x / Screen.width * GarlavexWidgetManager.Width);
+        point.y = (int)((float)point.y / Screen.height * GarlavexWidgetManager.Height);
         this.ShowTooltipWindow(point, this.TooltipGridModules, tooltipText);
     }
 

@@ -12,8 +12,7 @@ public class UnitySize
 	/// </summary>
 	public static implicit operator Size(UnitySize source)
 	{
-		Size result = new Size(source.Width, source.Height);
-		return result;
+		return new Size(source.Width, source.Height);
 	}
 }
 
@@ -41,8 +40,7 @@ public struct Size
 	{
 		get
 		{
-			var result = new Size(0, 0);
-			return result;
+			return new Size(0, 0);
 		}
 	}
 	
@@ -50,8 +48,7 @@ public struct Size
 	{
 		get
 		{
-			var result = new Size(1,1);
-			return result;
+			return new Size(1,1);
 		}
 	}
 	/// <summary>
@@ -59,7 +56,6 @@ public struct Size
 	/// </summary>
 	public static implicit operator Size(Rect source)
 	{
-		var result = new Size(source);
-		return result;
+		return new Size(source);
 	}
 }

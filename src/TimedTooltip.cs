@@ -82,8 +82,7 @@ public class TimedTooltip : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = Event.current.type == EventType.Repaint;
-		if (flag)
+		if (Event.current.type == EventType.Repaint)
 		{
 			if (TimedTooltip.tooltipVisible)
 			{

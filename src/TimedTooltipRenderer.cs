@@ -32,9 +32,9 @@ public class TimedTooltipRenderer : MonoBehaviour
 	public void ShowTooltip(string tooltip, Point position)
 	{
 		this.window.content.text = tooltip.Substring(1);
-		Vector2 vector = this.window.style.CalcSize(this.window.content);
-		int width = Math.Min((int)vector.x, this.guiData.TooltipMaxWidth);
-		int height = (int)(this.window.style.CalcHeight(this.window.content, (float)width) + 0.5f);
+		Vector2 size = this.window.style.CalcSize(this.window.content);
+		int width = Math.Min((int)size.x, this.guiData.TooltipMaxWidth);
+		int height = (int)(this.window.style.CalcHeight(this.window.content, width) + 0.5f);
 		this.CalculatePosition(position, width, height);
 		this.tooltipVisible = true;
 	}
@@ -57,11 +57,11 @@ public class TimedTooltipRenderer : MonoBehaviour
 		}
 		else if (point.x + width > GarlavexWidgetManager.Width)
 		{
-			this.window.x = (float)(GarlavexWidgetManager.Width - width);
+			this.window.x = GarlavexWidgetManager.Width - width;
 		}
 		else
 		{
-			this.window.x = (float)point.x;
+			this.window.x = point.x;
 		}
 		if (point.y < 0)
 		{
@@ -69,11 +69,11 @@ public class TimedTooltipRenderer : MonoBehaviour
 		}
 		else if (point.y + height > GarlavexWidgetManager.Height)
 		{
-			this.window.y = (float)(GarlavexWidgetManager.Height - height);
+			this.window.y = GarlavexWidgetManager.Height - height;
 		}
 		else
 		{
-			this.window.y = (float)point.y;
+			this.window.y = point.y;
 		}
 		this.window.width = width;
 		this.window.height = height;
