@@ -45,7 +45,7 @@ public class DropDownList : MonoBehaviour {
         WindowRect.x = Position.x;
         WindowRect.y = Position.y;
 
-        GUISkin olsskin = GUI.skin;
+        GUISkin oldSkin = GUI.skin;
         GUI.skin = Skin;
 
         if (Open) {
@@ -58,7 +58,7 @@ public class DropDownList : MonoBehaviour {
         }
 
         // The previous skin is restored so callers' later GUI is not drawn with this skin.
-        GUI.skin = olsskin;
+        GUI.skin = oldSkin;
 
         return Selection;
     }
@@ -96,9 +96,9 @@ public class DropDownList : MonoBehaviour {
         foreach (string s in ListItems) {
             GUIContent content = new GUIContent(s);
 
-            float val = Skin.GetStyle("Item").CalcSize(content).x;
-            if (val > maxwidth) {
-                maxwidth = val;
+            float itemWidth = Skin.GetStyle("Item").CalcSize(content).x;
+            if (itemWidth > maxwidth) {
+                maxwidth = itemWidth;
             }
 
             height += LineHeight;

@@ -19,9 +19,9 @@ public class _WindowTest : MonoBehaviour
 	
 	void WindowFunction(int windowID)
 	{
-		Rect Window = new Rect (10, 30, 50, 25);
-		GUI.Button(Window,"Button 1");
-		Rect Window2 = new Rect (50, 30, 50, 25);
-		GUI.Button(Window2,"Button 2");
+		Rect button1 = new Rect (10, 30, 50, 25);
+		GUI.Button(button1,"Button 1");
+		Rect button2 = new Rect (50, 30, 50, 25);
+		GUI.Button(button2,"Button 2");
 	}
 }
