@@ -47,25 +47,25 @@ public abstract class BaseWidget : IGarlavexWidget
         {
 	        get{ return this.prcPosition.x; }
 	        // Builds the full new rectangle so handlers see every field with the new x.
-	        set{ Rect local = new Rect(value, this.prcPosition.y, this.prcPosition.width, this.prcPosition.height); this.SendEvent(local); this.prcPosition.x = value; }
+	        set{ Rect newPosition = new Rect(value, this.prcPosition.y, this.prcPosition.width, this.prcPosition.height); this.SendEvent(newPosition); this.prcPosition.x = value; }
         }
         
         public float y
         {
 	        get{ return this.prcPosition.y; }
-	        set{ Rect local = new Rect(this.prcPosition.x, value, this.prcPosition.width, this.prcPosition.height); this.SendEvent(local); this.prcPosition.y = value; }
+	        set{ Rect newPosition = new Rect(this.prcPosition.x, value, this.prcPosition.width, this.prcPosition.height); this.SendEvent(newPosition); this.prcPosition.y = value; }
         }
         
         public float width
         {
 	        get{ return this.prcPosition.width; }
-	        set{ Rect local = new Rect(this.prcPosition.x, this.prcPosition.y, value, this.prcPosition.height); this.SendEvent(local); this.prcPosition.width = value; }
+	        set{ Rect newPosition = new Rect(this.prcPosition.x, this.prcPosition.y, value, this.prcPosition.height); this.SendEvent(newPosition); this.prcPosition.width = value; }
         }
         
         public float height
         {
 	        get{ return this.prcPosition.height; }
-	        set{ Rect local = new Rect(this.prcPosition.x, this.prcPosition.y, this.prcPosition.width, value); this.SendEvent(local); this.prcPosition.height = value; }
+	        set{ Rect newPosition = new Rect(this.prcPosition.x, this.prcPosition.y, this.prcPosition.width, value); this.SendEvent(newPosition); this.prcPosition.height = value; }
         }
 
         private void SendEvent(Rect value)
