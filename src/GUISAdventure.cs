@@ -15,7 +15,7 @@ public class GUISAdventure : GUISBase {
 	/// <summary>
 	/// Sized for fourteen entries by default; the inspector can resize it.
 	/// </summary>
-	public GUILevelInfo[] LevelInfo = new GUILevelInfo[14];		
+	public GUILevelInfo[] LevelInfo = new GUILevelInfo[Profiles.TotalLevelCount];		
 }
 
 [System.Serializable]

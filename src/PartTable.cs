@@ -5,5 +5,5 @@ public class PartTable : ScriptableObject
 	/// <summary>
 	/// One slot per level, with 14 slots by default.
 	/// </summary>
-	public int[] PartsInLevel = new int[14];
+	public int[] PartsInLevel = new int[Profiles.TotalLevelCount];
 }
